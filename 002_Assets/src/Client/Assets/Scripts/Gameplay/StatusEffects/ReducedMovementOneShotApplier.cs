@@ -1,0 +1,37 @@
+using Zaltanix.Zombies.Gameplay.Stats;
+using Zaltanix.Zombies.Model.Skills.Actions;
+using Zaltanix.Zombies.Views.Characters;
+using Zenject;
+
+namespace Zaltanix.Zombies.Gameplay.StatusEffects
+{
+	public class ReducedMovementOneShotApplier : OneShotStatusEffectApplier
+	{
+		public override EStatusEffect Status => EStatusEffect.ReducedMovement;
+
+		public override bool IsValidTarget(ITargeteable target)
+		{
+			return target is CharacterView;
+		}
+		
+		protected override void ApplyEffect(ITargeteable target, float value)
+		{
+			var character = target as CharacterView;
+			if (character == null)
+				return;
+				
+			character.Stats.StackPercentageModifier(CharacterStats.EStat.MovementSpeed, value);
+			character.MovementController.RefreshMovementSpeed();
+		}
+
+		protected override void RemoveEffect(ITargeteable target, float value)
+		{
+			var character = target as CharacterView;
+			if (character == null)
+				return;
+				
+			character.Stats.UnstackPercentageModifier(CharacterStats.EStat.MovementSpeed, value);
+			character.MovementController.RefreshMovementSpeed();
+		}
+	}
+}
