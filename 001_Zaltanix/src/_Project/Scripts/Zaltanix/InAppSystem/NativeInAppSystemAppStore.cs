@@ -1,6 +1,9 @@
+using System;
 using System.Collections.Generic;
 
 using Zaltanix.Core.Analytics;
+
+using Prime31;
 
 namespace zaltanix.inapp
 {
@@ -21,6 +24,28 @@ namespace zaltanix.inapp
             lastPurchaseResult = PURCHASE_RESULT.IN_PROCESS;
 
             SendNativeInAppStartedAnalytic( sku );
+            IAP.purchaseConsumableProduct( sku, OnPurchaseCompleted );
+        }
+
+        private void OnPurchaseCompleted( bool didSucceed, string error )
+        {
+            EError code;
+            if( didSucceed )
+            {
+                SendNativeInAppSuccessAnalytic( _sku );
+                lastPurchaseResult = PURCHASE_RESULT.SUCCESS;
+            }
+            else if( Enum.TryParse( error, out code ) && code == EError.PaymentCancelled )
+            {
+                SendNativeInAppCanceledAnalytic( _sku );
+                lastPurchaseResult = PURCHASE_RESULT.CANCEL;
+            }
+            else
+            {
+                SendNativeInAppFailedAnalytic( _sku );
+                SendNativeInAppErrorAnalytic( _sku, code );
+                lastPurchaseResult = PURCHASE_RESULT.ERROR;
+            }
         }
 
         protected override void OnInAppsDataReceived( Dictionary< string, NativeInApp > products )

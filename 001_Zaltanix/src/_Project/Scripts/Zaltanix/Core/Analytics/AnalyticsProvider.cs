@@ -1,0 +1,31 @@
+using UnityEngine;
+
+namespace Zaltanix.Core.Analytics
+{
+    // No analytics service is reached from here: every event is written to the log.
+    public class AnalyticsProvider : IAnalyticsProvider
+    {
+        public string CurrencyCode { get; private set; }
+
+        public void SendEvent( DesignEvent e )
+        {
+            Debug.Log( "#Analytics# " + e );
+        }
+
+        public void SendEvent( ErrorEvent e )
+        {
+            Debug.Log( "#Analytics# " + e );
+        }
+
+        public void SendEvent( ResourceEvent e )
+        {
+            Debug.Log( "#Analytics# " + e );
+        }
+
+        public void SetCurrencyCode( string currencyCode )
+        {
+            CurrencyCode = currencyCode;
+            Debug.Log( "#Analytics# currency " + currencyCode );
+        }
+    }
+}

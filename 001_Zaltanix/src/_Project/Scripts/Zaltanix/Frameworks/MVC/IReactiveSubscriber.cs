@@ -1,0 +1,8 @@
+namespace Zaltanix.Frameworks.MVC
+{
+    public interface IReactiveSubscriber
+    {
+        void Subscribe();
+        void Unsubscribe();
+    }
+}

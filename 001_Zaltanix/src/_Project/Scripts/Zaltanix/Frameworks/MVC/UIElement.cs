@@ -1,0 +1,24 @@
+using UnityEngine;
+
+namespace Zaltanix.Frameworks.MVC
+{
+    public abstract class UIElement : MonoBehaviour
+    {
+        public bool IsInitialized { get; private set; }
+
+        protected abstract void InitializeInternal();
+        protected abstract void CleanInternal();
+
+        public void Initialize()
+        {
+            InitializeInternal();
+            IsInitialized = true;
+        }
+
+        public void Clean()
+        {
+            CleanInternal();
+            IsInitialized = false;
+        }
+    }
+}

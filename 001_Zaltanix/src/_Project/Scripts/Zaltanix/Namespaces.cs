@@ -1,0 +1,4 @@
+// Namespaces that first-commit files import but that hold none of the types they use.
+namespace Zaltanix.Frameworks.Settings
+{
+}

@@ -1,0 +1,4 @@
+namespace zaltanix.inapp
+{
+    public delegate void OnPurchase( PURCHASE_RESULT result );
+}

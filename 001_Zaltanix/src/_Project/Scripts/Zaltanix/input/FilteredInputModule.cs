@@ -1,0 +1,8 @@
+using UnityEngine.EventSystems;
+
+namespace zaltanix.input
+{
+    public class FilteredInputModule : StandaloneInputModule
+    {
+    }
+}

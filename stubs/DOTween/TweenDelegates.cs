@@ -1,0 +1,11 @@
+// Stand-in for DOTween's delegates (Demigiant DOTween, not served here): getters, setters and callbacks of tweens.
+namespace DG.Tweening
+{
+    public delegate T DOGetter<out T>();
+
+    public delegate void DOSetter<in T>(T value);
+
+    public delegate void TweenCallback();
+
+    public delegate void TweenCallback<in T>(T value);
+}

@@ -1,0 +1,31 @@
+// Stand-in for UnityEngine.EventSystems.UIBehaviour (Unity UI, not rebuilt): the base of UI components, with Unity's
+// overridable messages.
+namespace UnityEngine.EventSystems
+{
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        protected virtual void Awake()
+        {
+        }
+
+        protected virtual void OnEnable()
+        {
+        }
+
+        protected virtual void Start()
+        {
+        }
+
+        protected virtual void OnDisable()
+        {
+        }
+
+        protected virtual void OnDestroy()
+        {
+        }
+
+        public virtual bool IsActive() => isActiveAndEnabled;
+
+        public bool IsDestroyed() => this == null;
+    }
+}

@@ -1,0 +1,41 @@
+// Stand-in for UnityEngine.Application (Unity engine, not rebuilt). The player runs on this machine, so the platform
+// is the desktop player the host says (LinuxPlayer unless the host sets another); OpenURL only logs the address.
+namespace UnityEngine
+{
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        public static event LogCallback logMessageReceived;
+
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
+        public static int targetFrameRate { get; set; } = -1;
+        public static bool isPlaying => true;
+        public static bool isEditor => platform == RuntimePlatform.LinuxEditor || platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor;
+        public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
+        public static string version => "1.0.0";
+        public static bool runInBackground { get; set; }
+
+        public static void OpenURL(string url)
+        {
+            Debug.Log("Application.OpenURL: " + url);
+        }
+
+        public static void Quit()
+        {
+            Debug.Log("Application.Quit");
+        }
+
+        internal static void RaiseLog(string condition, string stackTrace, LogType type)
+        {
+            logMessageReceived?.Invoke(condition, stackTrace, type);
+        }
+
+        internal static void Reset()
+        {
+            platform = RuntimePlatform.LinuxPlayer;
+            targetFrameRate = -1;
+            logMessageReceived = null;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for UnityEngine.AsyncOperation (Unity engine, not rebuilt): done after a set number of frames.
+using System;
+
+namespace UnityEngine
+{
+    public class AsyncOperation : YieldInstruction
+    {
+        internal Func<bool> doneWhen = () => true;
+
+        public bool isDone => doneWhen();
+        public float progress => isDone ? 1f : 0f;
+        public bool allowSceneActivation { get; set; } = true;
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-ins for the UnityEngine inspector and script attributes (Unity engine, not rebuilt): markers only.
+using System;
+
+namespace UnityEngine
+{
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class DisallowMultipleComponent : Attribute
+    {
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-ins for the UnityEngine inspector and script attributes (Unity engine, not rebuilt): markers only.
+using System;
+
+namespace UnityEngine
+{
+    public class HeaderAttribute : PropertyAttribute
+    {
+        public readonly string header;
+
+        public HeaderAttribute(string header)
+        {
+            this.header = header;
+        }
+    }
+}

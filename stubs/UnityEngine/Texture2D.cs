@@ -1,0 +1,19 @@
+// Stand-in for UnityEngine.Texture2D (Unity engine, not rebuilt): a size without pixels.
+namespace UnityEngine
+{
+    public class Texture2D : Object
+    {
+        private static Texture2D _white;
+
+        public Texture2D(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+        }
+
+        public int width { get; }
+        public int height { get; }
+
+        public static Texture2D whiteTexture => _white ?? (_white = new Texture2D(4, 4) { name = "white" });
+    }
+}

@@ -1,0 +1,38 @@
+// Part of the Zenject stand-in: one contract bound in a container, and how its value is made.
+using System;
+using UnityEngine;
+
+namespace Zenject
+{
+    internal sealed class Binding
+    {
+        internal enum EScope
+        {
+            Transient,
+            Single,
+            Cached
+        }
+
+        internal enum ESource
+        {
+            New,
+            Instance,
+            Method,
+            Resolve,
+            NewComponentOnNewGameObject,
+            ComponentInNewPrefab
+        }
+
+        internal Type contract;
+        internal object id;
+        internal Type concrete;
+        internal EScope scope = EScope.Transient;
+        internal ESource source = ESource.New;
+        internal object instance;
+        internal Func<DiContainer, object> method;
+        internal UnityEngine.Object prefab;
+        internal bool nonLazy;
+        internal bool hasCached;
+        internal object cached;
+    }
+}
