@@ -1,0 +1,1 @@
+// Namespaces that first-commit files import but that hold none of the types they use.
