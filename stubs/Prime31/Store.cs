@@ -16,6 +16,8 @@ namespace Prime31
             paid = false;
             failure = "Unable to buy item (response: 3:Billing Unavailable)";
             GoogleIABManager.Reset();
+            EtceteraAndroid.Reset();
+            EtceteraAndroidManager.Reset();
         }
     }
 }

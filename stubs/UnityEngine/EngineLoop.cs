@@ -65,6 +65,7 @@ namespace UnityEngine
             DG.Tweening.DOTween.Clear();
             Zenject.ProjectContext.Reset();
             Prime31.Store.Reset();
+            Server.GameServer.Reset();
             EngineStatics.Reset();
         }
 
@@ -189,9 +190,9 @@ namespace UnityEngine
                 bool active = go.activeInHierarchy;
                 foreach (Transform child in go.transform.children.ToArray())
                     DestroyNow(child.gameObject);
+                go.transform.parent?.children.Remove(go.transform);
                 foreach (Component c in go.components.ToArray())
                     DestroyComponent(c, active);
-                go.transform.parent?.children.Remove(go.transform);
                 go.isDestroyed = true;
                 Objects.Remove(go);
             }

@@ -3,6 +3,7 @@ using System;
 
 namespace UnityEngine
 {
+    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]
     public class HeaderAttribute : PropertyAttribute
     {
         public readonly string header;

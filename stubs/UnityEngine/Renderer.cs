@@ -20,6 +20,8 @@ namespace UnityEngine
 
         public int sortingOrder { get; set; }
 
+        public int lightmapIndex { get; set; } = -1;
+
         public Material sharedMaterial
         {
             get => _materials.Length > 0 ? _materials[0] : null;

@@ -44,6 +44,12 @@ namespace Zenject
             return Bind<TContract>().FromInstance(instance);
         }
 
+        public ConcreteIdBinderGeneric<TFactory> BindFactory<TValue, TFactory>() => Bind<TFactory>().AsCached();
+
+        public ConcreteIdBinderGeneric<TFactory> BindFactory<TParam1, TValue, TFactory>() => Bind<TFactory>().AsCached();
+
+        public ConcreteIdBinderGeneric<TFactory> BindFactory<TParam1, TParam2, TValue, TFactory>() => Bind<TFactory>().AsCached();
+
         public ConcreteIdBinderGeneric<object> BindInterfacesTo<T>() => Bind<object>(typeof(T).GetInterfaces()).To(typeof(T));
 
         public ConcreteIdBinderGeneric<object> BindInterfacesAndSelfTo<T>()

@@ -1059,7 +1059,7 @@ namespace Zaltanix.Zombies.Systems.Rooms
 				_roomImprovementsWarehouse.ResolveReferences(improvement.Id);
 				_roomsWarehouse.ResolveReferences(room.Id);
 
-				_messageBus.Notify(new RoomImprovementBuildInstantlyEvent(room, improvement, reply.errorCode));
+				_messageBus.Notify(new RoomImprovementBuildInstantlyEvent(room, improvement, improvement.Level));
 			}, (reply) =>
 			{
 				_messageBus.Notify(new RoomImprovementOperationFailedEvent(room, improvement, reply.errorCode));

@@ -1,6 +1,55 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using Zaltanix.Zombies.UI.Animations;
+using Zaltanix.Zombies.UI.Menus.Arenas;
+using Zaltanix.Zombies.UI.Menus.Offer;
+using Zaltanix.Zombies.UI.Widgets;
+using Zaltanix.Zombies.UI.Widgets.Buttons;
+using Zaltanix.Zombies.UI.Widgets.Notifications;
+using Zaltanix.Zombies.Utils;
+using Zaltanix.Zombies.Views.Arenas;
+using Zaltanix.Zombies.Views.CombatLog;
+using Zaltanix.Zombies.Views.Factions;
 using DoozyUI;
 using UnityEngine;
+using UnityEngine.UI;
+using Zaltanix.Assets.Zaltanix.Zombies.Utils.Behaviours.Images;
+using Zaltanix.Core.Game.Utils.Pools;
+using Zaltanix.Zombies.Behaviours;
+using Zaltanix.Zombies.Controllers.BaseCamps;
+using Zaltanix.Zombies.Controllers.Rooms;
+using Zaltanix.Zombies.Controllers.Rooms.Improvements;
+using Zaltanix.Zombies.Controllers.Rooms.Sectors;
+using Zaltanix.Zombies.Controllers.Skills;
+using Zaltanix.Zombies.Utils.Behaviours.Rooms;
+using Zaltanix.Zombies.Utils.Input;
+using Zaltanix.Zombies.Views.BaseCamps;
+using Zaltanix.Zombies.Views.Rooms;
+using Zaltanix.Zombies.Views.Rooms.Improvements;
+using Zaltanix.Zombies.Views.Rooms.Sectors;
+using Zaltanix.Zombies.Views.Skills;
+using Zaltanix.Zombies.Controllers.Battle;
+using Zaltanix.Zombies.Controllers.Characters;
+using Zaltanix.Zombies.Gameplay;
+using Zaltanix.Zombies.Gameplay.AreaOfEffect;
+using Zaltanix.Zombies.Gameplay.Effects;
+using Zaltanix.Zombies.Gameplay.Explosions;
+using Zaltanix.Zombies.Gameplay.Items.Weapons;
+using Zaltanix.Zombies.Gameplay.Skills;
+using Zaltanix.Zombies.Gameplay.Stats;
+using Zaltanix.Zombies.Gameplay.StatusEffects;
+using Zaltanix.Zombies.Systems;
+using Zaltanix.Zombies.Utils.Behaviours;
+using Zaltanix.Zombies.Utils.Behaviours.Particles;
+using Zaltanix.Zombies.Utils.Data;
+using Zaltanix.Zombies.Utils.Localization;
+using Zaltanix.Zombies.Views.Characters;
+using Zaltanix.Zombies.Views.Combat;
+using Zaltanix.Zombies.Views.Weapons;
 using Zaltanix.Zombies.Installers;
 using Zaltanix.Zombies.UI.Menus;
 using zaltanix.inapp;
@@ -41,6 +90,7 @@ namespace Zaltanix.Zombies
             CreateCombat();
             CreateBaseCamp();
             CreateMenus();
+            CreateRooms();
 
             var tasks = Add<TaskManager>("Tasks");
             tasks.tasks.Add(Add<TaskSetSceneContext>("TaskSetSceneContext"));
@@ -52,10 +102,214 @@ namespace Zaltanix.Zombies
 
         private void CreateCombat()
         {
+            var installer = _scene.GetComponentInChildren<CombatInstaller>(true);
+
+            installer.bullets = Add<PoolByType>("Bullets");
+            var bullet = Prefab<Bullet>("Bullet");
+            bullet.gameObject.AddComponent<BoxCollider>();
+            bullet.gameObject.AddComponent<Rigidbody>();
+            foreach (string type in new[] { "Bullet", "Cannon", "Grenade" })
+                installer.bullets.Add(type, bullet);
+
+            installer.oneShotFXSystem = Add<OneShotFXSystem>("OneShotFXSystem");
+            var fxPool = installer.oneShotFXSystem.pool = installer.oneShotFXSystem.gameObject.AddComponent<PoolByType>();
+            var fx = Prefab<ParticleSystem>("FX").gameObject.AddComponent<OneShotFx>();
+            foreach (string type in new[] { "FX_Hit", "FX_Heal", "FX_BuildRoom", "FX_CharacterLevelUp", "FX_GrenadeLauncherShoot", "FX_AutomaticMachineGunShoot", "FX_CanonMachineShoot", "FX_DestroyWarehouseMaterials", "FX_SurpriseBox" })
+                fxPool.Add(type, fx);
+            var burn = Prefab<ParticleSystem>("FX_Burn");
+            var burnSettings = burn.main;
+            burnSettings.loop = true;
+            fxPool.Add("FX_Burn", burn.gameObject.AddComponent<OneShotFx>());
+            var travel = Prefab<ParticleSystem>("FX_Travel").gameObject.AddComponent<TravelParticle>();
+            travel.duration = 1f;
+            fxPool.Add("FX_Travel", travel);
+            Prefab<OneShotParticle>("Sparks");
+
+            installer.battleEntityInfoController = Add<BattleEntityInfoController>("BattleEntityInfo");
+            installer.battleEntityInfoController.prefab = Prefab<BattleEntityInfoView>("HealthBar");
+
+            CharacterPrefab("Character");
+            CharacterPrefab("Terminator").gameObject.AddComponent<TerminatorSkillPerformer>();
+            var flamer = CharacterPrefab("Flamer").gameObject;
+            flamer.AddComponent<ContinuousAttackPerformer>();
+            flamer.AddComponent<ReducedMovementOneShotApplier>();
+            var rapper = CharacterPrefab("WhiteRapper");
+            rapper.gameObject.AddComponent<WhiteRapperSkillPerformer>();
+            var radio = Tracking<RadioView>("Radio", rapper.transform);
+            Tracking<BoostAreaOfEffect>("Movement", radio.transform).stat = CharacterStats.EStat.MovementSpeed;
+            Tracking<BoostAreaOfEffect>("Damage", radio.transform).stat = CharacterStats.EStat.Damage;
+
+            var damage = Tracking<DamageAreaOfEffect>("DamageArea", _prefabs);
+            damage.fxOnTarget = "FX_Burn";
+            damage.stackableEffect = true;
+            var boost = Tracking<BoostAreaOfEffect>("BoostArea", _prefabs);
+            boost.stat = CharacterStats.EStat.MovementSpeed;
+            boost.boostFactor = 0.5f;
+            Tracking<StatusAreaOfEffect>("StatusArea", _prefabs).affectsOwner = false;
+            var explosion = Tracking<Explosion>("Explosion", _prefabs);
+            explosion.duration = 0.5f;
+            explosion.gameObject.AddComponent<DealDamageEffectApplier>().amount = 30f;
+            var healing = Tracking<Explosion>("HealingExplosion", _prefabs);
+            healing.duration = 0.5f;
+            var heal = healing.gameObject.AddComponent<HealDamageEffectApplier>();
+            heal.amount = 20f;
+            heal.fxOnTargetName = "FX_Heal";
+
+            var tint = Prefab<MeshRenderer>("Tint").gameObject.AddComponent<MaterialColor>();
+            tint.materialMode = MaterialColor.EMaterialMode.Single;
+            Tracking<Image>("Frame", tint.transform).gameObject.AddComponent<ColorableImage>();
+            var particles = Tracking<ParticleSystem>("Particles", tint.transform).gameObject;
+            particles.AddComponent<ParticleMainColor>();
+            particles.AddComponent<ParticleOverLifetimeColor>();
+
+            var props = Prefab<MovableStatic>("Props");
+            Tracking<MeshRenderer>("Crate", props.transform);
+            Tracking<MeshRenderer>("Barrel", props.transform);
+        }
+
+        private CharacterView CharacterPrefab(string name)
+        {
+            var view = Prefab<CharacterView>(name);
+            var locomotion = view.gameObject.AddComponent<Locomotion>();
+            locomotion.character = view.gameObject.AddComponent<CharacterController>();
+            locomotion.body = view.gameObject.AddComponent<Rigidbody>();
+            locomotion.arrivalDistance = 0.1f;
+            locomotion.turnSpeed = 10f;
+            locomotion.warmupDistance = locomotion.cooldownDistance = 0.5f;
+            locomotion.warmupSpeedCurve = AnimationCurve.Linear(0f, 0.5f, 1f, 1f);
+            locomotion.cooldownSpeedCurve = AnimationCurve.Linear(0f, 1f, 1f, 0.5f);
+            foreach (var type in new[] { typeof(MovementController), typeof(CharacterStats), typeof(AIEntityController), typeof(StatusEffectLogic), typeof(Health), typeof(ReducedMovementTimedApplier) })
+                view.gameObject.AddComponent(type);
+            return view;
+        }
+
+        // A child of a prefab; the area and explosion behaviours get the trigger they track targets with.
+        private static T Tracking<T>(string name, Transform parent) where T : Component
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent, false);
+            if (typeof(AreaOfEffect).IsAssignableFrom(typeof(T)) || typeof(T) == typeof(Explosion))
+            {
+                go.AddComponent<SphereCollider>();
+                go.AddComponent<TargetTracker>();
+            }
+
+            return go.AddComponent<T>();
         }
 
         private void CreateBaseCamp()
         {
+            var camera = Add<Camera>("Main Camera");
+            camera.gameObject.tag = "MainCamera";
+            camera.orthographic = true;
+            camera.orthographicSize = 16f;
+            camera.transform.position = new Vector3(24f, 14f, -20f);
+
+            var sector = new Vector2(4f, 3.5f);
+            var baseCamp = Add<BaseCampController>("BaseCamp");
+            baseCamp.view = baseCamp.gameObject.AddComponent<BaseCampView>();
+            baseCamp.view.mouseToGrid = Tracking<MouseToGrid>("Grid", baseCamp.transform);
+            baseCamp.view.mouseToGrid.cellWidth = sector.x;
+            baseCamp.view.mouseToGrid.cellHeight = sector.y;
+            baseCamp.undergroundTile = Prefab<MeshRenderer>("UndergroundTile").gameObject;
+
+            var rooms = Add<RoomController>("RoomController");
+            rooms.SectorDimensions = sector;
+            rooms.ColliderZOffset = -1f;
+            var frames = Add<RoomFramesController>("RoomFramesController");
+            foreach (var room in new[] { ("headquarters", typeof(HeadquartersView)), ("junkyard", typeof(JunkyardView)), ("orchard", typeof(OrchardView)), ("machinegun_room", typeof(MachineGunRoomView)), ("builder_guild", typeof(RoomView)) })
+            {
+                var view = (RoomView)Prefab<MovableStatic>(room.Item1).gameObject.AddComponent(room.Item2);
+                view.gameObject.AddComponent<SnappedDragOverGrid>();
+                view.mouseToGrid = Tracking<MouseToGrid>("Grid", view.transform);
+                view.mouseToGrid.transform.localPosition = new Vector3(-sector.x / 2, 0f, -1f);
+                view.inputPlane = view.mouseToGrid.gameObject.AddComponent<InputPlane>();
+                view.RoomObstacleLogic = view.gameObject.AddComponent<RoomObstaclesLogic>();
+                Tracking<MeshRenderer>("Mesh", view.transform);
+                if (room.Item2 == typeof(JunkyardView))
+                    view.gameObject.AddComponent<ResourcesProduction>();
+                if (room.Item2 == typeof(OrchardView))
+                    view.gameObject.AddComponent<ResourcesCombinedProduction>();
+                view.gameObject.AddComponent<RoomFramesLogic>().Frames.Add(Tracking<MeshFilter>("Frame", view.transform));
+                frames.RoomFramesByTypeList.Add(new RoomFramesController.RoomFramesByType { RoomType = room.Item1, RoomFilters = Enumerable.Range(0, 3).Select(level => new RoomFramesController.MeshFilterListWrapper { MeshFilters = new List<MeshFilter> { Frame(room.Item1 + "_" + level, frames.transform) } }).ToList() });
+                rooms.pools.Add(PoolNode(room.Item1, view));
+            }
+
+            var improvements = Add<RoomImprovementsController>("RoomImprovementsController");
+            foreach (var improvement in new[] { ("materialCrate", typeof(MaterialCrateImprovementView)), ("fakeCrate", typeof(FakeCrateImprovementView)), ("cannon", typeof(CannonImprovementView)), ("machinegun", typeof(MachinegunImprovementView)), ("grenade_launcher", typeof(GrenadeLauncherImprovementView)), ("flame_thrower", typeof(FlameThrowerImprovementView)), ("trap", typeof(TrapImprovementView)), ("barbed_wire", typeof(BarbedWireImprovementView)), ("workbench", typeof(RoomImprovementView)) })
+            {
+                var view = Prefab<SnappedDragOverGrid>(improvement.Item1).gameObject;
+                foreach (var part in new[] { improvement.Item2, typeof(Health), typeof(StatusEffectLogic), typeof(AIEntityController), typeof(SightLogic), typeof(Weapon) })
+                    view.AddComponent(part);
+                if (improvement.Item2 == typeof(FlameThrowerImprovementView))
+                    view.AddComponent<SplashAreaAttackPerformer>();
+                if (improvement.Item2 == typeof(TrapImprovementView) || improvement.Item2 == typeof(BarbedWireImprovementView))
+                {
+                    Tracking<DamageAreaOfEffect>("DamageArea", view.transform);
+                    Tracking<StatusAreaOfEffect>("StatusArea", view.transform);
+                }
+
+                improvements.pools.Add(PoolNode(improvement.Item1, view.transform));
+            }
+
+            Add<SectorController>("SectorController").prefab = Prefab<SectorView>("Sector").gameObject;
+            Add<RoomBuildingInfoController>("RoomBuildingInfoController").prefab = Prefab<RoomBuildingInfoView>("BuildingInfo").gameObject;
+            var editor = Prefab<RoomEditorView>("RoomEditor");
+            editor.cellWidth = sector.x;
+            editor.cellHeight = sector.y;
+            Add<RoomEditorController>("RoomEditorController").prefab = editor.gameObject;
+            var builder = Add<RoomBuilderController>("RoomBuilderController");
+            builder.view = Tracking<RoomBuilderView>("RoomBuilder", builder.transform);
+            builder.view.cellWidth = sector.x;
+            builder.view.cellHeight = sector.y;
+            builder.view.gameObject.SetActive(false);
+            var overlay = Add<RoomInfoOverlayController>("RoomInfoOverlayController");
+            overlay.view = Tracking<RoomInfoOverlayView>("RoomInfoOverlay", overlay.transform);
+            overlay.view.gameObject.SetActive(false);
+            Add<RoomGadgetsSectorController>("RoomGadgetsSectorController").prefab = Prefab<MeshRenderer>("GadgetSector").gameObject;
+            Add<RoomImprovementsEditorController>("RoomImprovementsEditorController");
+            Add<SkillController>("SkillController").prefab = Prefab<SkillView>("Skill").gameObject;
+            Add<RoomImprovementViewController>("RoomImprovementViewController").prefab = Prefab<RoomImprovementWidgetView>("ImprovementWidget").gameObject;
+            var colors = Add<ColorLibrary>("ColorLibrary");
+            colors.keys.Add("enemy_damage");
+            colors.colors.Add(Color.red);
+            Pool("number_displayer", Prefab<NumberDisplayer>("NumberDisplayer").gameObject);
+            var overlayAsset = Prefab<MeshRenderer>("Overlay");
+            foreach (string pool in new[] { "greenOverlayPool", "redOverlayPool", "RoomBuildingAssetPool" })
+            {
+                var byType = Add<PoolByType>(pool);
+                foreach (string size in new[] { "orchard", "1x2", "2x2", "3x2" })
+                    byType.Add(size, overlayAsset);
+            }
+
+            Add<PoolByType>("exteriorWallHorizontalPool");
+            Add<PoolByType>("exteriorWallVerticalPool");
+
+            var widget = Add<ImprovementsWidget>("ImprovementsWidget");
+            var info = Tracking<ImprovementInfoWidget>("ImprovementInfo", widget.transform);
+            Button(info, "UpgradeButton", info.OnUpgradeButtonClick);
+            Set(widget, "_improvementInfoWidget", info);
+            Set(widget, "_noImprovementsLabel", Tracking<LocalizedLabel>("NoImprovements", widget.transform));
+            Button(widget, "EditButton", widget.OnRoomEditButtonClick);
+            var edit = AddMenu<EditImprovementsMenu>("UI_EditImprovementsMenu");
+            Button(edit, "SaveButton", edit.OnSaveChangesButtonClicked);
+            Button(edit, "CancelButton", edit.OnCancelChangesButtonClicked);
+            edit.transform.Find("_rotateButtonTransform").gameObject.AddComponent<Button>().onClick.AddListener(edit.OnRotateButtonClick);
+            AddMenu<GameplayMenu>("UI_GameplayMenu");
+        }
+
+        private Zaltanix.Frameworks.MVC.PoolByTypeNode PoolNode(string type, Component prefab)
+        {
+            var pool = Add<Zaltanix.Frameworks.MVC.GenericPooledController>(type + "Pool");
+            pool.prefab = prefab.gameObject;
+            return new Zaltanix.Frameworks.MVC.PoolByTypeNode { Type = type, Pool = pool };
+        }
+
+        private static MeshFilter Frame(string name, Transform parent)
+        {
+            var frame = Tracking<MeshFilter>(name, parent);
+            frame.sharedMesh = new Mesh { name = name };
+            return frame;
         }
 
         private void CreateMenus()
@@ -65,6 +319,164 @@ namespace Zaltanix.Zombies
             element.OnInAnimationsStart.AddListener(confirmation.OnInAnimationStart);
             element.OnOutAnimationsStart.AddListener(confirmation.OnOutAnimationStart);
             confirmation.AcceptButton.onClick.AddListener(confirmation.OnAcceptButtonClick);
+            Set(confirmation, "_cancelButton", Button(confirmation, "CancelButton", confirmation.OnCancelButtonClick).gameObject);
+
+            _scene.GetComponentInChildren<SceneContext>(true).ScriptableObjectInstallers.Add(ScriptableObject.CreateInstance<GachaPrizeSettingsInstaller>());
+            var installer = _scene.GetComponentInChildren<MenusInstaller>(true);
+            installer.mainCamera = Add<CameraBoxedZoom>("MainCamera");
+            installer.uiCamera = Add<Camera>("UICamera");
+            installer.snapshotCamera = Add<SnapshotCamera>("SnapshotCamera");
+            installer.ownChatMessages = Pool("OwnChatMessages", ChatMessagePrefab("OwnChatMessage"));
+            installer.otherChatMessages = Pool("OtherChatMessages", ChatMessagePrefab("OtherChatMessage"));
+            installer.colorToggles = Pool("ColorToggles", Prefab<ColorToggleWidget>("ColorToggle").gameObject);
+            var arenaView = new GameObject("ArenaView", typeof(RectTransform));
+            arenaView.transform.SetParent(_prefabs, false);
+            installer.arenaViews = Pool("ArenaViews", arenaView.AddComponent<ArenaUIView>().gameObject);
+            installer.combatLogEntries = Pool("CombatLogEntries", Prefab<CombatLogEntryView>("CombatLogEntry").gameObject);
+
+            AddMenu<LoadingPopup>("UI_LoadingPopup");
+            AddMenu<BaseCampMenu>("UI_BaseCampMenu");
+            var build = AddMenu<BuildMenu>("UI_BuildMenu");
+            Button(build, "CloseButton", build.OnCloseButtonClicked);
+            var quests = AddMenu<QuestGroupMenu>("UI_QuestMenu");
+            Button(quests, "CloseButton", quests.OnCloseButtonClicked);
+            var ranking = AddMenu<RankingMenu>("UI_RankingMenu");
+            Button(ranking, "CloseButton", ranking.OnCloseButtonClicked);
+            var factions = AddMenu<FactionsMenu>("UI_Factions");
+            Button(factions, "CreateButton", factions.OnCreateFactionButtonClicked);
+            Button(factions, "CloseButton", factions.OnCloseButtonClicked);
+            var ownFaction = AddMenu<OwnFactionMenu>("UI_OwnFactionMenu");
+            Button(ownFaction, "CloseButton", ownFaction.OnCloseButtonClicked);
+
+            var squad = AddMenu<SquadMenu>("UI_SquadMenu");
+            Button(squad, "CloseButton", squad.OnCloseButtonClicked);
+            var info = squad.characterInfo = Tracking<CharacterInfoWidget>("CharacterInfo", squad.transform);
+            Set(info, "_characterSpecFields", new[] { "Hp", "Damage", "Dps", "AttackDuration" }.Select(n => Tracking<SpecField>(n, info.transform)).ToArray());
+            var upgrade = Tracking<PriceButton>("UpgradeButton", info.transform);
+            upgrade.button.onClick.AddListener(info.OnUpgradeButtonClick);
+            Set(info, "_upgradeButton", upgrade);
+            Set(info, "_getMoreButton", Button(info, "GetMoreButton", info.OnGetMoreButtonClick));
+            info.characterProgressView = Tracking<CharacterProgressView>("Progress", info.transform);
+
+            var shop = AddMenu<ShopMenu>("UI_ShopMenu");
+            Button(shop, "CloseButton", shop.OnCloseButtonClicked);
+            shop.charactersGroup = Tracking<ShopGroup>("Characters", shop.transform);
+            Set(shop.charactersGroup, "_nameLabel", Tracking<LocalizedLabel>("Title", shop.charactersGroup.transform));
+            var item = shop.characterItemPrefab = Prefab<ShopCharacterItem>("ShopCharacterItem");
+            var price = Tracking<PriceButton>("PriceButton", item.transform);
+            price.button.onClick.AddListener(item.OnPriceButtonClick);
+            Set(item, "_priceButton", price);
+            Set(item, "_levelProgressWidget", Tracking<LevelProgressWidget>("Progress", item.transform));
+            var sale = shop.saleButton = Tracking<SaleButton>("Sale", shop.transform);
+            sale.gameObject.AddComponent<Button>().onClick.AddListener(sale.OnClicked);
+            Set(sale, "_titleLabel", Tracking<LocalizedLabel>("Title", sale.transform));
+            Set(sale, "_descriptionLabel", Tracking<LocalizedLabel>("Description", sale.transform));
+
+            var createFaction = AddMenu<CreateFactionMenu>("UI_CreateFactionMenu");
+            Button(createFaction, "CreateButton", createFaction.OnCreateFactionButtonClicked);
+            Button(createFaction, "CloseButton", createFaction.OnCloseButtonClicked);
+            Set(createFaction, "_colors", new[] { Color.red, Color.green, Color.blue });
+            Set(createFaction, "_baseScroller", Tracking<FactionShieldEnhancedScroller>("Bases", createFaction.transform));
+            Set(createFaction, "_insigniaScroller", Tracking<FactionShieldEnhancedScroller>("Insignias", createFaction.transform));
+            Set(createFaction, "_shieldWidget", Tracking<FactionCellView>("Shield", createFaction.transform));
+
+            var combatLog = AddMenu<CombatLogMenu>("UI_CombatLogMenu");
+            Button(combatLog, "CloseButton", combatLog.OnCloseButtonClick);
+            Set(combatLog, "_defenseTab", Button(combatLog, "DefenseTab", combatLog.OnDefenseTabClick).gameObject.AddComponent<TabButton>());
+            Set(combatLog, "_attackTab", Button(combatLog, "AttackTab", combatLog.OnAttackTabClick).gameObject.AddComponent<TabButton>());
+
+            var arenas = AddMenu<ArenasMenu>("UI_ArenasMenu");
+            arenas.scrollRect.content = new GameObject("Content", typeof(RectTransform)).transform as RectTransform;
+            arenas.scrollRect.content.SetParent(arenas.scrollRect.transform, false);
+
+            var offer = AddMenu<NewOfferMenu>("UI_NewOfferMenu");
+            Button(offer, "BuyButton", offer.OnBuyCallback);
+            Button(offer, "CloseButton", offer.OnCloseCallback);
+
+            var nickname = AddMenu<NicknameMenu>("UI_Nickname_Popup");
+            Button(nickname, "AcceptButton", nickname.OnAcceptButtonClicked);
+            Button(nickname, "CancelButton", nickname.OnCancelButtonClicked);
+
+            _scene.GetComponentInChildren<DIEventSystemInstaller>(true).gameObject.AddComponent<EventSystem>();
+            var chat = AddMenu<ChatMenu>("UI_ChatMenu");
+            chat.chatMessagesLimit = 20;
+            chat.ChatInput.onEndEdit.AddListener(chat.OnInputEditionFinished);
+            Button(chat, "CloseButton", chat.OnCloseButtonClicked);
+            Set(chat, "_tabGeneral", Button(chat, "GeneralTab", chat.OnGeneralTabSelected).gameObject.AddComponent<TabButton>());
+            Set(chat, "_tabFaction", Button(chat, "FactionTab", chat.OnFactionTabSelected).gameObject.AddComponent<TabButton>());
+
+            var gacha = AddMenu<GachaPrizeMenu>("UI_GachaPrizeMenu");
+            foreach (Animator chest in new[] { gacha.pvpChestAnimator, gacha.pveChestAnimator, gacha.pack5ChestAnimator, gacha.pack10ChestAnimator, gacha.pack20ChestAnimator })
+                chest.gameObject.AddComponent<GachaBoxEffects>();
+            foreach (Animator card in new[] { gacha.pvpCardAnimator, gacha.pveCardAnimator, gacha.pack5CardAnimator, gacha.pack10CardAnimator, gacha.pack20CardAnimator })
+                card.gameObject.AddComponent<GachaCardEffects>();
+            gacha.characterPrizeWidget = AddMenu<CharacterPrizeWidget>("UI_CharacterPrizeWidget");
+            gacha.resourcePrizeWidget = AddMenu<ResourcePrizeWidget>("UI_ResourcePrizeWidget");
+            Set(gacha, "_gachaPrizeBackgroundMenu", AddMenu<GachaPrizeBackgroundMenu>("UI_GachaPrizeBackgroundMenu"));
+
+            var forceUpdate = Add<ForceUpdateMenu>("ForceUpdateMenu");
+            Button(forceUpdate, "UpdateButton", forceUpdate.OnUpdateButtonClick);
+
+            var main = AddMenu<MainMenu>("UI_MainMenu");
+            Set(main, "_clanButton", Button(main, "ClanButton", main.OnFactionsMenuButtonClicked).gameObject);
+            Set(main, "_arenaButton", Button(main, "ArenaButton", main.OnArenasMenuButtonClicked).gameObject);
+            Set(main, "_editButton", Button(main, "EditButton", main.OnEditModeButtonClicked).gameObject);
+            Set(main, "_shopButton", Button(main, "ShopButton", main.OnShopMenuButtonClicked).gameObject);
+            Set(main, "_buildButton", Button(main, "BuildButton", main.OnBuildButtonClicked).gameObject.AddComponent<BuildMenuButton>());
+            var squadButton = Button(main, "SquadButton", main.OnSquadButtonClicked).gameObject.AddComponent<SquadMenuButton>();
+            Set(squadButton, "_notificationCounterWidget", Tracking<NotificationCounterWidget>("Notification", squadButton.transform));
+            Set(main, "_squadButton", squadButton);
+            Button(main, "BattleLogButton", main.OnBattleLogButtonClicked);
+            Button(main, "QuestButton", main.OnQuestMenuButtonClicked);
+            Button(main, "RankingButton", main.OnRankingMenuClicked);
+            var welcome = Tracking<WelcomeSaleButton>("WelcomeSaleButton", main.transform);
+            welcome.gameObject.AddComponent<Button>().onClick.AddListener(welcome.OnClicked);
+            var slide = Tracking<InPositionAnimated>("Container", welcome.transform).gameObject.AddComponent<OutPositionAnimated>();
+            Set(slide, "_duration", 0.5f);
+            Set(slide, "_position", new Vector3(0f, -300f, 0f));
+            Set(welcome, "_container", slide.transform);
+            Set(main, "_welcomeSaleButton", welcome);
+            main.ContextualRoomWidget = Tracking<ContextualRoomWidget>("ContextualRoomWidget", main.transform);
+        }
+
+        private GameObject ChatMessagePrefab(string name)
+        {
+            var view = Prefab<ChatMessageView>(name);
+            view.timestampLabel = Tracking<FormattedLocalizedLabel>("Timestamp", view.transform);
+            return view.gameObject;
+        }
+
+        private ObjectPool Pool(string name, GameObject prefab)
+        {
+            var pool = Add<ObjectPool>(name);
+            pool.prefab = prefab;
+            return pool;
+        }
+
+        private static Button Button(Component parent, string name, UnityAction onClick)
+        {
+            var button = Tracking<Button>(name, parent.transform);
+            button.onClick.AddListener(onClick);
+            return button;
+        }
+
+        // A serialized field the scene would set, private in its class or a base class.
+        private static void Set(object target, string field, object value)
+        {
+            System.Type type = target.GetType();
+            while (type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public) == null)
+                type = type.BaseType;
+            type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        }
+
+        private void CreateRooms()
+        {
+            var installer = _scene.GetComponentInChildren<RoomsInstaller>(true);
+            installer.charactersController = Add<CharactersController>("CharactersController");
+            installer.charactersController.prefab = _prefabs.Find("Character").GetComponent<CharacterView>();
+            var finishRoom = AddMenu<FinishRoomPopup>("UI_FinishRoomPopup");
+            finishRoom.descriptionLabel = Tracking<FormattedLocalizedLabel>("Description", finishRoom.transform);
+            finishRoom.descriptionLabel.key = "UI_FINISH_ROOM_DESCRIPTION";
         }
 
         public static TextAsset LoadText(string fileName)

@@ -165,13 +165,13 @@ namespace Zaltanix.Zombies.UI.Menus
         public void OnGeneralTabSelected()
         {
             if (_tabGeneral == null) {
-                _analyticsProvider.SendEvent(new ErrorEvent("TabGeneral null reference", ErrorEvent.ESeverity.ERROR, "Tab General inside chat menu has lost it's reference"));
+                _analyticsProvider.SendEvent(new ErrorEvent("TabGeneral null reference", ErrorEvent.ESeverity.Error, "Tab General inside chat menu has lost it's reference"));
             } else {
                 _tabGeneral.Select();    
             }
             
             if (_tabFaction == null) {
-                _analyticsProvider.SendEvent(new ErrorEvent("TabFaction null reference", ErrorEvent.ESeverity.ERROR, "Tab Faction inside chat menu has lost it's reference"));
+                _analyticsProvider.SendEvent(new ErrorEvent("TabFaction null reference", ErrorEvent.ESeverity.Error, "Tab Faction inside chat menu has lost it's reference"));
             } else {
                 _tabFaction.Deselect();    
             }

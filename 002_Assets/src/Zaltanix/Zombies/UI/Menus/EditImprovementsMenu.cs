@@ -129,7 +129,7 @@ namespace Zaltanix.Zombies.UI.Menus
         {
             if(_improvementSelected != null)
             {
-                _improvementSelected.Rotate();
+                _improvementSelected.OnRotateButtonClick();
             }
             else
             {

@@ -1,9 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Zaltanix.Core.Game.AssetsProviders;
 
 namespace Zaltanix.Zombies.Utils.Data
 {
-    public class IconManager
+    public class IconManager : IAssetProvider
     {
         private readonly Dictionary<string, Sprite> _icons = new Dictionary<string, Sprite>();
 
@@ -17,6 +18,11 @@ namespace Zaltanix.Zombies.Utils.Data
             }
 
             return icon;
+        }
+
+        public T ProvideResourceByName<T>(string path) where T : Object
+        {
+            return Get(path) as T;
         }
 
         public Sprite GetGemPack(int amount)

@@ -300,6 +300,7 @@ namespace Zaltanix.Zombies.Views.Rooms
                 {
                     _roomImprovementsController.FreeView(RoomImprovementViews[i]);
                 }
+                RoomImprovementViews.Clear();
             }
             else
             {
@@ -385,7 +386,7 @@ namespace Zaltanix.Zombies.Views.Rooms
 
                 Vector3 newPos = Vector3.zero;
 
-                if (Model.Improvements[i].Type == RoomImprovement.EType.Walls)
+                if (Model.Improvements[i].Type == RoomImprovement.EImprovementType.Walls)
                 {
                     continue;
                 }

@@ -51,7 +51,7 @@ namespace Zaltanix.Zombies.Gameplay.StatusEffects
             RemainingTime -= UnityEngine.Time.deltaTime;
             if (RemainingTime <= 0)
             {
-                Remove(Target);
+                Remove(Target, Value);
             }
         }
 

@@ -1,3 +1,4 @@
+using DG.Tweening;
 using Zaltanix.Zombies.Model.Skills.Actions;
 using UnityEngine;
 
@@ -18,8 +19,25 @@ namespace Zaltanix.Zombies.Gameplay.Items.Weapons
         [HideInInspector]
         public float duration;
 
+        private float _readyTime;
+
         public void Attack(ITargeteable source, ITargeteable target, int damage)
         {
+            if (Time.time < _readyTime) return;
+            _readyTime = Time.time + duration + attackCooldown;
+
+            Sequence sequence = DOTween.Sequence();
+            for (int i = 0; i < damageIntervals; i++)
+            {
+                float t = damageSpeed.Evaluate(i / Mathf.Max(1f, damageIntervals - 1));
+                sequence.AppendCallback(() =>
+                {
+                    if (target.Health.IsAlive)
+                        target.Health.ApplyDamage(source, Mathf.Lerp(minDamage, maxDamage, t));
+                });
+                sequence.AppendInterval(duration / damageIntervals);
+            }
+            sequence.Play();
         }
     }
 }

@@ -597,7 +597,7 @@ namespace Zaltanix.Zombies.Views.Rooms.Improvements
             }
         }
 
-        private void OnRotateButtonClick()
+        public void OnRotateButtonClick()
         {
             switch (Model.Orientation)
             {

@@ -196,7 +196,7 @@ namespace Zaltanix.Zombies.Utils.Behaviours
             if (source == null)
             {
                 ErrorEvent errorEvent = new ErrorEvent("HEALTH_SOURCE_MISSING",
-                    ErrorEvent.ESeverity.ERROR,
+                    ErrorEvent.ESeverity.Error,
                     $"Source of damage to {this} is missing. Ignoring damage.");
                 _analyticsProvider.SendEvent(errorEvent);
                 return 0;

@@ -109,6 +109,11 @@ namespace Zaltanix.Zombies.Utils.Behaviours {
 			animator.SetFloat("Speed", 0);
 		}
 
+		public void SetCurrentMovementSpeed(float speed)
+		{
+			movementSpeed = speed;
+		}
+
 		protected void MoveWithWarmupTowards(Vector3 position)
 		{
 			float warmupDistanceLeft = Vector3.Distance(_warmupPoint, body.position);

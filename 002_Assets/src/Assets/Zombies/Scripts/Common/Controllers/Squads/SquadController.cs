@@ -39,4 +39,8 @@ namespace Zaltanix.Zombies.Controllers.Squads
             pivotIndex = -1;
         }
     }
+
+    public class SquadController
+    {
+    }
 }

@@ -20,7 +20,7 @@ namespace Zaltanix.Zombies.Utils.Behaviours.Particles
             isPlaying = true;
             
             // If the duration is 0, we will use the one described at the particle system
-            if(Math.Abs(duration) < 0.001f)
+            if(System.Math.Abs(duration) < 0.001f)
                 realDuration = particles.main.duration;
             else
                 realDuration = duration;

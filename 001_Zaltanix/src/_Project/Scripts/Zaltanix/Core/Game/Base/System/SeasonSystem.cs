@@ -1,0 +1,6 @@
+namespace Zaltanix.Core.Game.Base.System
+{
+    public class SeasonSystem
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Zaltanix.Core.Game.Utils
+{
+    public interface ITimeProvider
+    {
+        int Time { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace zaltanix
+{
+    public static class ErrorCodes
+    {
+        public const int ClientVersionRequireUpdate = 426;
+    }
+}

@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Zaltanix.Frameworks.CombatLog.Systems
+{
+    public class CombatLogSystem : ICombatLogSystem
+    {
+        public List< CombatLogEntry > entries = new List< CombatLogEntry >();
+
+        public IEnumerable< CombatLogEntry > FindEntries( string context, EVictoryFilter victoryFilter, ETypeFilter typeFilter )
+        {
+            return entries.Where( e => e.type == typeFilter
+                                       && ( string.IsNullOrEmpty( context ) || e.context == context )
+                                       && ( victoryFilter == EVictoryFilter.None || e.victory == ( victoryFilter == EVictoryFilter.Victory ) ) )
+                          .OrderByDescending( e => e.time )
+                          .ToList();
+        }
+    }
+}

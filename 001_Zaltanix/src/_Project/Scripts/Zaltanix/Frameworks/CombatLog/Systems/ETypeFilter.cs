@@ -1,0 +1,8 @@
+namespace Zaltanix.Frameworks.CombatLog.Systems
+{
+    public enum ETypeFilter
+    {
+        Defense,
+        Attack
+    }
+}

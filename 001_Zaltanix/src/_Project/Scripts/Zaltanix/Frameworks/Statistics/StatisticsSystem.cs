@@ -1,0 +1,6 @@
+namespace Zaltanix.Frameworks.Statistics
+{
+    public class StatisticsSystem
+    {
+    }
+}

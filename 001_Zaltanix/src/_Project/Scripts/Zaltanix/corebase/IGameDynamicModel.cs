@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace zaltanix.corebase
+{
+    public interface IGameDynamicModel
+    {
+        IEnumerable< string > Sales { get; }
+    }
+}

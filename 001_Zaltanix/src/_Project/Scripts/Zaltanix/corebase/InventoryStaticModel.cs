@@ -1,0 +1,8 @@
+namespace zaltanix.corebase
+{
+    public class InventoryStaticModel
+    {
+        public string id;
+        public int slots;
+    }
+}

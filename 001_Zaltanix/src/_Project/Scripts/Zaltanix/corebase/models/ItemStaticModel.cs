@@ -1,0 +1,7 @@
+namespace zaltanix.corebase.models
+{
+    public class ItemStaticModel
+    {
+        public string id;
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using Server;
+
+namespace zaltanix.coreserver.calls
+{
+    public class CallBase
+    {
+        public int errorCode;
+
+        public void Call( Action< CallBase > onSuccess = null, Action< CallBase > onError = null )
+        {
+            GameServer.Send( this, () =>
+            {
+                errorCode = 0;
+                onSuccess?.Invoke( this );
+            }, code =>
+            {
+                errorCode = code;
+                onError?.Invoke( this );
+            } );
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace zaltanix.coreserver.calls.user
+{
+    public class CallUpdateNick : CallBase
+    {
+        public string nick;
+    }
+}

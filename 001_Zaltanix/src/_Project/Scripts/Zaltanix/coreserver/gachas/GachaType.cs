@@ -1,0 +1,8 @@
+namespace zaltanix.coreserver.gachas
+{
+    public enum GachaType
+    {
+        CHARACTER,
+        RESOURCE
+    }
+}

@@ -1,0 +1,6 @@
+namespace zaltanix.inapp
+{
+    public interface IInAppSystem
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace zaltanix.json
+{
+    public interface IJsonSystem
+    {
+        T DeserializeObject< T >( string json );
+    }
+}

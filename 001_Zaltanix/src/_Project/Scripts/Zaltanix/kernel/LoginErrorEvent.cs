@@ -1,0 +1,9 @@
+using Zaltanix.Messaging;
+
+namespace zaltanix.kernel
+{
+    public class LoginErrorEvent : IMessageBusEvent
+    {
+        public int errorCode;
+    }
+}

@@ -1,0 +1,7 @@
+namespace zaltanix.resources
+{
+    public class ResourceStaticModel
+    {
+        public string id;
+    }
+}

@@ -1,0 +1,106 @@
+using System;
+using System.Collections;
+using UnityEngine;
+using Zaltanix.Zombies.Gameplay;
+using Zaltanix.Zombies.Gameplay.Items.Weapons;
+using Zaltanix.Zombies.Model.Combat;
+using Zaltanix.Zombies.Model.Skills;
+using Zaltanix.Zombies.Model.Skills.Actions;
+using Zaltanix.Zombies.Utils.Data;
+using Zenject;
+
+namespace Zaltanix.Zombies.Behaviours
+{
+    public class AIEntityController : MonoBehaviour
+    {
+        [Inject(Id = "bullets")] private PoolByType _bullets;
+
+        public bool IsAttacking { get; private set; }
+        public bool CanAttack { get; set; } = true;
+
+        private ITargeteable _owner;
+        private ITargeteable _target;
+        private bool _isAttackEnabled;
+        private float _attackDuration;
+        private string _bulletDirectionTag;
+        private float _damage;
+        private Action<ITargeteable> _performAttack;
+        private Action _resumeAfterAttack;
+
+        public void Initialize(ITargeteable owner, SightLogic sightLogic)
+        {
+            _owner = owner;
+        }
+
+        public void EnableBehaviourTree()
+        {
+            _isAttackEnabled = true;
+        }
+
+        public void InitializeAttack(float attackDuration, float rangeOfAttack, bool attackAsCycle, int layerMask, string bulletDirectionTag, Faction faction, float damage, Action<ITargeteable> performAttack, Action resumeAfterAttack)
+        {
+            _attackDuration = attackDuration;
+            _bulletDirectionTag = bulletDirectionTag;
+            _damage = damage;
+            _performAttack = performAttack;
+            _resumeAfterAttack = resumeAfterAttack;
+        }
+
+        public void StartAttack(AIEntityController target)
+        {
+            if (!_isAttackEnabled || !CanAttack || IsAttacking)
+                return;
+
+            _target = target._owner;
+            StartCoroutine(Attack());
+        }
+
+        private IEnumerator Attack()
+        {
+            IsAttacking = true;
+            yield return new WaitForSeconds(_attackDuration);
+            IsAttacking = false;
+            if (CanAttack)
+                _performAttack(_target);
+            _resumeAfterAttack();
+        }
+
+        public void PerformAttack(ITargeteable target, float multiplier)
+        {
+            IAttackPerformer performer = GetComponentInChildren<IAttackPerformer>();
+            int damage = Mathf.FloorToInt(_damage * multiplier);
+            if (performer != null)
+                performer.Attack(_owner, target, damage);
+            else
+                target.Health.ApplyDamage(_owner, damage);
+        }
+
+        public void PerformAttackLegacy(ITargeteable target, float multiplier)
+        {
+            Bullet bullet = _bullets.Provide(_bulletDirectionTag).GetComponent<Bullet>();
+            bullet.Initialize();
+            bullet.FireToTarget(_owner, transform.position, target ?? _target, _damage * multiplier);
+        }
+
+        public void ToggleAttack(bool enabled)
+        {
+            _isAttackEnabled = enabled;
+            if (enabled)
+                return;
+
+            StopAllCoroutines();
+            IsAttacking = false;
+        }
+
+        public void OnDeath()
+        {
+            ToggleAttack(false);
+        }
+
+        public void StartSkill(int x, int y, bool roomTargeting)
+        {
+            if (CanAttack)
+                GetComponent<ISkillPerformer>().Perform();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using zaltanix.coreserver.calls;
+
+namespace Zaltanix.Zombies.Calls.RoomService.Calls
+{
+    public class CallCollect : CallBase
+    {
+        public string Id;
+        public int Time;
+    }
+}

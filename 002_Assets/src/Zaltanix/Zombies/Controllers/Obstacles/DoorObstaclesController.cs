@@ -1,0 +1,6 @@
+namespace Zaltanix.Zombies.Controllers.Obstacles
+{
+    public class DoorObstaclesController
+    {
+    }
+}

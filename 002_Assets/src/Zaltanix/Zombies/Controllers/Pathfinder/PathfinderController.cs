@@ -1,0 +1,6 @@
+namespace Zaltanix.Zombies.Controllers.Pathfinder
+{
+    public class PathfinderController
+    {
+    }
+}

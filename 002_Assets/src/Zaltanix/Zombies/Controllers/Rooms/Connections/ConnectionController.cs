@@ -1,0 +1,6 @@
+namespace Zaltanix.Zombies.Controllers.Rooms.Connections
+{
+    public class ConnectionController
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Zaltanix.Zombies.Gameplay.Items.Weapons
+{
+    public class Weapon : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Zaltanix.Zombies.Gameplay.StatusEffects
+{
+    public enum EStatusEffect
+    {
+        ReducedMovement
+    }
+}

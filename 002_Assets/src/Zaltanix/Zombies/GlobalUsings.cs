@@ -1,0 +1,1 @@
+global using CharacterDynamicModel = zaltanix.core.model.character.CharacterDynamicModel;

@@ -1,0 +1,6 @@
+namespace Zaltanix.Zombies
+{
+    public class Kernel
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Zaltanix.Zombies.Model.Combat.Damage
+{
+    public enum EAttackType
+    {
+        NONE,
+        MELEE,
+        RANGED,
+        TRAP
+    }
+}

@@ -1,0 +1,6 @@
+namespace Zaltanix.Zombies.Model.Combat
+{
+    public class Faction
+    {
+    }
+}

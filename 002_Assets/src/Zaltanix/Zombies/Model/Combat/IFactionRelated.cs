@@ -1,0 +1,7 @@
+namespace Zaltanix.Zombies.Model.Combat
+{
+    public interface IFactionRelated
+    {
+        Faction Faction { get; }
+    }
+}

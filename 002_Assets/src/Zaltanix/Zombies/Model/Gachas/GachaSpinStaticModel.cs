@@ -1,0 +1,6 @@
+namespace Zaltanix.Zombies.Model.Gachas
+{
+    public class GachaSpinStaticModel
+    {
+    }
+}

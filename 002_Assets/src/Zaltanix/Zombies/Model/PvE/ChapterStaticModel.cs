@@ -1,0 +1,7 @@
+namespace Zaltanix.Zombies.Model.PvE
+{
+    public class ChapterStaticModel
+    {
+        public int order;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Zaltanix.Zombies.Model.Rooms.Improvements
+{
+    public class DamageValue
+    {
+        public int Amount;
+    }
+}

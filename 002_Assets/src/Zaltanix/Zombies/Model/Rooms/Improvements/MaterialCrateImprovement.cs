@@ -1,0 +1,9 @@
+namespace Zaltanix.Zombies.Model.Rooms.Improvements
+{
+    public class MaterialCrateImprovement : RoomImprovement
+    {
+        public MaterialCrateImprovement(RoomImprovementStaticModel template, RoomImprovementDynamicModel data) : base(template, data)
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Zaltanix.Zombies.Model.Rooms
+{
+    public class Junkyard : RoomModel
+    {
+        public Junkyard(RoomStaticModel template, RoomDynamicModel data) : base(template, data)
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Zaltanix.Zombies.Model.Rooms
+{
+    public class Orchard : RoomModel
+    {
+        public Orchard(RoomStaticModel template, RoomDynamicModel data) : base(template, data)
+        {
+        }
+    }
+}

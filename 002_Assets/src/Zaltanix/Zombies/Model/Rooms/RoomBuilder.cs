@@ -1,0 +1,7 @@
+namespace Zaltanix.Zombies.Model.Rooms
+{
+    public class RoomBuilder
+    {
+        public RoomModel room;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Zaltanix.Zombies.Model.Skills.Actions
+{
+    public enum ETargeteableType
+    {
+        RoomImprovement,
+        Max
+    }
+}

@@ -1,0 +1,8 @@
+namespace Zaltanix.Zombies.Model.Squads
+{
+    public class SquadDynamicModel
+    {
+        public string id;
+        public string[] characterIds = new string[0];
+    }
+}

@@ -1,0 +1,7 @@
+namespace Zaltanix.Zombies.Settings
+{
+    public class ZombiesGameSettings
+    {
+        public string URL_GOOGLE_PLAY { get; } = "https://play.google.com/store/apps/details?id=com.zaltanix.zombies";
+    }
+}

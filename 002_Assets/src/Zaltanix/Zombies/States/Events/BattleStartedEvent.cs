@@ -1,0 +1,8 @@
+using Zaltanix.Messaging;
+
+namespace Zaltanix.Zombies.States.Events
+{
+    public class BattleStartedEvent : IMessageBusEvent
+    {
+    }
+}

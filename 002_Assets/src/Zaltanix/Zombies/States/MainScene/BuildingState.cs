@@ -1,0 +1,6 @@
+namespace Zaltanix.Zombies.States.MainScene
+{
+    public class BuildingState
+    {
+    }
+}

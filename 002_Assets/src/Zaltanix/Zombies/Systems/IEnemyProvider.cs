@@ -1,0 +1,6 @@
+namespace Zaltanix.Zombies.Systems
+{
+    public interface IEnemyProvider
+    {
+    }
+}

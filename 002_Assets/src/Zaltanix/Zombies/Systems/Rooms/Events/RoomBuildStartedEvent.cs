@@ -1,0 +1,17 @@
+using Zaltanix.Messaging;
+using Zaltanix.Zombies.Model.Rooms;
+
+namespace Zaltanix.Zombies.Systems.Rooms.Events
+{
+    public class RoomBuildStartedEvent : IMessageBusEvent
+    {
+        public RoomBuildStartedEvent(RoomModel room, int level)
+        {
+            Room = room;
+            Level = level;
+        }
+
+        public RoomModel Room { get; }
+        public int Level { get; }
+    }
+}

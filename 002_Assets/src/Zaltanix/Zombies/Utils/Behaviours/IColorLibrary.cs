@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Zaltanix.Zombies.Utils.Behaviours
+{
+    public interface IColorLibrary
+    {
+        Color GetAssociatedColor(string key);
+    }
+}

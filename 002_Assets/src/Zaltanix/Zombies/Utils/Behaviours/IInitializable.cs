@@ -1,0 +1,9 @@
+namespace Zaltanix.Zombies.Utils.Behaviours
+{
+    public interface IInitializable
+    {
+        bool IsInitialized { get; }
+
+        void Initialize();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Zaltanix.Zombies.Utils.Behaviours.Rooms
+{
+    public interface IClickable
+    {
+        void OnClick();
+    }
+}

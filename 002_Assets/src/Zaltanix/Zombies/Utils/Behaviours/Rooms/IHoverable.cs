@@ -1,0 +1,8 @@
+namespace Zaltanix.Zombies.Utils.Behaviours.Rooms
+{
+    public interface IHoverable
+    {
+        void OnHoverStart();
+        void OnHoverEnds();
+    }
+}

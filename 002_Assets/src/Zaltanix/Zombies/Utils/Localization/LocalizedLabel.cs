@@ -1,0 +1,22 @@
+using TMPro;
+using UnityEngine;
+
+namespace Zaltanix.Zombies.Utils.Localization
+{
+    public class LocalizedLabel : MonoBehaviour
+    {
+        public string key;
+        public LocalizationSystem.ECategory category;
+        public TextMeshProUGUI label;
+
+        public Color Color
+        {
+            set => label.color = value;
+        }
+
+        public void Localize(params object[] args)
+        {
+            label.text = args.Length == 0 ? key.Localize(category) : string.Format(key.Localize(category), args);
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Zaltanix.Zombies.Utils.Preferences
+{
+    public static class PlayerPrefs
+    {
+    }
+}

@@ -1,0 +1,570 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Zaltanix.Core.Game.Base.Warehouses;
+using Zaltanix.Core.Game.Utils.Pools;
+using Zaltanix.Game;
+using Zaltanix.Messaging;
+using Zaltanix.Zombies.Gameplay;
+using Zaltanix.Zombies.Gameplay.AreaOfEffect;
+using Zaltanix.Zombies.Gameplay.Explosions;
+using Zaltanix.Zombies.Gameplay.Items.Weapons;
+using Zaltanix.Zombies.Gameplay.Stats;
+using Zaltanix.Zombies.Gameplay.StatusEffects;
+using Zaltanix.Zombies.Model.Characters;
+using Zaltanix.Zombies.Model.Combat;
+using Zaltanix.Zombies.Model.Rooms;
+using Zaltanix.Zombies.Model.Skills;
+using Zaltanix.Zombies.Systems;
+using Zaltanix.Zombies.Utils.Behaviours;
+using Zaltanix.Zombies.Utils.Behaviours.Particles;
+using Zaltanix.Zombies.Utils.Data;
+using Zaltanix.Zombies.Views.Characters;
+using Zaltanix.Zombies.Views.Combat;
+using Zenject;
+using ColorableImage = Zaltanix.Assets.Zaltanix.Zombies.Utils.Behaviours.Images.ColorableImage;
+using CoreCharacter = zaltanix.core.model.character.Character;
+using CharacterDynamicModel = zaltanix.core.model.character.CharacterDynamicModel;
+using EStat = Zaltanix.Zombies.Gameplay.Stats.CharacterStats.EStat;
+
+namespace Zombies.Tests
+{
+    // Combat through the running game: prefabs are the start's templates, instantiated as the pools do; physics is
+    // not simulated, so the tests send the trigger messages Unity's physics would send.
+    public class CombatTests
+    {
+        private DiContainer _container;
+        private Faction _player;
+        private Faction _rival;
+        private readonly List<IMessageBusEvent> _events = new List<IMessageBusEvent>();
+
+        private void Start()
+        {
+            _container = Game.Start();
+            _player = _container.ResolveId<Faction>("player");
+            _rival = _container.ResolveId<Faction>("rival");
+            // The relationships TaskSetupFactions sets at startup.
+            var factions = _container.Resolve<FactionsSystem>();
+            factions.SetRelationship(_player, _rival, FactionsSystem.ERelationship.Enemy);
+            factions.SetRelationship(_rival, _player, FactionsSystem.ERelationship.Enemy);
+            factions.SetRelationship(_player, _player, FactionsSystem.ERelationship.Friend);
+            factions.SetRelationship(_rival, _rival, FactionsSystem.ERelationship.Friend);
+        }
+
+        private T Create<T>(string template, Transform parent = null) where T : Component
+        {
+            T prefab = Object.FindObjectsOfType<T>(true).First(c => c.name == template);
+            return _container.InstantiatePrefabForComponent<T>(prefab, parent);
+        }
+
+        // A character built as NewOfferMenu builds one (level 0), shown by a view of the given prefab.
+        private CharacterView Fighter(string prefab, string templateId, Faction faction, float x = 0f)
+        {
+            var templates = _container.Resolve<GameStaticModel>();
+            var data = new CharacterDynamicModel { id = templateId + "-" + faction.GetHashCode() + "-" + x };
+            var character = new Character(templates.GetCharacter(templateId), data, templates.GetLeveling(), new Dictionary<string, zaltanix.corebase.Inventory>()) { Faction = faction };
+            var view = Create<CharacterView>(prefab);
+            view.transform.position = new Vector3(x, 0f, 0f);
+            view.UpdateView(character);
+            return view;
+        }
+
+        private void Listen<T>(IMessageBus bus) where T : IMessageBusEvent => bus.Subscribe<T>(_events.Add);
+
+        private int Count<T>() => _events.OfType<T>().Count();
+
+        private static void Enter(Component area, CharacterView target) => area.SendMessage("OnTriggerEnter", target.GetComponent<Collider>());
+
+        private static void Leave(Component area, CharacterView target) => area.SendMessage("OnTriggerExit", target.GetComponent<Collider>());
+
+        private static float Speed(CharacterView view) => view.MovementController.Locomotion.movementSpeed;
+
+        [Fact]
+        public void C1_HealthTakesDamageAndHealsShowsItsBarAndPublishesEvents()
+        {
+            Start();
+            var hero = Fighter("Character", "terminator", _player);
+            var zombie = Fighter("Character", "white_rapper", _rival, 1f);
+            Listen<Health.DamagedEvent>(hero.Health.MessageBus);
+            Listen<Health.HealedEvent>(hero.Health.MessageBus);
+            var bar = Object.FindObjectsOfType<BattleEntityInfoView>(true).Single(b => b.Model != null && b.Model.Target == hero.transform);
+            var zombieBar = Object.FindObjectsOfType<BattleEntityInfoView>(true).Single(b => b.Model != null && b.Model.Target == zombie.transform);
+
+            Assert.Equal(100f, hero.Health.HealthPointsCapacity);
+            Assert.False(bar.gameObject.activeSelf);
+            Assert.Equal(Color.green, bar.bar.color);
+            Assert.Equal(Color.red, zombieBar.bar.color);
+
+            Assert.Equal(88f, hero.Health.ApplyDamage(zombie, 12f));
+            Assert.True(bar.gameObject.activeSelf);
+            Assert.Equal(93f, hero.Health.ApplyHeal(hero, 5f));
+            Assert.Equal(93f, hero.Model.HealthPoints);
+            Assert.Equal(12f, _events.OfType<Health.DamagedEvent>().Single().Damage);
+            Assert.Same(zombie, _events.OfType<Health.DamagedEvent>().Single().Source);
+            Assert.Equal(5f, _events.OfType<Health.HealedEvent>().Single().HealAmount);
+
+            Assert.Equal(0f, hero.Health.ApplyDamage(null, 12f));
+            Assert.Equal(93f, hero.Health.HealthPoints);
+            Assert.Equal(1, Game.Count("HEALTH_SOURCE_MISSING"));
+
+            hero.Health.Unbind();
+            Assert.False(bar.gameObject.activeSelf);
+            Assert.Equal(0f, hero.Health.HealthPoints);
+            Game.NoErrors();
+        }
+
+        [Fact]
+        public void C2_DamageZoneHurtsTargetsInsideEachCycleWithAnFxOnThem()
+        {
+            Start();
+            var owner = Fighter("Character", "terminator", _player);
+            var zombie = Fighter("Character", "white_rapper", _rival, 1f);
+            var zone = Create<DamageAreaOfEffect>("DamageArea", owner.transform);
+            zone.Duration = 1f;
+            zone.Cycles = 4;
+            zone.MinDamage = zone.MaxDamage = 5;
+            zone.DamageSpeed = AnimationCurve.Linear(0f, 1f, 1f, 1f);
+            zone.Initialize();
+            Listen<AreaOfEffect.EffectAppliedEvent>(_container.Resolve<IMessageBus>());
+            Listen<AreaOfEffect.TargetEnters>(_container.Resolve<IMessageBus>());
+
+            zone.Play();
+            Enter(zone, zombie);
+            Game.Frames(5);
+
+            Assert.Equal(75f, zombie.Health.HealthPoints);
+            Assert.NotNull(zombie.GetComponentInChildren<OneShotFx>());
+            Game.Frames(15);
+
+            Assert.False(zone.IsPlaying);
+            Assert.Equal(65f, zombie.Health.HealthPoints);
+            Assert.Equal(3, Count<AreaOfEffect.EffectAppliedEvent>());
+            Assert.Equal(1, Count<AreaOfEffect.TargetEnters>());
+            Assert.Null(zombie.GetComponentInChildren<OneShotFx>());
+            Game.NoErrors();
+        }
+
+        [Fact]
+        public void C3_BoostAuraStacksOnTheOwnerAndOnCharactersInRangeUntilItEnds()
+        {
+            Start();
+            var rapper = Fighter("Character", "white_rapper", _player);
+            var ally = Fighter("Character", "terminator", _player, 1f);
+            var aura = Create<BoostAreaOfEffect>("BoostArea", rapper.transform);
+            aura.Duration = 1f;
+            aura.Cycles = 2;
+
+            aura.Play();
+            Enter(aura, ally);
+            Assert.Equal(4.5f, Speed(rapper));
+            Assert.Equal(3f, Speed(ally));
+            Game.Frames(7);
+            Assert.Equal(3f, Speed(ally));
+
+            Game.Frames(8);
+            Assert.False(aura.IsPlaying);
+            Assert.Equal(3f, Speed(rapper));
+            Assert.Equal(2f, Speed(ally));
+            Game.NoErrors();
+        }
+
+        [Fact]
+        public void C4_StatusZoneStunsAWalkingCharacterUntilItLeaves()
+        {
+            Start();
+            var zombie = Fighter("Character", "white_rapper", _rival);
+            var zone = Create<StatusAreaOfEffect>("StatusArea");
+            zone.Duration = 10f;
+            zone.Cycles = 1;
+            zone.Play();
+            zombie.MovementController.Locomotion.MoveTo(new Vector3(10f, 0f, 0f));
+            Game.Frames(3);
+            float x = zombie.Position.x;
+            Assert.True(x > 0f);
+
+            Enter(zone, zombie);
+            Game.Frames(3);
+            Assert.Equal(x, zombie.Position.x);
+
+            Leave(zone, zombie);
+            Game.Frames(3);
+            Assert.True(zombie.Position.x > x);
+            Game.NoErrors();
+        }
+
+        [Fact]
+        public void C5_LegacyAttackFiresABulletThatHitsItsEnemyAndGoesBackToThePool()
+        {
+            Start();
+            var shooter = Fighter("Character", "terminator", _player);
+            var zombie = Fighter("Character", "white_rapper", _rival, 6f);
+            shooter.AiController.InitializeAttack(1f, 8f, true, 0, "Bullet", _player, 15f, target => { }, () => { });
+
+            shooter.AiController.PerformAttackLegacy(zombie, 1f);
+            var bullet = Object.FindObjectsOfType<Bullet>().Single();
+            Game.Frames(1, 0.02f);
+            Assert.True(bullet.transform.position.x > 1f);
+
+            bullet.SendMessage("OnTriggerEnter", shooter.GetComponent<Collider>());
+            Assert.Equal(100f, shooter.Health.HealthPoints);
+            bullet.SendMessage("OnTriggerEnter", zombie.GetComponent<Collider>());
+            Assert.Equal(65f, zombie.Health.HealthPoints);
+            Game.Frames(12);
+            Assert.False(bullet.gameObject.activeSelf);
+            Game.NoErrors();
+        }
+
+        [Fact]
+        public void C6_ExplosionGrowsAndAppliesItsEffectsToWhatItReaches()
+        {
+            Start();
+            var hero = Fighter("Character", "terminator", _player);
+            var zombie = Fighter("Character", "white_rapper", _rival, 1f);
+            var explosion = Create<Explosion>("Explosion");
+            explosion.Owner = hero;
+
+            explosion.Play();
+            Game.Frames(3);
+            Assert.InRange(explosion.Range, 0.1f, 0.49f);
+            Enter(explosion, zombie);
+            Assert.Equal(50f, zombie.Health.HealthPoints);
+            Game.Frames(5);
+            Assert.False(explosion.IsPlaying);
+            Assert.Equal(0.5f, explosion.Range);
+
+            hero.Health.ApplyDamage(zombie, 30f);
+            var healing = Create<Explosion>("HealingExplosion");
+            healing.Owner = hero;
+            healing.Play();
+            Enter(healing, hero);
+            Assert.Equal(90f, hero.Health.HealthPoints);
+            Assert.NotNull(hero.GetComponentInChildren<OneShotFx>());
+            Game.NoErrors();
+        }
+
+        [Fact]
+        public void C7_StatusAppliersSlowAndRestoreMovement()
+        {
+            Start();
+            var flamer = Fighter("Flamer", "terminator", _player);
+            var zombie = Fighter("Character", "white_rapper", _rival, 1f);
+            Listen<AppliedStatusEffectEvent>(_container.Resolve<IMessageBus>());
+            Listen<RemovedStatusEffectEvent>(_container.Resolve<IMessageBus>());
+            var flames = flamer.GetComponent<ReducedMovementOneShotApplier>();
+
+            flames.Apply(zombie, -0.5f);
+            Assert.Equal(1.5f, Speed(zombie));
+            flames.Remove(zombie, -0.5f);
+            Assert.Equal(3f, Speed(zombie));
+
+            zombie.StatusEffect.ApplyStatus(EStatusEffect.ReducedMovement, 1f, -0.25f);
+            Assert.Equal(2.25f, Speed(zombie));
+            Assert.Equal(2, Count<AppliedStatusEffectEvent>());
+            Assert.Equal(1, Count<RemovedStatusEffectEvent>());
+            Game.NoErrors();
+        }
+
+        [Fact]
+        public void C8_SkillsMinigunTheNearestEnemyAndPlayTheBoostRadio()
+        {
+            Start();
+            var terminator = Fighter("Terminator", "terminator", _player);
+            var zombie = Fighter("Character", "white_rapper", _rival, 3f);
+            RoomModel room = _container.Resolve<IWarehouse<RoomModel>>().First();
+            zombie.Model.AssignedRoom = room;
+            _container.Resolve<IWarehouse<CoreCharacter>>().Register(zombie.Model.Id, zombie.Model);
+            terminator.Model.Skill = new Skill { Id = "minigun", Values = new[] { 0.2f, 1f, 5f, 15f, 4f, 0.2f }, TargettedRoom = room };
+
+            terminator.Model.Skill.AssociateTo(terminator);
+            terminator.AiController.StartSkill(0, 0, true);
+            Game.Frames(4);
+            Assert.False(terminator.MovementController.Locomotion.enabled);
+            Assert.False(terminator.AiController.CanAttack);
+            Game.Frames(25);
+            Assert.Equal(80f - 5 - 8 - 10 - 12, zombie.Health.HealthPoints);
+            Assert.True(terminator.MovementController.Locomotion.enabled);
+            Assert.True(terminator.AiController.CanAttack);
+            Assert.Equal(1, Game.Count("#Audio# Play MiniGun_Attack3"));
+
+            var rapper = Fighter("WhiteRapper", "white_rapper", _player, -3f);
+            rapper.Model.Skill = new Skill { Id = "radio", Values = new[] { 2f, 3f, 0.5f, 1f, 0.25f, 2f } };
+            rapper.Model.Skill.AssociateTo(rapper);
+            rapper.AiController.StartSkill(0, 0, false);
+            Assert.Equal(5.5f, Speed(rapper));
+            Assert.Equal(12f, rapper.Stats.GetStatTotal(EStat.Damage));
+            Game.Frames(25);
+            Assert.Equal(3f, Speed(rapper));
+            Assert.Equal(8f, rapper.Stats.GetStatTotal(EStat.Damage));
+            Game.NoErrors();
+        }
+
+        [Fact]
+        public void C9_CharacterStatsAddModifiersAndPushTheSpeedToTheLegs()
+        {
+            Start();
+            var hero = Fighter("Character", "terminator", _player);
+            CharacterStats stats = hero.Stats;
+
+            Assert.Equal(new[] { EStat.Health, EStat.Damage, EStat.AttackSpeed, EStat.MovementSpeed, EStat.AbilityPower }, stats.ToArray());
+            Assert.Equal(2f, stats.GetBase(EStat.MovementSpeed));
+            stats.StackFlatModifier(EStat.MovementSpeed, 1f);
+            stats.StackPercentageModifier(EStat.MovementSpeed, 0.5f);
+            Assert.Equal(4f, Speed(hero));
+            stats.StackPercentageModifier(EStat.Health, 0.1f);
+            Assert.Equal(110f, stats.GetStatTotal(EStat.Health), 3);
+            stats.UnstackFlatModifier(EStat.MovementSpeed, 1f);
+            Assert.Equal(3f, Speed(hero));
+
+            stats.Clean();
+            Assert.Equal(0f, stats.UnstackPercentageModifier(EStat.MovementSpeed, 0.5f));
+            Assert.Equal(1, Game.Count("Stat MovementSpeed not found"));
+            Game.NoErrors();
+        }
+
+        [Fact]
+        public void C10_LocomotionWalksAPathAndStops()
+        {
+            Start();
+            var hero = Fighter("Character", "terminator", _player);
+            Locomotion legs = hero.MovementController.Locomotion;
+            var animator = legs.animator;
+
+            legs.MoveThrough(new[] { new Vector3(2f, 0f, 0f), new Vector3(2f, 0f, 2f) });
+            Game.Frames(3);
+            Assert.Equal(Locomotion.EState.Moving, legs.State);
+            Assert.True(animator.GetFloat("Speed") > 0f);
+            Game.Frames(40);
+
+            Assert.Equal(Locomotion.EState.Idle, legs.State);
+            Assert.True(Vector3.Distance(hero.Position, new Vector3(2f, 0f, 2f)) < 0.2f);
+            Assert.Equal(0f, animator.GetFloat("Speed"));
+            Game.NoErrors();
+        }
+
+        [Fact]
+        public void C11_MovableStaticSwapsItsChildrenForAStaticCopyAndBack()
+        {
+            Start();
+            var props = Create<MovableStatic>("Props");
+
+            props.MakeStatic();
+            props.MakeStatic();
+            Transform copy = props.transform.Find("[Static Copy]");
+            Assert.Equal(1, props.GetComponentsInChildren<Transform>(true).Count(t => t.name == "[Static Copy]"));
+            Assert.Equal(new[] { "Crate[Static]", "Barrel[Static]" }, copy.Cast<Transform>().Select(t => t.name));
+            Assert.True(copy.gameObject.isStatic);
+            Assert.False(props.transform.Find("Crate").gameObject.activeSelf);
+
+            props.MakeMovable();
+            Game.Frames(1);
+            Assert.Equal(MovableStatic.EState.Movable, props.State);
+            Assert.Null(props.transform.Find("[Static Copy]"));
+            Assert.True(props.transform.Find("Crate").gameObject.activeSelf);
+            Game.NoErrors();
+        }
+
+        [Fact]
+        public void C12_PooledEffectsPlayThenFreeThemselves()
+        {
+            Start();
+            var fxSystem = _container.Resolve<OneShotFXSystem>();
+            OneShotFx hit = fxSystem.Play("FX_Hit", Vector3.up);
+            Assert.True(hit.IsPlaying);
+            Assert.Null(fxSystem.Play("FX_Unknown", Vector3.up));
+            Assert.Equal(1, Game.Count("has no prefab of type FX_Unknown"));
+
+            var travel = fxSystem.pool.Provide("FX_Travel").GetComponent<TravelParticle>();
+            travel.originPoint = Vector3.zero;
+            travel.targetPoint = new Vector3(4f, 0f, 0f);
+            travel.Initialize(fxSystem.pool);
+            travel.Play();
+            Game.Frames(5);
+            Assert.InRange(travel.transform.position.x, 0.5f, 3.5f);
+
+            var pool = _container.InstantiateComponentOnNewGameObject<ObjectPool>();
+            pool.prefab = Object.FindObjectsOfType<OneShotParticle>(true).First(p => p.name == "Sparks").gameObject;
+            var sparks = pool.Provide().GetComponent<OneShotParticle>();
+            sparks.pool = pool;
+            sparks.Play();
+            Assert.True(sparks.particles.isPlaying);
+            Game.Frames(12);
+
+            Assert.False(hit.gameObject.activeSelf);
+            Assert.False(travel.gameObject.activeSelf);
+            Assert.Equal(4f, travel.transform.position.x, 3);
+            Assert.False(sparks.gameObject.activeSelf);
+            Assert.Same(hit.gameObject, fxSystem.pool.Provide("FX_Hit"));
+            Assert.Same(sparks.gameObject, pool.Provide());
+            Game.NoErrors();
+        }
+
+        [Fact]
+        public void C13_ColorablesPaintTheirRendererImageAndParticles()
+        {
+            Start();
+            var tint = Create<MaterialColor>("Tint");
+            var frame = tint.GetComponentInChildren<ColorableImage>();
+            var main = tint.GetComponentInChildren<ParticleMainColor>();
+            var overLifetime = tint.GetComponentInChildren<ParticleOverLifetimeColor>();
+            var particles = main.GetComponent<ParticleSystem>();
+
+            frame.Paint(Color.red);
+            Assert.Equal(Color.white, frame.GetComponent<UnityEngine.UI.Image>().color);
+
+            frame.Initialize();
+            main.Initialize();
+            overLifetime.Initialize();
+            tint.Paint(Color.blue);
+            frame.forceAlpha = true;
+            frame.alpha = 0.5f;
+            frame.Paint(Color.red);
+            main.Paint(Color.yellow);
+            overLifetime.Paint(Color.cyan);
+
+            Assert.Equal(Color.blue, tint.GetComponent<Renderer>().material.color);
+            Assert.Equal(Color.white, tint.InitialColor);
+            Assert.Equal(new Color(1f, 0f, 0f, 0.5f), frame.GetComponent<UnityEngine.UI.Image>().color);
+            Assert.Equal(Color.yellow, particles.main.startColor.color);
+            Assert.All(particles.colorOverLifetime.color.gradient.colorKeys, key => Assert.Equal(Color.cyan, key.color));
+            Game.NoErrors();
+        }
+
+        [Fact]
+        public void C14_ContinuousAttackBurnsFromMinToMaxThenCoolsDown()
+        {
+            Start();
+            var flamer = Fighter("Flamer", "terminator", _player);
+            var zombie = Fighter("Character", "white_rapper", _rival, 1f);
+            var flames = flamer.GetComponent<ContinuousAttackPerformer>();
+            flames.minDamage = 2f;
+            flames.maxDamage = 8f;
+            flames.duration = 1f;
+            flames.damageIntervals = 4;
+            flamer.AiController.InitializeAttack(1f, 3f, true, 0, string.Empty, _player, 10f, target => { }, () => { });
+
+            flamer.AiController.PerformAttack(zombie, 1f);
+            flamer.AiController.PerformAttack(zombie, 1f);
+            Game.Frames(12);
+            Assert.Equal(80f - 2 - 4 - 6 - 8, zombie.Health.HealthPoints);
+
+            flames.Attack(flamer, zombie, 10);
+            Game.Frames(12);
+            Assert.Equal(60f, zombie.Health.HealthPoints);
+            Game.Frames(5);
+            flames.Attack(flamer, zombie, 10);
+            Game.Frames(12);
+            Assert.Equal(40f, zombie.Health.HealthPoints);
+            Game.NoErrors();
+        }
+
+        [Fact]
+        public void FriendsAreNotDamagedByBullets()
+        {
+            Start();
+            var tower = Fighter("Character", "terminator", _player);
+            var ally = Fighter("Character", "white_rapper", _player, 2f);
+            var bullet = _container.ResolveId<PoolByType>("bullets").Provide("Bullet").GetComponent<Bullet>();
+            bullet.Initialize();
+
+            bullet.FireInDirection(tower, tower.Position, Vector3.right, 20f);
+            bullet.SendMessage("OnTriggerEnter", ally.GetComponent<Collider>());
+
+            Assert.Equal(80f, ally.Health.HealthPoints);
+            Game.NoErrors();
+        }
+
+        [Fact]
+        public void DeathIsPublishedOnceHealthReachesZero()
+        {
+            Start();
+            var hero = Fighter("Character", "terminator", _player);
+            var zombie = Fighter("Character", "white_rapper", _rival, 1f);
+            Listen<Health.DeathEvent>(zombie.Health.MessageBus);
+
+            Assert.Equal(30f, zombie.Health.ApplyDamage(hero, 50f));
+            Assert.Equal(0, Count<Health.DeathEvent>());
+            Assert.Equal(0f, zombie.Health.ApplyDamage(hero, 50f));
+
+            Assert.Equal(1, Count<Health.DeathEvent>());
+            Assert.Equal(0f, zombie.Model.HealthPoints);
+            Assert.False(zombie.Health.IsAlive);
+            Assert.False(zombie.MovementController.Locomotion.enabled);
+            Game.NoErrors();
+        }
+
+        [Fact]
+        public void HealIsCappedAtCapacity()
+        {
+            Start();
+            var hero = Fighter("Character", "terminator", _player);
+            Listen<Health.HealedEvent>(hero.Health.MessageBus);
+            hero.Health.ApplyDamage(hero, 10f);
+
+            Assert.Equal(100f, hero.Health.ApplyHeal(hero, 50f));
+            Assert.Equal(10f, _events.OfType<Health.HealedEvent>().Single().HealAmount);
+        }
+
+        [Fact]
+        public void TimedSlowIsUndoneAfterItsDuration()
+        {
+            Start();
+            var zombie = Fighter("Character", "white_rapper", _rival);
+            Listen<RemovedStatusEffectEvent>(_container.Resolve<IMessageBus>());
+
+            zombie.StatusEffect.ApplyStatus(EStatusEffect.ReducedMovement, 1f, -0.5f);
+            Assert.Equal(1.5f, Speed(zombie));
+            Game.Frames(12);
+
+            Assert.Equal(3f, Speed(zombie));
+            Assert.Equal(1, Count<RemovedStatusEffectEvent>());
+            Game.NoErrors();
+        }
+
+        [Fact]
+        public void AreaThatStopsRemovesItsEffect()
+        {
+            Start();
+            var owner = Fighter("Character", "terminator", _player);
+            var zombie = Fighter("Character", "white_rapper", _rival, 1f);
+            var zone = Create<DamageAreaOfEffect>("DamageArea", owner.transform);
+            zone.Duration = 10f;
+            zone.Cycles = 10;
+            zone.MinDamage = zone.MaxDamage = 1;
+            zone.DamageSpeed = AnimationCurve.Linear(0f, 1f, 1f, 1f);
+            Listen<AreaOfEffect.EffectRemovedEvent>(_container.Resolve<IMessageBus>());
+            zone.Play();
+            Enter(zone, zombie);
+            Game.Frames(15);
+            Assert.NotNull(zombie.GetComponentInChildren<OneShotFx>());
+
+            zone.Stop();
+
+            Assert.Equal(1, Count<AreaOfEffect.EffectRemovedEvent>());
+            Assert.Null(zombie.GetComponentInChildren<OneShotFx>());
+            Game.NoErrors();
+        }
+
+        [Fact]
+        public void BulletFreesItselfToItsPoolAfterAHit()
+        {
+            Start();
+            var tower = Fighter("Character", "terminator", _player);
+            var zombie = Fighter("Character", "white_rapper", _rival, 2f);
+            var pool = _container.ResolveId<PoolByType>("bullets");
+            var bullet = pool.Provide("Bullet").GetComponent<Bullet>();
+            bullet.Initialize();
+
+            bullet.FireToTarget(tower, tower.Position, zombie, 20f);
+            bullet.SendMessage("OnTriggerEnter", zombie.GetComponent<Collider>());
+            Game.Frames(5);
+            Assert.True(bullet.gameObject.activeSelf);
+            Game.Frames(7);
+
+            Assert.False(bullet.gameObject.activeSelf);
+            Assert.Equal(Vector3.zero, bullet.GetComponent<Rigidbody>().velocity);
+            Assert.Same(bullet.gameObject, pool.Provide("Bullet"));
+            Game.NoErrors();
+        }
+    }
+}
