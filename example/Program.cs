@@ -8,7 +8,11 @@ public static class Program
 {
     public static int Main()
     {
-        SceneManager.sceneLoaded += (scene, mode) => new GameObject("Main").AddComponent<Main>();
+        SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            if (mode == LoadSceneMode.Single)
+                new GameObject("Main").AddComponent<Main>();
+        };
         new GameObject("Main").AddComponent<Main>();
         for (int frame = 0; frame < 300; frame++)
             EngineLoop.Tick(1f / 30f);

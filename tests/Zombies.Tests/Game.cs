@@ -14,7 +14,17 @@ namespace Zombies.Tests
     {
         public static readonly List<string> Log = new List<string>();
 
+        // Starts the game and plays frames until its startup tasks have all run.
         public static DiContainer Start(RuntimePlatform platform = RuntimePlatform.LinuxPlayer)
+        {
+            DiContainer container = Boot(platform);
+            for (int frame = 0; frame < 100 && !Log.Contains("#Task# all tasks completed"); frame++)
+                Frames(1);
+            return container;
+        }
+
+        // Starts the game and plays its first frame only.
+        public static DiContainer Boot(RuntimePlatform platform = RuntimePlatform.LinuxPlayer)
         {
             EngineLoop.Reset();
             Log.Clear();

@@ -40,7 +40,7 @@ namespace Zombies.Tests
         private UserController _user;
         private MainMenu _main;
 
-        // Starts the game and does what the startup state does with the HUD: initializes and shows the main menu.
+        // Starts the game and shows the main menu, the HUD of the base camp.
         private void Start(bool storeKnowsTheSale = true)
         {
             _container = Game.Start();
@@ -49,7 +49,6 @@ namespace Zombies.Tests
                 ProjectContext.Instance.Container.Resolve<INativeInAppSystem>().nativeInApps["starter_pack"] =
                     new NativeInApp("starter_pack", "Starter pack", "", "0,99 €", "€", "EUR", 0.99f);
             _main = Menu<MainMenu>("UI_MainMenu");
-            _main.Initialize();
             _main.Show();
             Game.Frames(1);
         }

@@ -147,14 +147,14 @@ namespace Zombies.Tests
             RoomModel orchard = Room("ROOM-orchard");
             Hire("farmer", CharacterStaticModel.ERole.Worker, orchard);
 
-            Assert.Equal(30, _rooms.ProduceResources("ROOM-junkyard"));
+            Assert.Equal(0, _rooms.ProduceResources("ROOM-junkyard"));
             Assert.Equal(30, _rooms.CollectResources("ROOM-junkyard"));
             Assert.Equal(330, _user.GetResourceAmount("materials"));
             Game.Frames(36, 100f);
             Assert.Equal(45, _rooms.ProduceResourcesCombined("ROOM-orchard"));
             Game.Frames(2);
 
-            Assert.Equal(new[] { 30, 0, 0, 45 }, Events<RoomResourcesProducedEvent>().Select(e => e.Quantity));
+            Assert.Equal(new[] { 0, 0, 0, 45 }, Events<RoomResourcesProducedEvent>().Select(e => e.Quantity));
             Assert.Equal("materials", Events<RoomResourcesCollectedEvent>().Single().ResourceId);
             Assert.Equal(30, Events<RoomResourcesCollectedEvent>().Single().Quantity);
             Game.NoErrors();

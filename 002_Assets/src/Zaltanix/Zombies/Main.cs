@@ -50,7 +50,10 @@ using Zaltanix.Zombies.Utils.Localization;
 using Zaltanix.Zombies.Views.Characters;
 using Zaltanix.Zombies.Views.Combat;
 using Zaltanix.Zombies.Views.Weapons;
+using Zaltanix.Core.Game.Audio;
 using Zaltanix.Zombies.Installers;
+using Zaltanix.Zombies.Tasks;
+using Zaltanix.Zombies.UI.Menus.Seasons;
 using Zaltanix.Zombies.UI.Menus;
 using zaltanix.inapp;
 using zaltanix.injection;
@@ -92,12 +95,38 @@ namespace Zaltanix.Zombies
             CreateMenus();
             CreateRooms();
 
-            var tasks = Add<TaskManager>("Tasks");
-            tasks.tasks.Add(Add<TaskSetSceneContext>("TaskSetSceneContext"));
-            tasks.tasks.Add(Add<TaskInitNativeInApps>("TaskInitNativeInApps"));
-            ((TaskSetSceneContext)tasks.tasks[0]).sceneContext = context;
+            CreateTasks(context);
 
             scene.SetActive(true);
+        }
+
+        private void CreateTasks(SceneContext context)
+        {
+            var boot = Add<TaskManager>("Tasks");
+            Add<TaskSetSceneContext>("TaskSetSceneContext").sceneContext = context;
+            Add<TaskSetupLightmapping>("TaskSetupLightmapping").lightmappingScenes = new[] { "BaseCamp_Lightmapping" };
+            var levels = Add<TaskLoadPvELevelsData>("TaskLoadPvELevelsData");
+            levels.levelsJson = LoadText("Levels.json");
+            levels.chaptersJson = LoadText("Chapters.json");
+            var music = Add<TaskPlaySound>("TaskPlaySound");
+            Set(music, "_soundName", "Music-BaseCamp");
+            Set(music, "_playMode", AudioSystem.EPlayMode.Loop);
+            var seasonRewards = AddMenu<ClaimSeasonRewardsPopup>("UI_ClaimSeasonRewardsPopup");
+            Button(seasonRewards, "ClaimButton", seasonRewards.OnClaimButtonClick);
+            Add<TaskShowForceUpdateMenu>("TaskShowForceUpdateMenu").forceUpdateMenu = _scene.GetComponentInChildren<ForceUpdateMenu>(true);
+            boot.tasks.AddRange(new Task[]
+            {
+                _scene.GetComponentInChildren<TaskSetSceneContext>(true), Add<TaskShowLoginErrorAlert>("TaskShowLoginErrorAlert"), Add<TaskSetupGraphics>("TaskSetupGraphics"),
+                _scene.GetComponentInChildren<TaskSetupLightmapping>(true), Add<TaskLoadPrefabLightmaps>("TaskLoadPrefabLightmaps"), Add<TaskInitNativeInApps>("TaskInitNativeInApps"),
+                Add<TaskSetupFactions>("TaskSetupFactions"), levels, Add<TaskProduceResources>("TaskProduceResources"), Add<TaskOptimizeBaseCamp>("TaskOptimizeBaseCamp"),
+                Add<TaskInitTutorial>("TaskInitTutorial"), music, _scene.GetComponentInChildren<TaskShowForceUpdateMenu>(true),
+                Add<TaskShowClaimSeasonRewardsPopup>("TaskShowClaimSeasonRewardsPopup"), Add<TaskShowOfferMenu>("TaskShowOfferMenu")
+            });
+
+            // Run when the player comes back after being inactive; nothing in the game starts it yet.
+            var inactivity = Add<TaskManager>("InactivityTasks");
+            inactivity.enabled = false;
+            inactivity.tasks.AddRange(new Task[] { Add<TaskStopAllTutorials>("TaskStopAllTutorials"), Add<TaskUnsubscribeReactiveProperties>("TaskUnsubscribeReactiveProperties"), Add<TaskShowInactivityPopup>("TaskShowInactivityPopup") });
         }
 
         private void CreateCombat()
@@ -417,7 +446,7 @@ namespace Zaltanix.Zombies
             var forceUpdate = Add<ForceUpdateMenu>("ForceUpdateMenu");
             Button(forceUpdate, "UpdateButton", forceUpdate.OnUpdateButtonClick);
 
-            var main = AddMenu<MainMenu>("UI_MainMenu");
+            var main = _scene.GetComponentInChildren<MenusInstaller>(true).mainMenu = AddMenu<MainMenu>("UI_MainMenu");
             Set(main, "_clanButton", Button(main, "ClanButton", main.OnFactionsMenuButtonClicked).gameObject);
             Set(main, "_arenaButton", Button(main, "ArenaButton", main.OnArenasMenuButtonClicked).gameObject);
             Set(main, "_editButton", Button(main, "EditButton", main.OnEditModeButtonClicked).gameObject);

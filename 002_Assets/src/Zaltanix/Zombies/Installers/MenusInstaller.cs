@@ -48,10 +48,12 @@ namespace Zaltanix.Zombies.Installers
         public ObjectPool colorToggles;
         public ObjectPool arenaViews;
         public ObjectPool combatLogEntries;
+        public UI.Menus.MainMenu mainMenu;
 
         public override void InstallBindings()
         {
             Container.Bind<Kernel>().AsSingle();
+            Container.Bind<IInitializable>().FromInstance(mainMenu);
             Container.Bind<CameraBoxedZoom>().WithId("mainCamera").FromInstance(mainCamera);
             Container.Bind<Camera>().WithId("uiCamera").FromInstance(uiCamera);
             Container.Bind<SnapshotCamera>().FromInstance(snapshotCamera);

@@ -38,6 +38,7 @@ namespace Zaltanix.Zombies.Tasks
             }
 
             _chaptersWarehouse.ResolvePending();
+            Complete();
         }
     }
 }

@@ -1,8 +1,9 @@
 using UnityEngine;
+using Zenject;
 
 namespace Zaltanix.Frameworks.MVC
 {
-    public abstract class UIElement : MonoBehaviour
+    public abstract class UIElement : MonoBehaviour, IInitializable
     {
         public bool IsInitialized { get; private set; }
 
