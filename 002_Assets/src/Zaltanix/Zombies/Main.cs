@@ -52,6 +52,7 @@ using Zaltanix.Zombies.Views.Combat;
 using Zaltanix.Zombies.Views.Weapons;
 using Zaltanix.Core.Game.Audio;
 using Zaltanix.Zombies.Installers;
+using Zaltanix.Zombies.Lightmaping;
 using Zaltanix.Zombies.Tasks;
 using Zaltanix.Zombies.UI.Menus.Seasons;
 using Zaltanix.Zombies.UI.Menus;
@@ -254,7 +255,9 @@ namespace Zaltanix.Zombies
                 view.mouseToGrid.transform.localPosition = new Vector3(-sector.x / 2, 0f, -1f);
                 view.inputPlane = view.mouseToGrid.gameObject.AddComponent<InputPlane>();
                 view.RoomObstacleLogic = view.gameObject.AddComponent<RoomObstaclesLogic>();
-                Tracking<MeshRenderer>("Mesh", view.transform);
+                var lightmap = view.gameObject.AddComponent<PrefabLightmapData>();
+                lightmap.renderers.Add(Tracking<MeshRenderer>("Mesh", view.transform));
+                lightmap.lightmapIndices.Add(0);
                 if (room.Item2 == typeof(JunkyardView))
                     view.gameObject.AddComponent<ResourcesProduction>();
                 if (room.Item2 == typeof(OrchardView))
