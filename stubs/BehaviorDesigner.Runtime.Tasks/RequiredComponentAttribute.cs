@@ -4,16 +4,10 @@ using System;
 
 namespace BehaviorDesigner.Runtime.Tasks
 {
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequiredComponentAttribute : Attribute
     {
-        public readonly Type mComponentType;
-
         public RequiredComponentAttribute(Type componentType)
         {
-            mComponentType = componentType;
         }
-
-        public Type ComponentType => mComponentType;
     }
 }

@@ -24,10 +24,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator bool(ObscuredBool value) => value.Value;
 
-        public static bool operator ==(ObscuredBool a, ObscuredBool b) => a.Value == b.Value;
-
-        public static bool operator !=(ObscuredBool a, ObscuredBool b) => a.Value != b.Value;
-
         public bool Equals(ObscuredBool other) => Value == other.Value;
 
         public override bool Equals(object obj) => obj is ObscuredBool other ? Equals(other) : obj is bool b && Value == b;

@@ -1,39 +1,11 @@
-// Stand-in for DOTween's Ease (Demigiant DOTween, not served here): easing types, in DOTween's order so serialized values keep their meaning.
+// Stand-in for DOTween's Ease (Demigiant DOTween, not served here): easing types, with DOTween's values so serialized ones keep their meaning.
 namespace DG.Tweening
 {
     public enum Ease
     {
-        Unset,
-        Linear,
-        InSine,
-        OutSine,
-        InOutSine,
-        InQuad,
-        OutQuad,
-        InOutQuad,
-        InCubic,
-        OutCubic,
-        InOutCubic,
-        InQuart,
-        OutQuart,
-        InOutQuart,
-        InQuint,
-        OutQuint,
-        InOutQuint,
-        InExpo,
-        OutExpo,
-        InOutExpo,
-        InCirc,
-        OutCirc,
-        InOutCirc,
-        InElastic,
-        OutElastic,
-        InOutElastic,
-        InBack,
-        OutBack,
-        InOutBack,
-        InBounce,
-        OutBounce,
-        InOutBounce
+        Linear = 1,
+        InSine = 2,
+        OutQuad = 6,
+        OutBack = 27
     }
 }

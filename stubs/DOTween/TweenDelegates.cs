@@ -6,6 +6,4 @@ namespace DG.Tweening
     public delegate void DOSetter<in T>(T value);
 
     public delegate void TweenCallback();
-
-    public delegate void TweenCallback<in T>(T value);
 }

@@ -5,7 +5,7 @@ namespace DG.Tweening
     {
         internal Tweener()
         {
-            ease = DOTween.defaultEaseType;
+            ease = Ease.OutQuad;
         }
     }
 }

@@ -9,17 +9,15 @@ namespace DG.Tweening
         private readonly DOGetter<T> _getter;
         private readonly DOSetter<T> _setter;
         private readonly Func<T, T, float, T> _lerp;
-        private readonly Func<T, T, T> _add;
         internal Func<T, T, T> adjustEnd;
         internal T startValue;
         internal T endValue;
 
-        internal TweenerCore(DOGetter<T> getter, DOSetter<T> setter, T endValue, float duration, Func<T, T, float, T> lerp, Func<T, T, T> add)
+        internal TweenerCore(DOGetter<T> getter, DOSetter<T> setter, T endValue, float duration, Func<T, T, float, T> lerp)
         {
             _getter = getter;
             _setter = setter;
             _lerp = lerp;
-            _add = add;
             this.endValue = endValue;
             this.duration = Math.Max(0f, duration);
         }
@@ -31,9 +29,7 @@ namespace DG.Tweening
             try
             {
                 startValue = _getter();
-                if (isRelative)
-                    endValue = _add(startValue, endValue);
-                else if (adjustEnd != null)
+                if (adjustEnd != null)
                     endValue = adjustEnd(startValue, endValue);
             }
             catch (Exception e)
@@ -42,19 +38,14 @@ namespace DG.Tweening
             }
         }
 
-        internal override void Render(int loop, float time)
+        internal override void Render(float time)
         {
             if (TargetDestroyed || !active)
                 return;
             float normalized = duration > 0f ? Math.Min(1f, time / duration) : 1f;
-            if (loopType == LoopType.Yoyo && loop % 2 == 1)
-                normalized = 1f - normalized;
-            float progress = Eased(normalized);
-            if (loopType == LoopType.Incremental)
-                progress += loop;
             try
             {
-                _setter(_lerp(startValue, endValue, progress));
+                _setter(_lerp(startValue, endValue, Eased(normalized)));
             }
             catch (Exception e)
             {
@@ -62,12 +53,10 @@ namespace DG.Tweening
             }
         }
 
-        internal override void RenderStart() => Render(0, 0f);
-
         private void Fail(Exception e)
         {
             Debug.LogException(e);
-            KillInternal(false);
+            KillInternal();
         }
     }
 }

@@ -12,11 +12,7 @@ namespace UnityEngine.Events
 
         protected void Add(Delegate listener) => _listeners.Add(listener);
 
-        protected void Remove(Delegate listener) => _listeners.Remove(listener);
-
         public void RemoveAllListeners() => _listeners.Clear();
-
-        public int GetListenerCount() => _listeners.Count;
 
         protected void InvokeAll(params object[] args)
         {

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.SceneManagement.Scene (Unity engine, not rebuilt): scene files are not written, so a
 // scene is a name and the objects created while it is the active scene.
 using System.Linq;
-using UnityEngine;
 
 namespace UnityEngine.SceneManagement
 {
@@ -10,7 +9,6 @@ namespace UnityEngine.SceneManagement
         internal int handle;
 
         public string name { get; internal set; }
-        public bool isLoaded => handle != 0 && SceneManager.IsLoaded(handle);
         public bool IsValid() => handle != 0;
 
         public GameObject[] GetRootGameObjects()
@@ -19,8 +17,6 @@ namespace UnityEngine.SceneManagement
             return EngineLoop.AllGameObjects().Where(go => go.transform.parent == null && go.ownerScene.handle == h).ToArray();
         }
 
-        public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
-        public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
         public override bool Equals(object other) => other is Scene s && s.handle == handle;
         public override int GetHashCode() => handle;
     }

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.SceneManagement.SceneManager (Unity engine, not rebuilt). Scene files are not written:
 // loading a scene makes an empty scene of that name on the next frame; a Single load first destroys every object
 // not kept with DontDestroyOnLoad, and sceneLoaded lets the host fill the scene as Unity's scene data would.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.Events;
@@ -16,8 +15,6 @@ namespace UnityEngine.SceneManagement
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
-        public static int sceneCount => Loaded.Count;
-
         public static Scene GetActiveScene()
         {
             if (_active.handle == 0)
@@ -28,8 +25,6 @@ namespace UnityEngine.SceneManagement
         public static Scene GetSceneByName(string name) => Loaded.LastOrDefault(s => s.name == name);
 
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
-
-        public static void LoadScene(int sceneBuildIndex) => LoadScene(GetActiveScene().name, LoadSceneMode.Single);
 
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
@@ -54,8 +49,6 @@ namespace UnityEngine.SceneManagement
             };
             return operation;
         }
-
-        internal static bool IsLoaded(int handle) => Loaded.Any(s => s.handle == handle);
 
         private static Scene Open(string sceneName, LoadSceneMode mode)
         {

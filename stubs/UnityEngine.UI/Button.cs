@@ -2,11 +2,10 @@
 // interactable button (or by the caller invoking onClick itself).
 using System;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent
@@ -15,19 +14,6 @@ namespace UnityEngine.UI
 
         private ButtonClickedEvent _onClick = new ButtonClickedEvent();
 
-        public ButtonClickedEvent onClick
-        {
-            get => _onClick;
-            set => _onClick = value;
-        }
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (eventData != null && eventData.button != PointerEventData.InputButton.Left)
-                return;
-            if (!IsActive() || !IsInteractable())
-                return;
-            _onClick.Invoke();
-        }
+        public ButtonClickedEvent onClick => _onClick;
     }
 }

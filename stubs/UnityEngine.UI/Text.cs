@@ -1,21 +1,8 @@
-// Stand-in for UnityEngine.UI.Text (Unity UI, not rebuilt): the legacy UI text; keeps its string.
+// Stand-in for UnityEngine.UI.Text (Unity UI, not rebuilt): the legacy UI text; nothing is drawn, the text is kept.
 namespace UnityEngine.UI
 {
     public class Text : Graphic
     {
-        private string _text = "";
-        private int _fontSize = 14;
-
-        public virtual string text
-        {
-            get => _text;
-            set => _text = value ?? "";
-        }
-
-        public int fontSize
-        {
-            get => _fontSize;
-            set => _fontSize = value;
-        }
+        public string text { get; set; } = string.Empty;
     }
 }

@@ -1,13 +1,12 @@
 // Stand-in for UnityEngine.UI.Toggle (Unity UI, not rebuilt): setting isOn to a new value raises onValueChanged at
-// once; in an active group, turning one on turns the others off, and the last one cannot be turned off unless the
-// group allows it (Unity's rules).
+// once; in an active group, turning one on turns the others off, and the last one cannot be turned off (Unity's
+// rules).
 using System;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Toggle : Selectable, IPointerClickHandler
+    public class Toggle : Selectable
     {
         [Serializable]
         public class ToggleEvent : UnityEvent<bool>
@@ -18,33 +17,17 @@ namespace UnityEngine.UI
         private ToggleGroup _group;
         private ToggleEvent _onValueChanged = new ToggleEvent();
 
-        public ToggleEvent onValueChanged
-        {
-            get => _onValueChanged;
-            set => _onValueChanged = value;
-        }
+        public ToggleEvent onValueChanged => _onValueChanged;
 
         public bool isOn
         {
             get => _isOn;
-            set => Set(value, true);
+            set => Set(value);
         }
 
         public ToggleGroup group
         {
-            get => _group;
             set => SetToggleGroup(value, true);
-        }
-
-        public void SetIsOnWithoutNotify(bool value) => Set(value, false);
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (eventData != null && eventData.button != PointerEventData.InputButton.Left)
-                return;
-            if (!IsActive() || !IsInteractable())
-                return;
-            isOn = !isOn;
         }
 
         protected override void OnEnable()
@@ -73,22 +56,21 @@ namespace UnityEngine.UI
             }
         }
 
-        private void Set(bool value, bool sendCallback)
+        private void Set(bool value)
         {
             if (_isOn == value)
                 return;
             _isOn = value;
             if (_group != null && _group.isActiveAndEnabled && IsActive())
             {
-                if (_isOn || (!_group.AnyTogglesOn() && !_group.allowSwitchOff))
+                if (_isOn || !_group.AnyTogglesOn())
                 {
                     _isOn = true;
-                    _group.NotifyToggleOn(this, sendCallback);
+                    _group.NotifyToggleOn(this);
                 }
             }
 
-            if (sendCallback)
-                _onValueChanged.Invoke(_isOn);
+            _onValueChanged.Invoke(_isOn);
         }
     }
 }

@@ -10,20 +10,10 @@ namespace UnityEngine
 
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isPlaying => true;
-        public static bool isEditor => platform == RuntimePlatform.LinuxEditor || platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor;
-        public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
-        public static string version => "1.0.0";
-        public static bool runInBackground { get; set; }
 
         public static void OpenURL(string url)
         {
             Debug.Log("Application.OpenURL: " + url);
-        }
-
-        public static void Quit()
-        {
-            Debug.Log("Application.Quit");
         }
 
         internal static void RaiseLog(string condition, string stackTrace, LogType type)

@@ -8,7 +8,5 @@ namespace UnityEngine
         internal Func<bool> doneWhen = () => true;
 
         public bool isDone => doneWhen();
-        public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
     }
 }

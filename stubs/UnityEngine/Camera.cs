@@ -9,12 +9,6 @@ namespace UnityEngine
     {
         private bool _orthographic;
         private float _orthographicSize = 5f;
-        private float _fieldOfView = 60f;
-        private float _nearClipPlane = 0.3f;
-        private float _farClipPlane = 1000f;
-        private float _depth;
-        private int _cullingMask = -1;
-        private Color _backgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
 
         public static Camera main
         {
@@ -32,50 +26,12 @@ namespace UnityEngine
 
         public bool orthographic
         {
-            get => _orthographic;
             set => _orthographic = value;
         }
 
         public float orthographicSize
         {
-            get => _orthographicSize;
             set => _orthographicSize = value;
-        }
-
-        public float fieldOfView
-        {
-            get => _fieldOfView;
-            set => _fieldOfView = value;
-        }
-
-        public float nearClipPlane
-        {
-            get => _nearClipPlane;
-            set => _nearClipPlane = value;
-        }
-
-        public float farClipPlane
-        {
-            get => _farClipPlane;
-            set => _farClipPlane = value;
-        }
-
-        public float depth
-        {
-            get => _depth;
-            set => _depth = value;
-        }
-
-        public int cullingMask
-        {
-            get => _cullingMask;
-            set => _cullingMask = value;
-        }
-
-        public Color backgroundColor
-        {
-            get => _backgroundColor;
-            set => _backgroundColor = value;
         }
 
         public int pixelWidth => Screen.width;
@@ -98,15 +54,13 @@ namespace UnityEngine
 
         public Vector3 WorldToScreenPoint(Vector3 position) => ViewportToScreenPoint(WorldToViewportPoint(position));
 
-        public Vector3 ScreenToWorldPoint(Vector3 position) => ViewportToWorldPoint(ScreenToViewportPoint(position));
-
         public Vector3 ViewportToScreenPoint(Vector3 position) => new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z);
 
         public Vector3 ScreenToViewportPoint(Vector3 position) => new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z);
 
         public Ray ViewportPointToRay(Vector3 position)
         {
-            Vector3 origin = ViewportToWorldPoint(new Vector3(position.x, position.y, _nearClipPlane));
+            Vector3 origin = ViewportToWorldPoint(new Vector3(position.x, position.y, 0.3f));
             Vector3 direction = _orthographic ? transform.forward : origin - transform.position;
             return new Ray(origin, direction);
         }
@@ -119,7 +73,7 @@ namespace UnityEngine
                 return _orthographicSize;
             if (Math.Abs(distance) < 1e-5f)
                 distance = 1e-5f;
-            return distance * (float)Math.Tan(_fieldOfView * 0.5f * Mathf.Deg2Rad);
+            return distance * (float)Math.Tan(60f * 0.5f * Mathf.Deg2Rad);
         }
     }
 }

@@ -52,7 +52,6 @@ namespace UnityEngine
         {
             var clone = new GameObject(source.name, source.transform.GetType());
             clone.tag = source.tag;
-            clone.layer = source.layer;
             map[source] = clone;
             map[source.transform] = clone.transform;
             CopyFields(source.transform, clone.transform, typeof(Component), map);

@@ -11,11 +11,6 @@ namespace UnityEngine
             return Byte(color.r) + Byte(color.g) + Byte(color.b) + Byte(color.a);
         }
 
-        public static string ToHtmlStringRGB(Color color)
-        {
-            return Byte(color.r) + Byte(color.g) + Byte(color.b);
-        }
-
         public static bool TryParseHtmlString(string htmlString, out Color color)
         {
             color = Color.white;

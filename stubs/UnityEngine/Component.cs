@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.Component (Unity engine, not rebuilt): a part of a GameObject and its lookups.
-using System;
-
 namespace UnityEngine
 {
     public class Component : Object
@@ -22,24 +20,15 @@ namespace UnityEngine
             }
         }
 
-        public string tag
-        {
-            get => go.tag;
-            set => go.tag = value;
-        }
-
         public bool CompareTag(string value) => go.CompareTag(value);
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
-        public bool TryGetComponent<T>(out T component) => go.TryGetComponent(out component);
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
         public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-        public T[] GetComponentsInParent<T>() => go.GetComponentsInParent<T>();
         public void SendMessage(string methodName, object value = null) => go.SendMessage(methodName, value);
     }
 }

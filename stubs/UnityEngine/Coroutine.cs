@@ -17,7 +17,6 @@ namespace UnityEngine
         }
 
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator routine;
         private readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
         internal EWait wait;
         internal object waitingOn;
@@ -28,7 +27,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            this.routine = routine;
             _stack.Push(routine);
         }
 

@@ -42,7 +42,7 @@ namespace UnityEngine
             Call("Update");
             Resume(Coroutine.EWait.NextFrame);
             RunLater();
-            DG.Tweening.DOTween.ManualUpdate(Time.deltaTime, Time.unscaledDeltaTime);
+            DG.Tweening.DOTween.ManualUpdate(Time.deltaTime);
             Call("LateUpdate");
             Resume(Coroutine.EWait.EndOfFrame);
             ProcessDestroys();
@@ -66,7 +66,7 @@ namespace UnityEngine
             Zenject.ProjectContext.Reset();
             Prime31.Store.Reset();
             Server.GameServer.Reset();
-            EngineStatics.Reset();
+            EventSystems.EventSystem.ResetAll();
         }
 
         internal static void Register(GameObject go) => Objects.Add(go);
@@ -104,11 +104,11 @@ namespace UnityEngine
             return coroutine;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine c in Coroutines.ToArray())
             {
-                if (c.owner == owner && (routine == null || c.routine == routine))
+                if (c.owner == owner)
                     c.Stop();
             }
         }
@@ -140,7 +140,7 @@ namespace UnityEngine
                 {
                     if (b.awoken && b.enabled)
                         b.Invoke("OnDisable");
-                    StopCoroutines(b, null);
+                    StopCoroutines(b);
                 }
             }
 
@@ -219,7 +219,7 @@ namespace UnityEngine
             {
                 if (active && b.enabled && b.awoken)
                     b.Invoke("OnDisable");
-                StopCoroutines(b, null);
+                StopCoroutines(b);
                 if (b.awoken)
                     b.Invoke("OnDestroy");
             }

@@ -12,10 +12,6 @@ namespace UnityEngine
         internal SceneManagement.Scene ownerScene;
         private Transform _transform;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, typeof(Transform))
         {
         }
@@ -41,7 +37,6 @@ namespace UnityEngine
         public bool activeSelf => activeSelfFlag;
         public bool activeInHierarchy => !isDestroyed && activeSelfFlag && (_transform.parent == null || _transform.parent.gameObject.activeInHierarchy);
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
         public bool isStatic { get; set; }
         public SceneManagement.Scene scene => ownerScene;
 
@@ -89,24 +84,11 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() => components.Where(c => !IsNull(c) && c is T).Cast<T>().ToArray();
 
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            var found = new List<Component>();
-            Collect(this, includeInactive, found);
-            return found.FirstOrDefault(type.IsInstanceOfType);
         }
 
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
@@ -139,14 +121,6 @@ namespace UnityEngine
             return default;
         }
 
-        public T[] GetComponentsInParent<T>()
-        {
-            var found = new List<T>();
-            for (Transform t = transform; t != null; t = t.parent)
-                found.AddRange(t.gameObject.GetComponents<T>());
-            return found.ToArray();
-        }
-
         public void SendMessage(string methodName, object value = null)
         {
             foreach (Component c in components.ToArray())
@@ -159,18 +133,6 @@ namespace UnityEngine
         public static GameObject Find(string name)
         {
             return EngineLoop.AllGameObjects().FirstOrDefault(go => go.activeInHierarchy && go.name == name);
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return EngineLoop.AllGameObjects().FirstOrDefault(go => go.activeInHierarchy && go.tag == tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return EngineLoop.AllGameObjects().Where(go => go.activeInHierarchy && go.tag == tag).ToArray();
         }
     }
 }

@@ -3,13 +3,12 @@ namespace UnityEngine
 {
     public static class Gizmos
     {
-        public static Color color { get; set; } = Color.white;
-
-        public static void DrawCube(Vector3 center, Vector3 size)
+        public static Color color
         {
+            set { }
         }
 
-        public static void DrawWireCube(Vector3 center, Vector3 size)
+        public static void DrawCube(Vector3 center, Vector3 size)
         {
         }
 
@@ -24,11 +23,5 @@ namespace UnityEngine
         public static void DrawLine(Vector3 from, Vector3 to)
         {
         }
-
-        public static void DrawRay(Vector3 from, Vector3 direction)
-        {
-        }
-
-        internal static void Reset() => color = Color.white;
     }
 }

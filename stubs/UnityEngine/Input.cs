@@ -6,16 +6,12 @@ namespace UnityEngine
 {
     public static class Input
     {
-        private static readonly HashSet<int> Held = new HashSet<int>();
         private static readonly HashSet<int> Down = new HashSet<int>();
         private static readonly HashSet<int> Up = new HashSet<int>();
         private static readonly HashSet<int> PendingDown = new HashSet<int>();
         private static readonly HashSet<int> PendingUp = new HashSet<int>();
 
         public static Vector3 mousePosition { get; set; }
-        public static int touchCount => 0;
-
-        public static bool GetMouseButton(int button) => Held.Contains(button);
         public static bool GetMouseButtonDown(int button) => Down.Contains(button);
         public static bool GetMouseButtonUp(int button) => Up.Contains(button);
 
@@ -33,17 +29,8 @@ namespace UnityEngine
         {
             Down.Clear();
             Up.Clear();
-            foreach (int b in PendingDown)
-            {
-                Down.Add(b);
-                Held.Add(b);
-            }
-
-            foreach (int b in PendingUp)
-            {
-                Up.Add(b);
-                Held.Remove(b);
-            }
+            Down.UnionWith(PendingDown);
+            Up.UnionWith(PendingUp);
 
             PendingDown.Clear();
             PendingUp.Clear();
@@ -51,7 +38,6 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            Held.Clear();
             Down.Clear();
             Up.Clear();
             PendingDown.Clear();

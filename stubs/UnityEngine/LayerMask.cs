@@ -18,18 +18,6 @@ namespace UnityEngine
 
         private static int _nextUserLayer = 8;
 
-        private int _mask;
-
-        public int value
-        {
-            get => _mask;
-            set => _mask = value;
-        }
-
-        public static implicit operator int(LayerMask mask) => mask._mask;
-
-        public static implicit operator LayerMask(int intVal) => new LayerMask { _mask = intVal };
-
         public static int NameToLayer(string layerName)
         {
             if (string.IsNullOrEmpty(layerName))
@@ -43,33 +31,6 @@ namespace UnityEngine
                 Layers[layerName] = _nextUserLayer;
                 return _nextUserLayer++;
             }
-        }
-
-        public static string LayerToName(int layer)
-        {
-            lock (Layers)
-            {
-                foreach (KeyValuePair<string, int> pair in Layers)
-                {
-                    if (pair.Value == layer)
-                        return pair.Key;
-                }
-            }
-
-            return "";
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string layerName in layerNames)
-            {
-                int layer = NameToLayer(layerName);
-                if (layer >= 0)
-                    mask |= 1 << layer;
-            }
-
-            return mask;
         }
     }
 }

@@ -16,18 +16,7 @@ namespace UnityEngine
             name = "Material";
         }
 
-        public Material(Material source)
-        {
-            name = source.name;
-            _colors = new Dictionary<string, Color>(source._colors);
-            _floats = new Dictionary<string, float>(source._floats);
-        }
-
-        public Color color
-        {
-            get => GetColor(MainColor);
-            set => SetColor(MainColor, value);
-        }
+        public Color color => GetColor(MainColor);
 
         public void SetColor(string name, Color value) => _colors[name] = value;
 
@@ -36,12 +25,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => _floats[name] = value;
 
         public float GetFloat(string name) => _floats.TryGetValue(name, out float value) ? value : 0f;
-
-        public void SetInt(string name, int value) => SetFloat(name, value);
-
-        public int GetInt(string name) => (int)GetFloat(name);
-
-        public bool HasProperty(string name) => _colors.ContainsKey(name) || _floats.ContainsKey(name);
 
         internal override Object CloneAsset()
         {

@@ -13,8 +13,6 @@ namespace UnityEngine
         [NonSerialized] internal bool awoken;
         [NonSerialized] internal bool started;
 
-        public bool useGUILayout { get; set; }
-
         internal void Activate()
         {
             if (!awoken)
@@ -26,8 +24,6 @@ namespace UnityEngine
             if (enabled && go != null && go.activeInHierarchy && !isDestroyed)
                 Invoke("OnEnable");
         }
-
-        internal bool HasMessage(string message) => Find(GetType(), message, 0) != null;
 
         internal void Invoke(string message) => Send(message, null);
 
@@ -94,21 +90,6 @@ namespace UnityEngine
                 routine.Stop();
         }
 
-        public void StopCoroutine(IEnumerator routine) => EngineLoop.StopCoroutines(this, routine);
-
-        public void StopAllCoroutines() => EngineLoop.StopCoroutines(this, null);
-
-        public void Invoke(string methodName, float time)
-        {
-            EngineLoop.StartCoroutine(this, InvokeLater(methodName, time));
-        }
-
-        private IEnumerator InvokeLater(string methodName, float time)
-        {
-            yield return new WaitForSeconds(time);
-            Invoke(methodName);
-        }
-
-        public static void print(object message) => Debug.Log(message);
+        public void StopAllCoroutines() => EngineLoop.StopCoroutines(this);
     }
 }

@@ -19,10 +19,6 @@ namespace UnityEngine
             set => _name = value;
         }
 
-        public HideFlags hideFlags { get; set; }
-
-        public int GetInstanceID() => RuntimeHelpers.GetHashCode(this);
-
         internal static bool IsNull(Object o) => ReferenceEquals(o, null) || o.isDestroyed;
 
         public static bool operator ==(Object x, Object y)
@@ -49,18 +45,9 @@ namespace UnityEngine
 
         public override string ToString() => name + " (" + GetType().Name + ")";
 
-        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null, true);
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);
-
         public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
         {
             return (T)Cloning.Instantiate(original, parent, instantiateInWorldSpace, null);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return Instantiate(original, position, rotation, null);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
@@ -73,8 +60,6 @@ namespace UnityEngine
             return clone;
         }
 
-        public static Object Instantiate(Object original) => Instantiate<Object>(original);
-
         public static void Destroy(Object obj) => Destroy(obj, 0f);
 
         public static void Destroy(Object obj, float t)
@@ -82,13 +67,6 @@ namespace UnityEngine
             if (IsNull(obj))
                 return;
             EngineLoop.QueueDestroy(obj, Time.time + t);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (IsNull(obj))
-                return;
-            EngineLoop.DestroyNow(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -105,11 +83,6 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             return FindAll(typeof(T), false).Cast<T>().ToArray();
-        }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return FindAll(type, false).ToArray();
         }
 
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object

@@ -9,31 +9,16 @@ namespace UnityEngine
     {
         private float _duration = 1f;
         private bool _loop;
-        private float _simulationSpeed = 1f;
         private MinMaxGradient _startColor = new MinMaxGradient(Color.white);
-        private bool _colorOverLifetimeEnabled;
         private MinMaxGradient _colorOverLifetime = new MinMaxGradient(new Gradient());
         [System.NonSerialized] private bool _playing;
-        [System.NonSerialized] private bool _paused;
         [System.NonSerialized] private float _time;
 
         public MainModule main => new MainModule(this);
 
         public ColorOverLifetimeModule colorOverLifetime => new ColorOverLifetimeModule(this);
 
-        public bool isPlaying => _playing && !_paused && gameObject != null && gameObject.activeInHierarchy;
-
-        public bool isPaused => _paused;
-
-        public bool isStopped => !isPlaying && !_paused;
-
-        public bool isEmitting => isPlaying;
-
-        public float time
-        {
-            get => _time;
-            set => _time = value;
-        }
+        public bool isPlaying => _playing && gameObject != null && gameObject.activeInHierarchy;
 
         public void Play() => Play(true);
 
@@ -43,26 +28,11 @@ namespace UnityEngine
             {
                 if (system.gameObject == null || !system.gameObject.activeInHierarchy)
                     continue;
-                if (system._paused)
-                {
-                    system._paused = false;
-                }
-                else if (!system.isPlaying)
+                if (!system.isPlaying)
                 {
                     system._playing = true;
                     system._time = 0f;
                 }
-            }
-        }
-
-        public void Pause() => Pause(true);
-
-        public void Pause(bool withChildren)
-        {
-            foreach (ParticleSystem system in Systems(withChildren))
-            {
-                if (system.isPlaying)
-                    system._paused = true;
             }
         }
 
@@ -75,15 +45,8 @@ namespace UnityEngine
             foreach (ParticleSystem system in Systems(withChildren))
             {
                 system._playing = false;
-                system._paused = false;
                 system._time = 0f;
             }
-        }
-
-        public void Clear() => Clear(true);
-
-        public void Clear(bool withChildren)
-        {
         }
 
         private IEnumerable<ParticleSystem> Systems(bool withChildren)
@@ -95,9 +58,9 @@ namespace UnityEngine
 
         void IEngineTicked.EngineTick(float deltaTime)
         {
-            if (!_playing || _paused)
+            if (!_playing)
                 return;
-            _time += deltaTime * _simulationSpeed;
+            _time += deltaTime;
             if (!_loop && _time >= _duration)
             {
                 _playing = false;
@@ -114,22 +77,11 @@ namespace UnityEngine
                 _system = system;
             }
 
-            public float duration
-            {
-                get => _system._duration;
-                set => _system._duration = value;
-            }
+            public float duration => _system._duration;
 
             public bool loop
             {
-                get => _system._loop;
                 set => _system._loop = value;
-            }
-
-            public float simulationSpeed
-            {
-                get => _system._simulationSpeed;
-                set => _system._simulationSpeed = value;
             }
 
             public MinMaxGradient startColor
@@ -146,12 +98,6 @@ namespace UnityEngine
             internal ColorOverLifetimeModule(ParticleSystem system)
             {
                 _system = system;
-            }
-
-            public bool enabled
-            {
-                get => _system._colorOverLifetimeEnabled;
-                set => _system._colorOverLifetimeEnabled = value;
             }
 
             public MinMaxGradient color
@@ -179,19 +125,9 @@ namespace UnityEngine
                 _gradient = gradient;
             }
 
-            public Color color
-            {
-                get => _color;
-                set => _color = value;
-            }
+            public Color color => _color;
 
-            public Gradient gradient
-            {
-                get => _gradient;
-                set => _gradient = value;
-            }
-
-            public Color Evaluate(float time) => _gradient != null ? _gradient.Evaluate(time) : _color;
+            public Gradient gradient => _gradient;
 
             public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
 

@@ -12,19 +12,9 @@ namespace UnityEngine
             _direction = direction.normalized;
         }
 
-        public Vector3 origin
-        {
-            get => _origin;
-            set => _origin = value;
-        }
+        public Vector3 origin => _origin;
 
-        public Vector3 direction
-        {
-            get => _direction;
-            set => _direction = value.normalized;
-        }
-
-        public Vector3 GetPoint(float distance) => _origin + _direction * distance;
+        public Vector3 direction => _direction;
 
         public override string ToString() => "Origin: " + _origin + ", Dir: " + _direction;
     }

@@ -6,27 +6,12 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        private bool _enabled = true;
         private Material[] _materials = { new Material { name = "Default-Material" } };
         [System.NonSerialized] private readonly HashSet<Material> _instances = new HashSet<Material>(ReferenceEqualityComparer.Instance);
 
-        public bool enabled
-        {
-            get => _enabled;
-            set => _enabled = value;
-        }
-
-        public bool isVisible => _enabled && gameObject != null && gameObject.activeInHierarchy;
-
-        public int sortingOrder { get; set; }
-
         public int lightmapIndex { get; set; } = -1;
 
-        public Material sharedMaterial
-        {
-            get => _materials.Length > 0 ? _materials[0] : null;
-            set => SetFirst(value);
-        }
+        public Material sharedMaterial => _materials.Length > 0 ? _materials[0] : null;
 
         public Material[] sharedMaterials
         {
@@ -34,11 +19,7 @@ namespace UnityEngine
             set => _materials = value == null ? new Material[0] : (Material[])value.Clone();
         }
 
-        public Material material
-        {
-            get => _materials.Length > 0 ? Instance(0) : null;
-            set => SetFirst(value);
-        }
+        public Material material => _materials.Length > 0 ? Instance(0) : null;
 
         public Material[] materials
         {
@@ -49,13 +30,6 @@ namespace UnityEngine
                 return (Material[])_materials.Clone();
             }
             set => sharedMaterials = value;
-        }
-
-        private void SetFirst(Material value)
-        {
-            if (_materials.Length == 0)
-                _materials = new Material[1];
-            _materials[0] = value;
         }
 
         private Material Instance(int index)

@@ -2,7 +2,6 @@
 // null serialized fields of an engine type get a blank placeholder, strings "", lists and arrays empty, and
 // [Serializable] classes an instance; the game's own components and prefabs stay for the start to wire.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 

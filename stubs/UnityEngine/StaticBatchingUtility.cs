@@ -12,14 +12,5 @@ namespace UnityEngine
             foreach (Transform child in staticBatchRoot.transform)
                 Combine(child.gameObject);
         }
-
-        public static void Combine(GameObject[] gos, GameObject staticBatchRoot)
-        {
-            foreach (GameObject go in gos)
-            {
-                if (!Object.IsNull(go))
-                    go.isStatic = true;
-            }
-        }
     }
 }

@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.TextAsset (Unity engine, not rebuilt): a text file asset.
-using System.Text;
-
 namespace UnityEngine
 {
     public class TextAsset : Object
@@ -18,8 +16,6 @@ namespace UnityEngine
         }
 
         public string text => _text;
-
-        public byte[] bytes => Encoding.UTF8.GetBytes(_text);
 
         public override string ToString() => _text;
     }

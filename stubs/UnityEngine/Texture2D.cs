@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Texture2D (Unity engine, not rebuilt): a size without pixels.
+// Stand-in for UnityEngine.Texture2D (Unity engine, not rebuilt): an asset reference without pixels.
 namespace UnityEngine
 {
     public class Texture2D : Object
@@ -7,12 +7,7 @@ namespace UnityEngine
 
         public Texture2D(int width, int height)
         {
-            this.width = width;
-            this.height = height;
         }
-
-        public int width { get; }
-        public int height { get; }
 
         public static Texture2D whiteTexture => _white ?? (_white = new Texture2D(4, 4) { name = "white" });
     }

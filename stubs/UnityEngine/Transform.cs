@@ -13,15 +13,10 @@ namespace UnityEngine
         public Quaternion localRotation { get; set; } = Quaternion.identity;
         public Vector3 localScale { get; set; } = Vector3.one;
 
-        public Transform parent
-        {
-            get => _parent;
-            set => SetParent(value, true);
-        }
+        public Transform parent => _parent;
 
         public Transform root => _parent == null ? this : _parent.root;
         public int childCount => children.Count;
-        public bool hasChanged { get; set; }
 
         public Vector3 position
         {
@@ -41,23 +36,13 @@ namespace UnityEngine
             set => rotation = Quaternion.Euler(value);
         }
 
-        public Vector3 localEulerAngles
-        {
-            get => localRotation.eulerAngles;
-            set => localRotation = Quaternion.Euler(value);
-        }
-
         public Vector3 lossyScale => _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale);
 
         public Vector3 right => rotation * Vector3.right;
 
         public Vector3 up => rotation * Vector3.up;
 
-        public Vector3 forward
-        {
-            get => rotation * Vector3.forward;
-            set => rotation = Quaternion.LookRotation(value);
-        }
+        public Vector3 forward => rotation * Vector3.forward;
 
         public void SetParent(Transform parent) => SetParent(parent, true);
 
@@ -91,12 +76,6 @@ namespace UnityEngine
 
         private static float Divide(float a, float b) => b == 0f ? a : a / b;
 
-        public void SetPositionAndRotation(Vector3 newPosition, Quaternion newRotation)
-        {
-            position = newPosition;
-            rotation = newRotation;
-        }
-
         public Transform GetChild(int index) => children[index];
 
         public Transform Find(string path)
@@ -122,37 +101,6 @@ namespace UnityEngine
             return current;
         }
 
-        public int GetSiblingIndex() => _parent == null ? 0 : _parent.children.IndexOf(this);
-
-        public void SetSiblingIndex(int index)
-        {
-            if (_parent == null)
-                return;
-            _parent.children.Remove(this);
-            _parent.children.Insert(Mathf.Clamp(index, 0, _parent.children.Count), this);
-        }
-
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
-        public bool IsChildOf(Transform other)
-        {
-            for (Transform t = this; t != null; t = t._parent)
-            {
-                if (t == other)
-                    return true;
-            }
-
-            return false;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in children.ToArray())
-                child.SetParent(null, true);
-        }
-
         public Vector3 TransformPoint(Vector3 point)
         {
             Vector3 local = localPosition + localRotation * Vector3.Scale(localScale, point);
@@ -164,41 +112,6 @@ namespace UnityEngine
             Vector3 local = _parent == null ? point : _parent.InverseTransformPoint(point);
             Vector3 unrotated = Quaternion.Inverse(localRotation) * (local - localPosition);
             return new Vector3(Divide(unrotated.x, localScale.x), Divide(unrotated.y, localScale.y), Divide(unrotated.z, localScale.z));
-        }
-
-        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-
-        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
-
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-        }
-
-        public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
-
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self)
-                localRotation = localRotation * q;
-            else
-                rotation = q * rotation;
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(new Vector3(xAngle, yAngle, zAngle));
-
-        public void LookAt(Transform target) => LookAt(target.position);
-
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
-
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-        {
-            Vector3 direction = worldPosition - position;
-            if (direction.sqrMagnitude > 1e-10f)
-                rotation = Quaternion.LookRotation(direction, worldUp);
         }
 
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();

@@ -1,6 +1,5 @@
 // Part of the Zenject stand-in: one contract bound in a container, and how its value is made.
 using System;
-using UnityEngine;
 
 namespace Zenject
 {
@@ -19,8 +18,7 @@ namespace Zenject
             Instance,
             Method,
             Resolve,
-            NewComponentOnNewGameObject,
-            ComponentInNewPrefab
+            NewComponentOnNewGameObject
         }
 
         internal Type contract;
@@ -30,7 +28,6 @@ namespace Zenject
         internal ESource source = ESource.New;
         internal object instance;
         internal Func<DiContainer, object> method;
-        internal UnityEngine.Object prefab;
         internal bool nonLazy;
         internal bool hasCached;
         internal object cached;

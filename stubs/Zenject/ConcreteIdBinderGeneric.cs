@@ -28,12 +28,6 @@ namespace Zenject
             return this;
         }
 
-        public ConcreteIdBinderGeneric<TContract> FromNew()
-        {
-            _bindings.ForEach(b => b.source = Binding.ESource.New);
-            return this;
-        }
-
         public ConcreteIdBinderGeneric<TContract> FromInstance(TContract instance)
         {
             if (instance == null || instance is UnityEngine.Object o && !o)
@@ -68,17 +62,6 @@ namespace Zenject
         public ConcreteIdBinderGeneric<TContract> FromNewComponentOnNewGameObject()
         {
             _bindings.ForEach(b => b.source = Binding.ESource.NewComponentOnNewGameObject);
-            return this;
-        }
-
-        public ConcreteIdBinderGeneric<TContract> FromComponentInNewPrefab(UnityEngine.Object prefab)
-        {
-            foreach (Binding b in _bindings)
-            {
-                b.source = Binding.ESource.ComponentInNewPrefab;
-                b.prefab = prefab;
-            }
-
             return this;
         }
 

@@ -1,8 +1,7 @@
 // Stand-in for Zenject's DiContainer (Zenject package, not served here): a small real container. Bindings by
-// contract and Id, looked up here and then in the parent; [Inject] fields, properties and methods (base classes
-// included, methods after members); AsSingle shares one object per concrete type; prefabs are injected before Awake.
+// contract and Id, looked up here and then in the parent; [Inject] fields and methods (base classes included,
+// methods after fields); AsSingle shares one object per concrete type; prefabs are injected before Awake.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -29,15 +28,11 @@ namespace Zenject
             _parent = parent;
         }
 
-        public DiContainer ParentContainer => _parent;
-
         internal Transform DefaultParent { get; set; }
 
         public DiContainer CreateSubContainer() => new DiContainer(this);
 
         public ConcreteIdBinderGeneric<TContract> Bind<TContract>() => Bind<TContract>(typeof(TContract));
-
-        public ConcreteIdBinderGeneric<object> Bind(Type contract) => Bind<object>(contract);
 
         public ConcreteIdBinderGeneric<TContract> BindInstance<TContract>(TContract instance)
         {
@@ -66,15 +61,6 @@ namespace Zenject
             return new ConcreteIdBinderGeneric<T>(bindings);
         }
 
-        public bool HasBinding<TContract>() => FindBindings(typeof(TContract), null).Any();
-
-        public bool HasBindingId<TContract>(object id) => FindBindings(typeof(TContract), id).Any();
-
-        private IEnumerable<Binding> FindBindings(Type contract, object id)
-        {
-            return Owner(contract, id)?._bindings.Where(b => b.contract == contract && Equals(b.id, id)).ToList() ?? new List<Binding>();
-        }
-
         private DiContainer Owner(Type contract, object id)
         {
             if (_bindings.Any(b => b.contract == contract && Equals(b.id, id)))
@@ -88,18 +74,6 @@ namespace Zenject
 
         public TContract ResolveId<TContract>(object id) => (TContract)Resolve(typeof(TContract), id, false, null);
 
-        public TContract TryResolve<TContract>() where TContract : class => (TContract)Resolve(typeof(TContract), null, true, null);
-
-        public TContract TryResolveId<TContract>(object id) where TContract : class => (TContract)Resolve(typeof(TContract), id, true, null);
-
-        public List<TContract> ResolveAll<TContract>() => ResolveAll(typeof(TContract), null).Cast<TContract>().ToList();
-
-        private IEnumerable<object> ResolveAll(Type contract, object id)
-        {
-            DiContainer owner = Owner(contract, id);
-            return owner == null ? new List<object>() : owner.FindBindings(contract, id).Select(b => owner.Provide(b)).ToList();
-        }
-
         private object Resolve(Type contract, object id, bool optional, Type injectedInto)
         {
             if (contract == typeof(DiContainer) && id == null)
@@ -107,17 +81,9 @@ namespace Zenject
             DiContainer owner = Owner(contract, id);
             if (owner != null && owner != this)
                 return owner.Resolve(contract, id, optional, injectedInto);
-            List<Binding> found = FindBindings(contract, id).ToList();
+            List<Binding> found = _bindings.Where(b => b.contract == contract && Equals(b.id, id)).ToList();
             if (found.Count == 1)
                 return Provide(found[0]);
-            if (found.Count == 0 && contract.IsGenericType && contract.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                var list = (IList)Activator.CreateInstance(contract);
-                foreach (object item in ResolveAll(contract.GetGenericArguments()[0], id))
-                    list.Add(item);
-                return list;
-            }
-
             if (found.Count == 0 && optional)
                 return null;
             string where = injectedInto == null ? string.Empty : " while injecting into '" + injectedInto.Name + "'";
@@ -149,10 +115,6 @@ namespace Zenject
                     value = Resolve(binding.concrete, null, false, null);
                     Remember(binding, value);
                     break;
-                case Binding.ESource.ComponentInNewPrefab:
-                    value = InstantiatePrefab(binding.prefab).GetComponentInChildren(binding.concrete, true);
-                    Remember(binding, value);
-                    break;
                 default:
                     value = typeof(Component).IsAssignableFrom(binding.concrete)
                         ? InstantiateComponentOnNewGameObject(binding.concrete, binding.concrete.Name, binding)
@@ -180,15 +142,12 @@ namespace Zenject
 
         public T Instantiate<T>(IEnumerable<object> extraArgs) => (T)Instantiate(typeof(T), extraArgs.ToArray(), null);
 
-        public object Instantiate(Type concrete) => Instantiate(concrete, new object[0], null);
-
         private object Instantiate(Type concrete, object[] extraArgs, Binding binding)
         {
             if (concrete.IsAbstract)
                 throw new ZenjectException("Unable to instantiate abstract type '" + concrete.Name + "'");
             ConstructorInfo[] ctors = concrete.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            ConstructorInfo ctor = ctors.FirstOrDefault(c => c.GetCustomAttribute<InjectAttribute>() != null)
-                                   ?? (ctors.Count(c => c.IsPublic) == 1 ? ctors.First(c => c.IsPublic) : null)
+            ConstructorInfo ctor = (ctors.Count(c => c.IsPublic) == 1 ? ctors.First(c => c.IsPublic) : null)
                                    ?? ctors.FirstOrDefault(c => c.GetParameters().Length == 0)
                                    ?? ctors.First();
             var extras = extraArgs.ToList();
@@ -201,8 +160,7 @@ namespace Zenject
                     return extra;
                 }
 
-                InjectAttribute inject = p.GetCustomAttribute<InjectAttribute>();
-                return Resolve(p.ParameterType, inject?.Id, inject?.Optional == true || p.IsOptional, concrete);
+                return Resolve(p.ParameterType, null, p.IsOptional, concrete);
             }).ToArray();
             object value = ctor.Invoke(args);
             Remember(binding, value);
@@ -212,12 +170,11 @@ namespace Zenject
 
         public void Inject(object injectable) => Inject(injectable, new List<object>());
 
-        public void Inject(object injectable, IEnumerable<object> extraArgs)
+        private void Inject(object injectable, List<object> extras)
         {
             if (injectable == null)
                 return;
             _injected.Add(injectable);
-            var extras = extraArgs.ToList();
             Type type = injectable.GetType();
             var chain = new List<Type>();
             for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
@@ -229,14 +186,7 @@ namespace Zenject
                 {
                     InjectAttribute inject = field.GetCustomAttribute<InjectAttribute>();
                     if (inject != null)
-                        field.SetValue(injectable, Value(field.FieldType, inject, extras, type));
-                }
-
-                foreach (PropertyInfo property in t.GetProperties(Members))
-                {
-                    InjectAttribute inject = property.GetCustomAttribute<InjectAttribute>();
-                    if (inject != null)
-                        property.SetValue(injectable, Value(property.PropertyType, inject, extras, type));
+                        field.SetValue(injectable, Value(field.FieldType, inject.Id, false, extras, type));
                 }
             }
 
@@ -246,11 +196,7 @@ namespace Zenject
                 {
                     if (method.GetCustomAttribute<InjectAttribute>() == null)
                         continue;
-                    object[] args = method.GetParameters().Select(p =>
-                    {
-                        InjectAttribute inject = p.GetCustomAttribute<InjectAttribute>() ?? new InjectAttribute { Optional = p.IsOptional };
-                        return Value(p.ParameterType, inject, extras, type);
-                    }).ToArray();
+                    object[] args = method.GetParameters().Select(p => Value(p.ParameterType, null, p.IsOptional, extras, type)).ToArray();
                     try
                     {
                         method.Invoke(injectable, args);
@@ -263,12 +209,12 @@ namespace Zenject
             }
         }
 
-        private object Value(Type type, InjectAttribute inject, List<object> extras, Type into)
+        private object Value(Type type, object id, bool optional, List<object> extras, Type into)
         {
             object extra = extras.FirstOrDefault(a => a != null && type.IsInstanceOfType(a));
-            if (extra != null && inject.Id == null)
+            if (extra != null && id == null)
                 return extra;
-            return Resolve(type, inject.Id, inject.Optional, into);
+            return Resolve(type, id, optional, into);
         }
 
         private void InjectOnce(object value)
@@ -277,8 +223,6 @@ namespace Zenject
                 return;
             Inject(value);
         }
-
-        public GameObject InstantiatePrefab(UnityEngine.Object prefab) => InstantiatePrefab(prefab, null);
 
         public GameObject InstantiatePrefab(UnityEngine.Object prefab, Transform parentTransform)
         {
@@ -300,11 +244,6 @@ namespace Zenject
                 if (!(behaviour is Context))
                     Inject(behaviour);
             }
-        }
-
-        public T InstantiateComponent<T>(GameObject gameObject) where T : Component
-        {
-            return (T)gameObject.AddComponent(typeof(T), c => Inject(c));
         }
 
         public T InstantiateComponentOnNewGameObject<T>() where T : Component

@@ -10,20 +10,10 @@ namespace Zenject
     {
         private DiContainer _container;
 
-        public bool autoRun = true;
-
         public override DiContainer Container => _container ?? (_container = ProjectContext.Instance.Container.CreateSubContainer());
 
         private void Awake()
         {
-            if (autoRun)
-                Run();
-        }
-
-        public void Run()
-        {
-            if (IsInstalled)
-                return;
             ProjectContext.Instance.EnsureIsInitialized();
             InstallBindings();
             foreach (GameObject root in gameObject.scene.GetRootGameObjects().Where(r => !r.GetComponent<ProjectContext>()))

@@ -1,9 +1,0 @@
-// Stand-ins for the UnityEngine inspector and script attributes (Unity engine, not rebuilt): markers only.
-using System;
-
-namespace UnityEngine
-{
-    public class PropertyAttribute : Attribute
-    {
-    }
-}
