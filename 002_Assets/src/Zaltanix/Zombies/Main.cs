@@ -253,6 +253,8 @@ namespace Zaltanix.Zombies
                 view.gameObject.AddComponent<SnappedDragOverGrid>();
                 view.mouseToGrid = Tracking<MouseToGrid>("Grid", view.transform);
                 view.mouseToGrid.transform.localPosition = new Vector3(-sector.x / 2, 0f, -1f);
+                view.mouseToGrid.cellWidth = sector.x / 2;
+                view.mouseToGrid.cellHeight = sector.y / 2;
                 view.inputPlane = view.mouseToGrid.gameObject.AddComponent<InputPlane>();
                 view.RoomObstacleLogic = view.gameObject.AddComponent<RoomObstaclesLogic>();
                 var lightmap = view.gameObject.AddComponent<PrefabLightmapData>();

@@ -67,7 +67,7 @@ namespace Zaltanix.Zombies.Model.Rooms
             Template = template;
             Data = data;
             Improvements = new RoomImprovement[System.Math.Max(1, template.improvements.Length)];
-            ImprovementsGrid = new RoomImprovement[Width, Height];
+            ImprovementsGrid = new RoomImprovement[Width * 2, Height * 2];
         }
 
         public string Id => Data.id;
@@ -146,8 +146,8 @@ namespace Zaltanix.Zombies.Model.Rooms
 
         public void RemoveImprovement(RoomImprovement improvement)
         {
-            for (int x = 0; x < Width; x++)
-            for (int y = 0; y < Height; y++)
+            for (int x = 0; x < ImprovementsGrid.GetLength(0); x++)
+            for (int y = 0; y < ImprovementsGrid.GetLength(1); y++)
                 if (ImprovementsGrid[x, y] == improvement)
                     ImprovementsGrid[x, y] = null;
         }
@@ -187,6 +187,6 @@ namespace Zaltanix.Zombies.Model.Rooms
 
         public string GetProducedResourceId(int level) => GetProducedResourceId();
 
-        private bool InGrid(int x, int y) => x >= 0 && y >= 0 && x < Width && y < Height;
+        private bool InGrid(int x, int y) => x >= 0 && y >= 0 && x < ImprovementsGrid.GetLength(0) && y < ImprovementsGrid.GetLength(1);
     }
 }
