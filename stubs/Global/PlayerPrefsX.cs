@@ -4,14 +4,13 @@ using UnityEngine;
 
 public static class PlayerPrefsX
 {
-    public static bool SetBool(string name, bool value)
+    public static void SetBool(string name, bool value)
     {
         PlayerPrefs.SetInt(name, value ? 1 : 0);
-        return true;
     }
 
-    public static bool GetBool(string name, bool defaultValue = false)
+    public static bool GetBool(string name)
     {
-        return PlayerPrefs.HasKey(name) ? PlayerPrefs.GetInt(name) == 1 : defaultValue;
+        return PlayerPrefs.GetInt(name) == 1;
     }
 }

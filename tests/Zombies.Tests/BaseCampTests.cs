@@ -57,6 +57,8 @@ namespace Zombies.Tests
             Input.mousePosition = Camera.main.WorldToScreenPoint(centre);
         }
 
+        private RoomModel Placeholder(string template, int x) => _container.Resolve<RoomSystem>().CreateRoomPlaceholder(_container.Resolve<GameStaticModel>().GetRoom(template), x, 5);
+
         private T Menu<T>(string name) where T : Menu => _container.Resolve<MenuProvider>().GetMenuNow<T>(name);
 
         [Fact]
@@ -65,13 +67,17 @@ namespace Zombies.Tests
             RoomModel hq = Room("ROOM-headquarters");
             RoomView view = Rooms.FindView(hq);
 
-            Assert.IsType<HeadquartersView>(view);
             Assert.Equal(new Vector3(18f, 17.5f, 0f), view.transform.position);
             SectorView sector = _container.Resolve<SectorController>().Find(s => s.Id == hq.GetSector(2, 1).Id);
             Assert.Equal(view.transform.position + new Vector3(8f, 3.5f, 0f), sector.transform.position);
             Assert.Equal(view.GridToGroundPosition(Vector2.zero), Improvement("ROOM-headquarters", "cannon").transform.position);
             Assert.Equal("headquarters_1", view.GetComponent<RoomFramesLogic>().Frames[0].sharedMesh.name);
             Assert.NotNull(Rooms.FindView(Room("ROOM-orchard")).GetComponent<ResourcesProduction>());
+            foreach (var (template, x) in new[] { ("fake_warehouse", 0), ("flame_room", 9) })
+                BaseCampController.PlaceRoom(BaseCamp, Placeholder(template, x), x, 5, true);
+            Assert.Equal(new[] { typeof(HeadquartersView), typeof(JunkyardView), typeof(OrchardView), typeof(MachineGunRoomView), typeof(FakeWarehouseView), typeof(FlameRoomView) }, BaseCamp.Select(room => Rooms.FindView(room).GetType()));
+            var wall = (ExteriorWallView)Rooms.Show(Placeholder("exterior_wall", 11), BaseCampController.transform);
+            Assert.NotNull(wall.rightWall.GetComponent<MeshRenderer>());
 
             view.EnableFogOfWar();
             Game.Frames(15);
@@ -84,8 +90,7 @@ namespace Zombies.Tests
         [Fact]
         public void PlacesANewRoomDraggedWithTheBuilder()
         {
-            RoomStaticModel template = _container.Resolve<GameStaticModel>().GetRoom("junkyard");
-            RoomModel placeholder = _container.Resolve<RoomSystem>().CreateRoomPlaceholder(template, 0, 5);
+            RoomModel placeholder = Placeholder("junkyard", 0);
             BaseCampController.PlaceRoom(BaseCamp, placeholder, 0, 5, true);
             RoomBuilderView builder = _container.Resolve<RoomBuilderController>().Show(new RoomBuilder { room = placeholder });
 
@@ -163,6 +168,13 @@ namespace Zombies.Tests
             Assert.IsType<CannonImprovementView>(cannon);
             Assert.IsType<MachinegunImprovementView>(machinegun);
             Assert.IsType<MaterialCrateImprovementView>(crate);
+            RoomView hq = Rooms.FindView(Room("ROOM-headquarters"));
+            foreach (var (id, type) in new[] { ("grenade_launcher", typeof(GrenadeLauncherImprovementView)), ("flame_thrower", typeof(FlameThrowerImprovementView)), ("trap", typeof(TrapImprovementView)), ("barbed_wire", typeof(BarbedWireImprovementView)) })
+                Assert.IsType(type, hq.CreateImprovementView(_container.Resolve<GameStaticModel>().GetRoomImprovement(id), new RoomImprovementDynamicModel { id = id, templateId = id, room_id = hq.Model.Id }));
+            RoomModel warehouse = Placeholder("fake_warehouse", 0);
+            BaseCampController.PlaceRoom(BaseCamp, warehouse, 0, 5, true);
+            Rooms.FindView(warehouse).ActivateImprovementColliders();
+            Assert.True(((FakeCrateImprovementView)Improvements.FindView(warehouse.MainImprovement)).DecoyCrateObj.activeSelf);
 
             var player = _container.ResolveId<Faction>("player");
             var rival = _container.ResolveId<Faction>("rival");

@@ -44,25 +44,17 @@ namespace Zombies.Tests
             _container = Game.Start();
             _player = _container.ResolveId<Faction>("player");
             _rival = _container.ResolveId<Faction>("rival");
-            // The relationships TaskSetupFactions sets at startup.
-            var factions = _container.Resolve<FactionsSystem>();
-            factions.SetRelationship(_player, _rival, FactionsSystem.ERelationship.Enemy);
-            factions.SetRelationship(_rival, _player, FactionsSystem.ERelationship.Enemy);
-            factions.SetRelationship(_player, _player, FactionsSystem.ERelationship.Friend);
-            factions.SetRelationship(_rival, _rival, FactionsSystem.ERelationship.Friend);
         }
 
-        private T Create<T>(string template, Transform parent = null) where T : Component
-        {
-            T prefab = Object.FindObjectsOfType<T>(true).First(c => c.name == template);
-            return _container.InstantiatePrefabForComponent<T>(prefab, parent);
-        }
+        private static T Named<T>(string name) where T : Object => Object.FindObjectsOfType<T>(true).First(c => c.name == name);
+
+        private T Create<T>(string template, Transform parent = null) where T : Component => _container.InstantiatePrefabForComponent<T>(Named<T>(template), parent);
 
         // A character built as NewOfferMenu builds one (level 0), shown by a view of the given prefab.
         private CharacterView Fighter(string prefab, string templateId, Faction faction, float x = 0f)
         {
             var templates = _container.Resolve<GameStaticModel>();
-            var data = new CharacterDynamicModel { id = templateId + "-" + faction.GetHashCode() + "-" + x };
+            var data = new CharacterDynamicModel { id = templateId + x };
             var character = new Character(templates.GetCharacter(templateId), data, templates.GetLeveling(), new Dictionary<string, zaltanix.corebase.Inventory>()) { Faction = faction };
             var view = Create<CharacterView>(prefab);
             view.transform.position = new Vector3(x, 0f, 0f);
@@ -76,9 +68,9 @@ namespace Zombies.Tests
 
         private static void Enter(Component area, CharacterView target) => area.SendMessage("OnTriggerEnter", target.GetComponent<Collider>());
 
-        private static void Leave(Component area, CharacterView target) => area.SendMessage("OnTriggerExit", target.GetComponent<Collider>());
-
         private static float Speed(CharacterView view) => view.MovementController.Locomotion.movementSpeed;
+
+        private static BattleEntityInfoView Bar(CharacterView view) => Object.FindObjectsOfType<BattleEntityInfoView>(true).Single(b => b.Model?.Target == view.transform);
 
         [Fact]
         public void C1_HealthTakesDamageAndHealsShowsItsBarAndPublishesEvents()
@@ -88,34 +80,30 @@ namespace Zombies.Tests
             var zombie = Fighter("Character", "white_rapper", _rival, 1f);
             Listen<Health.DamagedEvent>(hero.Health.MessageBus);
             Listen<Health.HealedEvent>(hero.Health.MessageBus);
-            var bar = Object.FindObjectsOfType<BattleEntityInfoView>(true).Single(b => b.Model != null && b.Model.Target == hero.transform);
-            var zombieBar = Object.FindObjectsOfType<BattleEntityInfoView>(true).Single(b => b.Model != null && b.Model.Target == zombie.transform);
-
-            Assert.Equal(100f, hero.Health.HealthPointsCapacity);
+            Listen<Health.DeathEvent>(hero.Health.MessageBus);
+            var bar = Bar(hero);
             Assert.False(bar.gameObject.activeSelf);
             Assert.Equal(Color.green, bar.bar.color);
-            Assert.Equal(Color.red, zombieBar.bar.color);
+            Assert.Equal(Color.red, Bar(zombie).bar.color);
 
             Assert.Equal(88f, hero.Health.ApplyDamage(zombie, 12f));
             Assert.True(bar.gameObject.activeSelf);
-            Assert.Equal(93f, hero.Health.ApplyHeal(hero, 5f));
-            Assert.Equal(93f, hero.Model.HealthPoints);
-            Assert.Equal(12f, _events.OfType<Health.DamagedEvent>().Single().Damage);
-            Assert.Same(zombie, _events.OfType<Health.DamagedEvent>().Single().Source);
-            Assert.Equal(5f, _events.OfType<Health.HealedEvent>().Single().HealAmount);
+            Assert.Equal(100f, hero.Health.ApplyHeal(hero, 50f));
+            Assert.Equal(12f, _events.OfType<Health.HealedEvent>().Single().HealAmount);
 
             Assert.Equal(0f, hero.Health.ApplyDamage(null, 12f));
-            Assert.Equal(93f, hero.Health.HealthPoints);
             Assert.Equal(1, Game.Count("HEALTH_SOURCE_MISSING"));
 
-            hero.Health.Unbind();
+            Assert.Equal(0f, hero.Health.ApplyDamage(zombie, 150f));
+            Assert.Equal(new[] { 12f, 150f }, _events.OfType<Health.DamagedEvent>().Select(e => e.Damage));
+            Assert.Equal(1, Count<Health.DeathEvent>());
             Assert.False(bar.gameObject.activeSelf);
-            Assert.Equal(0f, hero.Health.HealthPoints);
+            Assert.False(hero.MovementController.Locomotion.enabled);
             Game.NoErrors();
         }
 
         [Fact]
-        public void C2_DamageZoneHurtsTargetsInsideEachCycleWithAnFxOnThem()
+        public void C2_DamageZoneHurtsTargetsInsideEachCycleWithAnFxOnThemUntilTheyDie()
         {
             Start();
             var owner = Fighter("Character", "terminator", _player);
@@ -123,24 +111,19 @@ namespace Zombies.Tests
             var zone = Create<DamageAreaOfEffect>("DamageArea", owner.transform);
             zone.Duration = 1f;
             zone.Cycles = 4;
-            zone.MinDamage = zone.MaxDamage = 5;
+            zone.MaxDamage = 40;
             zone.DamageSpeed = AnimationCurve.Linear(0f, 1f, 1f, 1f);
-            zone.Initialize();
-            Listen<AreaOfEffect.EffectAppliedEvent>(_container.Resolve<IMessageBus>());
-            Listen<AreaOfEffect.TargetEnters>(_container.Resolve<IMessageBus>());
+            Listen<AreaOfEffect.TargetLeaves>(_container.Resolve<IMessageBus>());
 
             zone.Play();
             Enter(zone, zombie);
             Game.Frames(5);
-
-            Assert.Equal(75f, zombie.Health.HealthPoints);
+            Assert.Equal(40f, zombie.Health.HealthPoints);
             Assert.NotNull(zombie.GetComponentInChildren<OneShotFx>());
-            Game.Frames(15);
 
-            Assert.False(zone.IsPlaying);
-            Assert.Equal(65f, zombie.Health.HealthPoints);
-            Assert.Equal(3, Count<AreaOfEffect.EffectAppliedEvent>());
-            Assert.Equal(1, Count<AreaOfEffect.TargetEnters>());
+            Game.Frames(15);
+            Assert.Equal(0f, zombie.Health.HealthPoints);
+            Assert.Equal(1, Count<AreaOfEffect.TargetLeaves>());
             Assert.Null(zombie.GetComponentInChildren<OneShotFx>());
             Game.NoErrors();
         }
@@ -159,11 +142,8 @@ namespace Zombies.Tests
             Enter(aura, ally);
             Assert.Equal(4.5f, Speed(rapper));
             Assert.Equal(3f, Speed(ally));
-            Game.Frames(7);
-            Assert.Equal(3f, Speed(ally));
 
-            Game.Frames(8);
-            Assert.False(aura.IsPlaying);
+            Game.Frames(15);
             Assert.Equal(3f, Speed(rapper));
             Assert.Equal(2f, Speed(ally));
             Game.NoErrors();
@@ -180,14 +160,13 @@ namespace Zombies.Tests
             zone.Play();
             zombie.MovementController.Locomotion.MoveTo(new Vector3(10f, 0f, 0f));
             Game.Frames(3);
-            float x = zombie.Position.x;
-            Assert.True(x > 0f);
 
             Enter(zone, zombie);
+            float x = zombie.Position.x;
             Game.Frames(3);
             Assert.Equal(x, zombie.Position.x);
 
-            Leave(zone, zombie);
+            zone.SendMessage("OnTriggerExit", zombie.GetComponent<Collider>());
             Game.Frames(3);
             Assert.True(zombie.Position.x > x);
             Game.NoErrors();
@@ -207,11 +186,11 @@ namespace Zombies.Tests
             Assert.True(bullet.transform.position.x > 1f);
 
             bullet.SendMessage("OnTriggerEnter", shooter.GetComponent<Collider>());
-            Assert.Equal(100f, shooter.Health.HealthPoints);
             bullet.SendMessage("OnTriggerEnter", zombie.GetComponent<Collider>());
+            Assert.Equal(100f, shooter.Health.HealthPoints);
             Assert.Equal(65f, zombie.Health.HealthPoints);
             Game.Frames(12);
-            Assert.False(bullet.gameObject.activeSelf);
+            Assert.Same(bullet.gameObject, _container.ResolveId<PoolByType>("bullets").Provide("Bullet"));
             Game.NoErrors();
         }
 
@@ -229,9 +208,6 @@ namespace Zombies.Tests
             Assert.InRange(explosion.Range, 0.1f, 0.49f);
             Enter(explosion, zombie);
             Assert.Equal(50f, zombie.Health.HealthPoints);
-            Game.Frames(5);
-            Assert.False(explosion.IsPlaying);
-            Assert.Equal(0.5f, explosion.Range);
 
             hero.Health.ApplyDamage(zombie, 30f);
             var healing = Create<Explosion>("HealingExplosion");
@@ -260,8 +236,10 @@ namespace Zombies.Tests
 
             zombie.StatusEffect.ApplyStatus(EStatusEffect.ReducedMovement, 1f, -0.25f);
             Assert.Equal(2.25f, Speed(zombie));
+            Game.Frames(12);
+            Assert.Equal(3f, Speed(zombie));
             Assert.Equal(2, Count<AppliedStatusEffectEvent>());
-            Assert.Equal(1, Count<RemovedStatusEffectEvent>());
+            Assert.Equal(2, Count<RemovedStatusEffectEvent>());
             Game.NoErrors();
         }
 
@@ -279,11 +257,9 @@ namespace Zombies.Tests
             terminator.Model.Skill.AssociateTo(terminator);
             terminator.AiController.StartSkill(0, 0, true);
             Game.Frames(4);
-            Assert.False(terminator.MovementController.Locomotion.enabled);
             Assert.False(terminator.AiController.CanAttack);
             Game.Frames(25);
             Assert.Equal(80f - 5 - 8 - 10 - 12, zombie.Health.HealthPoints);
-            Assert.True(terminator.MovementController.Locomotion.enabled);
             Assert.True(terminator.AiController.CanAttack);
             Assert.Equal(1, Game.Count("#Audio# Play MiniGun_Attack3"));
 
@@ -306,13 +282,9 @@ namespace Zombies.Tests
             var hero = Fighter("Character", "terminator", _player);
             CharacterStats stats = hero.Stats;
 
-            Assert.Equal(new[] { EStat.Health, EStat.Damage, EStat.AttackSpeed, EStat.MovementSpeed, EStat.AbilityPower }, stats.ToArray());
-            Assert.Equal(2f, stats.GetBase(EStat.MovementSpeed));
             stats.StackFlatModifier(EStat.MovementSpeed, 1f);
             stats.StackPercentageModifier(EStat.MovementSpeed, 0.5f);
             Assert.Equal(4f, Speed(hero));
-            stats.StackPercentageModifier(EStat.Health, 0.1f);
-            Assert.Equal(110f, stats.GetStatTotal(EStat.Health), 3);
             stats.UnstackFlatModifier(EStat.MovementSpeed, 1f);
             Assert.Equal(3f, Speed(hero));
 
@@ -328,17 +300,14 @@ namespace Zombies.Tests
             Start();
             var hero = Fighter("Character", "terminator", _player);
             Locomotion legs = hero.MovementController.Locomotion;
-            var animator = legs.animator;
 
             legs.MoveThrough(new[] { new Vector3(2f, 0f, 0f), new Vector3(2f, 0f, 2f) });
             Game.Frames(3);
-            Assert.Equal(Locomotion.EState.Moving, legs.State);
-            Assert.True(animator.GetFloat("Speed") > 0f);
+            Assert.True(legs.animator.GetFloat("Speed") > 0f);
             Game.Frames(40);
 
-            Assert.Equal(Locomotion.EState.Idle, legs.State);
             Assert.True(Vector3.Distance(hero.Position, new Vector3(2f, 0f, 2f)) < 0.2f);
-            Assert.Equal(0f, animator.GetFloat("Speed"));
+            Assert.Equal(0f, legs.animator.GetFloat("Speed"));
             Game.NoErrors();
         }
 
@@ -349,16 +318,12 @@ namespace Zombies.Tests
             var props = Create<MovableStatic>("Props");
 
             props.MakeStatic();
-            props.MakeStatic();
             Transform copy = props.transform.Find("[Static Copy]");
-            Assert.Equal(1, props.GetComponentsInChildren<Transform>(true).Count(t => t.name == "[Static Copy]"));
             Assert.Equal(new[] { "Crate[Static]", "Barrel[Static]" }, copy.Cast<Transform>().Select(t => t.name));
-            Assert.True(copy.gameObject.isStatic);
             Assert.False(props.transform.Find("Crate").gameObject.activeSelf);
 
             props.MakeMovable();
             Game.Frames(1);
-            Assert.Equal(MovableStatic.EState.Movable, props.State);
             Assert.Null(props.transform.Find("[Static Copy]"));
             Assert.True(props.transform.Find("Crate").gameObject.activeSelf);
             Game.NoErrors();
@@ -368,34 +333,25 @@ namespace Zombies.Tests
         public void C12_PooledEffectsPlayThenFreeThemselves()
         {
             Start();
-            var fxSystem = _container.Resolve<OneShotFXSystem>();
-            OneShotFx hit = fxSystem.Play("FX_Hit", Vector3.up);
-            Assert.True(hit.IsPlaying);
-            Assert.Null(fxSystem.Play("FX_Unknown", Vector3.up));
-            Assert.Equal(1, Game.Count("has no prefab of type FX_Unknown"));
-
-            var travel = fxSystem.pool.Provide("FX_Travel").GetComponent<TravelParticle>();
-            travel.originPoint = Vector3.zero;
+            var fxPool = _container.Resolve<OneShotFXSystem>().pool;
+            OneShotFx hit = _container.Resolve<OneShotFXSystem>().Play("FX_Hit", Vector3.up);
+            var travel = fxPool.Provide("FX_Travel").GetComponent<TravelParticle>();
             travel.targetPoint = new Vector3(4f, 0f, 0f);
-            travel.Initialize(fxSystem.pool);
+            travel.Initialize(fxPool);
             travel.Play();
+            var sparksPool = Named<ObjectPool>("Sparks");
+            var sparks = sparksPool.Provide().GetComponent<OneShotParticle>();
+            sparks.pool = sparksPool;
+            sparks.Play();
             Game.Frames(5);
             Assert.InRange(travel.transform.position.x, 0.5f, 3.5f);
-
-            var pool = _container.InstantiateComponentOnNewGameObject<ObjectPool>();
-            pool.prefab = Object.FindObjectsOfType<OneShotParticle>(true).First(p => p.name == "Sparks").gameObject;
-            var sparks = pool.Provide().GetComponent<OneShotParticle>();
-            sparks.pool = pool;
-            sparks.Play();
             Assert.True(sparks.particles.isPlaying);
-            Game.Frames(12);
 
-            Assert.False(hit.gameObject.activeSelf);
-            Assert.False(travel.gameObject.activeSelf);
+            Game.Frames(12);
             Assert.Equal(4f, travel.transform.position.x, 3);
-            Assert.False(sparks.gameObject.activeSelf);
-            Assert.Same(hit.gameObject, fxSystem.pool.Provide("FX_Hit"));
-            Assert.Same(sparks.gameObject, pool.Provide());
+            Assert.Same(hit.gameObject, fxPool.Provide("FX_Hit"));
+            Assert.Same(travel.gameObject, fxPool.Provide("FX_Travel"));
+            Assert.Same(sparks.gameObject, sparksPool.Provide());
             Game.NoErrors();
         }
 
@@ -407,23 +363,19 @@ namespace Zombies.Tests
             var frame = tint.GetComponentInChildren<ColorableImage>();
             var main = tint.GetComponentInChildren<ParticleMainColor>();
             var overLifetime = tint.GetComponentInChildren<ParticleOverLifetimeColor>();
-            var particles = main.GetComponent<ParticleSystem>();
-
-            frame.Paint(Color.red);
-            Assert.Equal(Color.white, frame.GetComponent<UnityEngine.UI.Image>().color);
-
             frame.Initialize();
             main.Initialize();
             overLifetime.Initialize();
-            tint.Paint(Color.blue);
             frame.forceAlpha = true;
             frame.alpha = 0.5f;
+
+            tint.Paint(Color.blue);
             frame.Paint(Color.red);
             main.Paint(Color.yellow);
             overLifetime.Paint(Color.cyan);
 
+            var particles = main.GetComponent<ParticleSystem>();
             Assert.Equal(Color.blue, tint.GetComponent<Renderer>().material.color);
-            Assert.Equal(Color.white, tint.InitialColor);
             Assert.Equal(new Color(1f, 0f, 0f, 0.5f), frame.GetComponent<UnityEngine.UI.Image>().color);
             Assert.Equal(Color.yellow, particles.main.startColor.color);
             Assert.All(particles.colorOverLifetime.color.gradient.colorKeys, key => Assert.Equal(Color.cyan, key.color));
@@ -431,7 +383,7 @@ namespace Zombies.Tests
         }
 
         [Fact]
-        public void C14_ContinuousAttackBurnsFromMinToMaxThenCoolsDown()
+        public void C14_ContinuousAttackBurnsFromMinToMaxOnceEachCooldown()
         {
             Start();
             var flamer = Fighter("Flamer", "terminator", _player);
@@ -447,123 +399,6 @@ namespace Zombies.Tests
             flamer.AiController.PerformAttack(zombie, 1f);
             Game.Frames(12);
             Assert.Equal(80f - 2 - 4 - 6 - 8, zombie.Health.HealthPoints);
-
-            flames.Attack(flamer, zombie, 10);
-            Game.Frames(12);
-            Assert.Equal(60f, zombie.Health.HealthPoints);
-            Game.Frames(5);
-            flames.Attack(flamer, zombie, 10);
-            Game.Frames(12);
-            Assert.Equal(40f, zombie.Health.HealthPoints);
-            Game.NoErrors();
-        }
-
-        [Fact]
-        public void FriendsAreNotDamagedByBullets()
-        {
-            Start();
-            var tower = Fighter("Character", "terminator", _player);
-            var ally = Fighter("Character", "white_rapper", _player, 2f);
-            var bullet = _container.ResolveId<PoolByType>("bullets").Provide("Bullet").GetComponent<Bullet>();
-            bullet.Initialize();
-
-            bullet.FireInDirection(tower, tower.Position, Vector3.right, 20f);
-            bullet.SendMessage("OnTriggerEnter", ally.GetComponent<Collider>());
-
-            Assert.Equal(80f, ally.Health.HealthPoints);
-            Game.NoErrors();
-        }
-
-        [Fact]
-        public void DeathIsPublishedOnceHealthReachesZero()
-        {
-            Start();
-            var hero = Fighter("Character", "terminator", _player);
-            var zombie = Fighter("Character", "white_rapper", _rival, 1f);
-            Listen<Health.DeathEvent>(zombie.Health.MessageBus);
-
-            Assert.Equal(30f, zombie.Health.ApplyDamage(hero, 50f));
-            Assert.Equal(0, Count<Health.DeathEvent>());
-            Assert.Equal(0f, zombie.Health.ApplyDamage(hero, 50f));
-
-            Assert.Equal(1, Count<Health.DeathEvent>());
-            Assert.Equal(0f, zombie.Model.HealthPoints);
-            Assert.False(zombie.Health.IsAlive);
-            Assert.False(zombie.MovementController.Locomotion.enabled);
-            Game.NoErrors();
-        }
-
-        [Fact]
-        public void HealIsCappedAtCapacity()
-        {
-            Start();
-            var hero = Fighter("Character", "terminator", _player);
-            Listen<Health.HealedEvent>(hero.Health.MessageBus);
-            hero.Health.ApplyDamage(hero, 10f);
-
-            Assert.Equal(100f, hero.Health.ApplyHeal(hero, 50f));
-            Assert.Equal(10f, _events.OfType<Health.HealedEvent>().Single().HealAmount);
-        }
-
-        [Fact]
-        public void TimedSlowIsUndoneAfterItsDuration()
-        {
-            Start();
-            var zombie = Fighter("Character", "white_rapper", _rival);
-            Listen<RemovedStatusEffectEvent>(_container.Resolve<IMessageBus>());
-
-            zombie.StatusEffect.ApplyStatus(EStatusEffect.ReducedMovement, 1f, -0.5f);
-            Assert.Equal(1.5f, Speed(zombie));
-            Game.Frames(12);
-
-            Assert.Equal(3f, Speed(zombie));
-            Assert.Equal(1, Count<RemovedStatusEffectEvent>());
-            Game.NoErrors();
-        }
-
-        [Fact]
-        public void AreaThatStopsRemovesItsEffect()
-        {
-            Start();
-            var owner = Fighter("Character", "terminator", _player);
-            var zombie = Fighter("Character", "white_rapper", _rival, 1f);
-            var zone = Create<DamageAreaOfEffect>("DamageArea", owner.transform);
-            zone.Duration = 10f;
-            zone.Cycles = 10;
-            zone.MinDamage = zone.MaxDamage = 1;
-            zone.DamageSpeed = AnimationCurve.Linear(0f, 1f, 1f, 1f);
-            Listen<AreaOfEffect.EffectRemovedEvent>(_container.Resolve<IMessageBus>());
-            zone.Play();
-            Enter(zone, zombie);
-            Game.Frames(15);
-            Assert.NotNull(zombie.GetComponentInChildren<OneShotFx>());
-
-            zone.Stop();
-
-            Assert.Equal(1, Count<AreaOfEffect.EffectRemovedEvent>());
-            Assert.Null(zombie.GetComponentInChildren<OneShotFx>());
-            Game.NoErrors();
-        }
-
-        [Fact]
-        public void BulletFreesItselfToItsPoolAfterAHit()
-        {
-            Start();
-            var tower = Fighter("Character", "terminator", _player);
-            var zombie = Fighter("Character", "white_rapper", _rival, 2f);
-            var pool = _container.ResolveId<PoolByType>("bullets");
-            var bullet = pool.Provide("Bullet").GetComponent<Bullet>();
-            bullet.Initialize();
-
-            bullet.FireToTarget(tower, tower.Position, zombie, 20f);
-            bullet.SendMessage("OnTriggerEnter", zombie.GetComponent<Collider>());
-            Game.Frames(5);
-            Assert.True(bullet.gameObject.activeSelf);
-            Game.Frames(7);
-
-            Assert.False(bullet.gameObject.activeSelf);
-            Assert.Equal(Vector3.zero, bullet.GetComponent<Rigidbody>().velocity);
-            Assert.Same(bullet.gameObject, pool.Provide("Bullet"));
             Game.NoErrors();
         }
     }

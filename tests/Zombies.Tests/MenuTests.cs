@@ -85,7 +85,7 @@ namespace Zombies.Tests
         }
 
         [Fact]
-        public void WelcomeSaleOpensTheOfferAndTheShopSaleIsBoughtThroughTheServer()
+        public void WelcomeSaleIsShownAndTheShopSaleIsBoughtThroughTheServer()
         {
             Start();
             GameServer.paid = true;
@@ -207,7 +207,7 @@ namespace Zombies.Tests
         }
 
         [Fact]
-        public void FactionIsCreatedWithAValidNameOnly()
+        public void FactionIsCreatedUnlessTheServerRefusesIt()
         {
             Start();
             _user.Model.nick = "Alice#1234";
@@ -218,11 +218,13 @@ namespace Zombies.Tests
             Assert.True(create.IsVisible);
             Assert.Equal(3, create.GetComponentsInChildren<ColorToggleWidget>().Length);
 
+            create.transform.Find("_nameInputText").GetComponent<TMP_InputField>().text = "Zeds";
+            Server.GameServer.RefuseNext(500);
             Press(create, "CreateButton");
+            Game.Frames(2);
             Assert.True(Popup.IsVisible);
             Press(Popup, "AcceptButton");
 
-            create.transform.Find("_nameInputText").GetComponent<TMP_InputField>().text = "Zeds";
             Press(create, "CreateButton");
             Game.Frames(2);
             Assert.Equal("Zeds", _user.Model.clanName);

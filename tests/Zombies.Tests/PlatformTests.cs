@@ -87,7 +87,7 @@ namespace Zombies.Tests
             INativeInAppSystem inApps = InApps();
             Assert.True(inApps.areNativeInAppsLoaded);
             Assert.Equal(0.99f, inApps.nativeInApps["gems_small"].priceValue);
-            Assert.Equal("EUR", ((AnalyticsProvider)ProjectContext.Instance.Container.Resolve<IAnalyticsProvider>()).CurrencyCode);
+            Assert.Contains("#Analytics# currency EUR", Game.Log);
             Assert.Equal(1, Game.Count("Error Error SKU_MISSING_INAPP: Client SKU gems_large"));
             Assert.Contains("GoogleIAB consume gems_small", Game.Log);
         }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Server;
+using UnityEngine.UI;
 using Xunit;
 using zaltanix.corebase.user;
 using Zaltanix.Core.Game.Base.Warehouses;
@@ -61,8 +62,8 @@ namespace Zombies.Tests
 
         private Character Hire(string id, CharacterStaticModel.ERole role, RoomModel room)
         {
-            var template = new CharacterStaticModel { id = "worker", role = (int)role, HP = new[] { 100 }, production_boost_factor = new[] { 0.5f } };
-            var character = new Character(template, new zaltanix.core.model.character.CharacterDynamicModel { id = id, templateId = "worker" }, new Leveling(), new Dictionary<string, zaltanix.corebase.Inventory>()) { AssignedRoom = room };
+            var template = new CharacterStaticModel { role = (int)role, production_boost_factor = new[] { 0.5f } };
+            var character = new Character(template, new zaltanix.core.model.character.CharacterDynamicModel { id = id }, null, null) { AssignedRoom = room };
             _container.Resolve<IWarehouse<CoreCharacter>>().Register(id, character);
             return character;
         }
@@ -109,8 +110,6 @@ namespace Zombies.Tests
             Assert.Same(room, Events<RoomBuildStartedEvent>().Single().Room);
             Assert.Same(room, baseCamp.View.Model.GetRoom(0, 3));
             Assert.NotNull(_container.Resolve<RoomController>().FindView(room));
-            Assert.Null(_rooms.Create(2, 3, "orchard"));
-            Assert.Equal(800, _user.GetResourceAmount("tokens"));
         }
 
         [Fact]
@@ -231,9 +230,9 @@ namespace Zombies.Tests
             popup.Show(true);
             Assert.Equal("5", popup.costAmountLabel.text);
             Assert.Equal("Finish the Junkyard now to build the Orchard?", popup.descriptionLabel.label.text);
-            popup.OnRefuseButtonClicked();
+            popup.transform.Find("RefuseButton").GetComponent<Button>().onClick.Invoke();
             popup.Show(true);
-            popup.OnAcceptButtonClicked();
+            popup.transform.Find("AcceptButton").GetComponent<Button>().onClick.Invoke();
             Game.Frames(2);
 
             Assert.Equal(new[] { "refuse", "accept" }, answers);

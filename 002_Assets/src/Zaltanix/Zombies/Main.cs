@@ -153,10 +153,10 @@ namespace Zaltanix.Zombies
             var travel = Prefab<ParticleSystem>("FX_Travel").gameObject.AddComponent<TravelParticle>();
             travel.duration = 1f;
             fxPool.Add("FX_Travel", travel);
-            Prefab<OneShotParticle>("Sparks");
+            Pool("Sparks", Prefab<OneShotParticle>("Sparks").gameObject);
 
             installer.battleEntityInfoController = Add<BattleEntityInfoController>("BattleEntityInfo");
-            installer.battleEntityInfoController.prefab = Prefab<BattleEntityInfoView>("HealthBar");
+            installer.battleEntityInfoController.prefab = Prefab<BattleEntityInfoView>("HealthBar").gameObject;
 
             CharacterPrefab("Character");
             CharacterPrefab("Terminator").gameObject.AddComponent<TerminatorSkillPerformer>();
@@ -175,7 +175,7 @@ namespace Zaltanix.Zombies
             var boost = Tracking<BoostAreaOfEffect>("BoostArea", _prefabs);
             boost.stat = CharacterStats.EStat.MovementSpeed;
             boost.boostFactor = 0.5f;
-            Tracking<StatusAreaOfEffect>("StatusArea", _prefabs).affectsOwner = false;
+            Tracking<StatusAreaOfEffect>("StatusArea", _prefabs);
             var explosion = Tracking<Explosion>("Explosion", _prefabs);
             explosion.duration = 0.5f;
             explosion.gameObject.AddComponent<DealDamageEffectApplier>().amount = 30f;
@@ -186,7 +186,6 @@ namespace Zaltanix.Zombies
             heal.fxOnTargetName = "FX_Heal";
 
             var tint = Prefab<MeshRenderer>("Tint").gameObject.AddComponent<MaterialColor>();
-            tint.materialMode = MaterialColor.EMaterialMode.Single;
             Tracking<Image>("Frame", tint.transform).gameObject.AddComponent<ColorableImage>();
             var particles = Tracking<ParticleSystem>("Particles", tint.transform).gameObject;
             particles.AddComponent<ParticleMainColor>();
@@ -247,7 +246,7 @@ namespace Zaltanix.Zombies
             rooms.SectorDimensions = sector;
             rooms.ColliderZOffset = -1f;
             var frames = Add<RoomFramesController>("RoomFramesController");
-            foreach (var room in new[] { ("headquarters", typeof(HeadquartersView)), ("junkyard", typeof(JunkyardView)), ("orchard", typeof(OrchardView)), ("machinegun_room", typeof(MachineGunRoomView)), ("builder_guild", typeof(RoomView)) })
+            foreach (var room in new[] { ("headquarters", typeof(HeadquartersView)), ("junkyard", typeof(JunkyardView)), ("orchard", typeof(OrchardView)), ("machinegun_room", typeof(MachineGunRoomView)), ("fake_warehouse", typeof(FakeWarehouseView)), ("flame_room", typeof(FlameRoomView)), ("exterior_wall", typeof(ExteriorWallView)), ("builder_guild", typeof(RoomView)) })
             {
                 var view = (RoomView)Prefab<MovableStatic>(room.Item1).gameObject.AddComponent(room.Item2);
                 view.gameObject.AddComponent<SnappedDragOverGrid>();
@@ -273,7 +272,7 @@ namespace Zaltanix.Zombies
             foreach (var improvement in new[] { ("materialCrate", typeof(MaterialCrateImprovementView)), ("fakeCrate", typeof(FakeCrateImprovementView)), ("cannon", typeof(CannonImprovementView)), ("machinegun", typeof(MachinegunImprovementView)), ("grenade_launcher", typeof(GrenadeLauncherImprovementView)), ("flame_thrower", typeof(FlameThrowerImprovementView)), ("trap", typeof(TrapImprovementView)), ("barbed_wire", typeof(BarbedWireImprovementView)), ("workbench", typeof(RoomImprovementView)) })
             {
                 var view = Prefab<SnappedDragOverGrid>(improvement.Item1).gameObject;
-                foreach (var part in new[] { improvement.Item2, typeof(Health), typeof(StatusEffectLogic), typeof(AIEntityController), typeof(SightLogic), typeof(Weapon) })
+                foreach (var part in new[] { improvement.Item2, typeof(Health), typeof(StatusEffectLogic), typeof(AIEntityController), typeof(SightLogic) })
                     view.AddComponent(part);
                 if (improvement.Item2 == typeof(FlameThrowerImprovementView))
                     view.AddComponent<SplashAreaAttackPerformer>();
@@ -316,8 +315,13 @@ namespace Zaltanix.Zombies
                     byType.Add(size, overlayAsset);
             }
 
-            Add<PoolByType>("exteriorWallHorizontalPool");
-            Add<PoolByType>("exteriorWallVerticalPool");
+            var wall = Prefab<MeshRenderer>("ExteriorWall");
+            foreach (var pool in new[] { ("exteriorWallHorizontalPool", new[] { "left", "right" }), ("exteriorWallVerticalPool", new[] { "top_left", "top_right", "top_middle", "top_single" }) })
+            {
+                var byType = Add<PoolByType>(pool.Item1);
+                foreach (string piece in pool.Item2)
+                    byType.Add(piece, wall);
+            }
 
             var widget = Add<ImprovementsWidget>("ImprovementsWidget");
             var info = Tracking<ImprovementInfoWidget>("ImprovementInfo", widget.transform);
@@ -511,6 +515,8 @@ namespace Zaltanix.Zombies
             var finishRoom = AddMenu<FinishRoomPopup>("UI_FinishRoomPopup");
             finishRoom.descriptionLabel = Tracking<FormattedLocalizedLabel>("Description", finishRoom.transform);
             finishRoom.descriptionLabel.key = "UI_FINISH_ROOM_DESCRIPTION";
+            Button(finishRoom, "AcceptButton", finishRoom.OnAcceptButtonClicked);
+            Button(finishRoom, "RefuseButton", finishRoom.OnRefuseButtonClicked);
         }
 
         public static TextAsset LoadText(string fileName)

@@ -104,39 +104,18 @@ namespace Zaltanix.Zombies.Installers
             foreach (var sale in data["templates"]["incremental_sales"].ToObject<Dictionary<string, IncrementalSale>>().Values)
                 incrementalSales.Register(sale.Id, sale);
 
-            var items = new Warehouse<Item>();
-            foreach (var item in player.items.Values)
-                items.Register(item.id, new Item(templates.GetItem(item.templateId), item));
-
-            var inventories = new Warehouse<Inventory>();
             var characters = Container.Resolve<IWarehouse<CoreCharacter>>();
             var faction = Container.ResolveId<Faction>("player");
             foreach (CharacterDynamicModel character in player.characters.Values)
-            {
-                var owned = new Dictionary<string, Inventory>();
-                foreach (string id in character.inventories)
-                {
-                    InventoryDynamicModel inventoryData = player.GetInventory(id);
-                    var inventory = new Inventory();
-                    inventory.Init(templates.GetInventory(inventoryData.templateId), inventoryData, items, player);
-                    inventories.Register(id, inventory);
-                    owned[id] = inventory;
-                }
-
-                characters.Register(character.id, new Character(templates.GetCharacter(character.templateId), character, templates.GetLeveling(), owned) { Faction = faction });
-            }
-
-            var squads = new Warehouse<Squad>();
-            foreach (KeyValuePair<string, SquadDynamicModel> squad in player.squads)
-                squads.Register(squad.Key, new Squad(squad.Value));
+                characters.Register(character.id, new Character(templates.GetCharacter(character.templateId), character, templates.GetLeveling(), null) { Faction = faction });
 
             Container.Bind<IWarehouse<ISale>>().FromInstance(sales);
             Container.Bind<IWarehouse<Arena>>().FromInstance(arenas);
             Container.Bind<IWarehouse<QuestGroup>>().FromInstance(new Warehouse<QuestGroup>());
             Container.Bind<IWarehouse<IIncrementalSale>>().FromInstance(incrementalSales);
-            Container.Bind<IWarehouse<Item>>().FromInstance(items);
-            Container.Bind<IWarehouse<Inventory>>().FromInstance(inventories);
-            Container.Bind<IWarehouse<Squad>>().FromInstance(squads);
+            Container.Bind<IWarehouse<Item>>().FromInstance(new Warehouse<Item>());
+            Container.Bind<IWarehouse<Inventory>>().FromInstance(new Warehouse<Inventory>());
+            Container.Bind<IWarehouse<Squad>>().FromInstance(new Warehouse<Squad>());
             Container.Bind<IWarehouse<Skill>>().FromInstance(new Warehouse<Skill>());
         }
     }

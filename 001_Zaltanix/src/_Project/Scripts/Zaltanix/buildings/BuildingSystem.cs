@@ -15,8 +15,8 @@ namespace zaltanix.buildings
         // Workers (builders) are free when their capacity is not taken by a building in progress.
         public void UpdateResources()
         {
-            var buildings = _buildingsController.Buildings.ToList();
-            foreach( string worker in buildings.Select( b => _buildingsController.GetTemplate( b.templateId )?.worker_required ).Where( w => !string.IsNullOrEmpty( w ) ).Distinct().ToList() )
+            var buildings = _buildingsController.Buildings;
+            foreach( string worker in buildings.Select( b => _buildingsController.GetTemplate( b.templateId ).worker_required ).Where( w => !string.IsNullOrEmpty( w ) ).Distinct() )
             {
                 int busy = buildings.Count( b => b.building && _buildingsController.GetTemplate( b.templateId ).worker_required == worker );
                 int free = _buildingsController.CalculateMaxCapacity( worker ) - busy;
@@ -39,7 +39,7 @@ namespace zaltanix.buildings
         public int BoostProduction( string buildingId )
         {
             BuildingDynamicModel data = _buildingsController.GetData( buildingId );
-            if( data == null || data.level < 0 || CalculateRemainingBoostTime( buildingId ) > 0 )
+            if( data.level < 0 || CalculateRemainingBoostTime( buildingId ) > 0 )
                 return 0;
             BuildingStaticModel template = _buildingsController.GetTemplate( data.templateId );
             string premium = _buildingsController.resources.GetPremiumId();
@@ -55,7 +55,7 @@ namespace zaltanix.buildings
         public int CalculateRemainingBoostTime( string buildingId )
         {
             BuildingDynamicModel data = _buildingsController.GetData( buildingId );
-            return data == null ? 0 : Mathf.Max( 0, data.boost_end - _buildingsController.time );
+            return Mathf.Max( 0, data.boost_end - _buildingsController.time );
         }
 
         public int CalculateBuildRemainingTime( string buildingId, int level )
@@ -66,14 +66,14 @@ namespace zaltanix.buildings
         public bool CheckBuildCompletion( string buildingId )
         {
             BuildingDynamicModel data = _buildingsController.GetData( buildingId );
-            return data != null && data.building && _buildingsController.time >= data.build_end;
+            return data.building && _buildingsController.time >= data.build_end;
         }
 
         // Cancelling gives back what the build in progress cost; the building keeps its previous level.
         public int CancelBuild( string buildingId )
         {
             BuildingDynamicModel data = _buildingsController.GetData( buildingId );
-            if( data == null || !data.building )
+            if( !data.building )
                 return 0;
             var building = new Building( _buildingsController.GetTemplate( data.templateId ), data );
             for( int i = 0; i < 2; i++ )

@@ -42,34 +42,27 @@ namespace zaltanix.buildings
 
         public BuildingDynamicModel GetData( string buildingId )
         {
-            return buildingId != null && _gameDynamicModel.buildings.TryGetValue( buildingId, out BuildingDynamicModel data ) ? data : null;
+            return _gameDynamicModel.buildings.TryGetValue( buildingId, out BuildingDynamicModel data ) ? data : null;
         }
 
-        public int MainBuildingLevel => GetData( main_building_id )?.level ?? 0;
+        private int MainBuildingLevel => GetData( main_building_id ).level;
 
         public bool CanBeBuiltByLevel( string templateId, int level )
         {
             BuildingStaticModel template = GetTemplate( templateId );
-            return template != null && level >= 0 && level <= template.MaxLevel && BuildingStaticModel.At( template.required_level, level ) <= MainBuildingLevel;
+            return level <= template.MaxLevel && BuildingStaticModel.At( template.required_level, level ) <= MainBuildingLevel;
         }
 
         public bool CanBeBuiltByQuantity( string templateId )
         {
             BuildingStaticModel template = GetTemplate( templateId );
-            if( template == null )
-                return false;
-            if( template.max_per_main_building_level.Length == 0 )
-                return true;
             int max = template.max_per_main_building_level[ Mathf.Clamp( MainBuildingLevel, 0, template.max_per_main_building_level.Length - 1 ) ];
             return Buildings.Count( b => b.templateId == templateId ) < max;
         }
 
         public bool CanBeBuiltByResources( string templateId, int level )
         {
-            BuildingStaticModel template = GetTemplate( templateId );
-            if( template == null )
-                return false;
-            var building = new Building( template, null );
+            var building = new Building( GetTemplate( templateId ), null );
             for( int i = 0; i < 2; i++ )
             {
                 if( _userController.GetResourceAmount( building.GetBuildResource( level, i ) ) < building.GetBuildCost( level, i ) )
@@ -81,7 +74,7 @@ namespace zaltanix.buildings
 
         public bool RequiresWorker( string templateId )
         {
-            return !string.IsNullOrEmpty( GetTemplate( templateId )?.worker_required );
+            return !string.IsNullOrEmpty( GetTemplate( templateId ).worker_required );
         }
 
         // With spendResources the costs are checked here; the caller takes them from the user.
@@ -127,8 +120,8 @@ namespace zaltanix.buildings
         {
             BuildingDynamicModel data = GetData( buildingId );
             Begin( "FINISH" );
-            if( data == null || !data.building )
-                return Fail( data == null ? BuildingOperation.UnknownBuilding : BuildingOperation.NotBuilding );
+            if( !data.building )
+                return Fail( BuildingOperation.NotBuilding );
             if( time < data.build_end )
                 return Fail( BuildingOperation.NotFinished );
             Complete( data );
@@ -140,8 +133,8 @@ namespace zaltanix.buildings
         {
             BuildingDynamicModel data = GetData( buildingId );
             Begin( "FINISH_INSTANTLY" );
-            if( data == null || !data.building )
-                return Fail( data == null ? BuildingOperation.UnknownBuilding : BuildingOperation.NotBuilding );
+            if( !data.building )
+                return Fail( BuildingOperation.NotBuilding );
             int cost = CalculateFinishPremiumCost( buildingId, data.level + 1 );
             if( spendResources )
             {
@@ -157,7 +150,7 @@ namespace zaltanix.buildings
         public int CalculateBuildRemainingTime( string buildingId, int level )
         {
             BuildingDynamicModel data = GetData( buildingId );
-            if( data == null || level <= data.level )
+            if( level <= data.level )
                 return 0;
             if( data.building && level == data.level + 1 )
                 return Mathf.Max( 0, data.build_end - time );
@@ -172,8 +165,6 @@ namespace zaltanix.buildings
         public int CalculateBuildPremiumCost( string buildingId, int level )
         {
             BuildingDynamicModel data = GetData( buildingId );
-            if( data == null )
-                return 0;
             var building = new Building( GetTemplate( data.templateId ), data );
             int cost = resources.CalculateConversionToPremium( "time", building.GetBuildDuration( level ) );
             for( int i = 0; i < 2; i++ )
@@ -187,33 +178,26 @@ namespace zaltanix.buildings
             foreach( BuildingDynamicModel data in Buildings )
             {
                 BuildingStaticModel template = GetTemplate( data.templateId );
-                if( template != null && template.storage_resource == resourceId )
+                if( template.storage_resource == resourceId )
                     capacity += BuildingStaticModel.At( template.storage, data.level );
             }
 
             return capacity;
         }
 
-        public int Produce( string buildingId, float rateMultiplier )
-        {
-            BuildingDynamicModel data = GetData( buildingId );
-            return data == null ? 0 : Produce( data, rateMultiplier );
-        }
-
         public int CollectResources( string buildingId )
         {
             BuildingDynamicModel data = GetData( buildingId );
-            BuildingStaticModel template = GetTemplate( data?.templateId );
-            if( template == null )
-                return 0;
+            BuildingStaticModel template = GetTemplate( data.templateId );
             int room = CalculateMaxCapacity( template.produced_resource ) - _userController.GetResourceAmount( template.produced_resource );
             int collected = Mathf.Clamp( Mathf.FloorToInt( data.produced ), 0, Mathf.Max( 0, room ) );
             data.produced -= collected;
             return collected;
         }
 
-        private int Produce( BuildingDynamicModel data, float rateMultiplier )
+        public int Produce( string buildingId, float rateMultiplier )
         {
+            BuildingDynamicModel data = GetData( buildingId );
             BuildingStaticModel template = GetTemplate( data.templateId );
             int elapsed = time - data.last_production;
             data.last_production = time;
@@ -236,8 +220,6 @@ namespace zaltanix.buildings
         private bool CheckUpgrade( string operation, BuildingDynamicModel data, int level )
         {
             Begin( operation );
-            if( data == null )
-                return Fail( BuildingOperation.UnknownBuilding );
             if( data.building )
                 return Fail( BuildingOperation.Busy );
             return level == data.level + 1 || Fail( BuildingOperation.LevelRequired );
@@ -246,8 +228,6 @@ namespace zaltanix.buildings
         private bool Check( string operation, string templateId, int level, bool spendResources )
         {
             Begin( operation );
-            if( GetTemplate( templateId ) == null )
-                return Fail( BuildingOperation.UnknownBuilding );
             if( !CanBeBuiltByLevel( templateId, level ) )
                 return Fail( BuildingOperation.LevelRequired );
             if( spendResources && !CanBeBuiltByResources( templateId, level ) )

@@ -2,7 +2,5 @@ namespace zaltanix.corebase
 {
     public class InventoryStaticModel
     {
-        public string id;
-        public int slots;
     }
 }

@@ -9,19 +9,19 @@ namespace zaltanix.taskmanager
 
         private Action _onComplete;
 
-        public bool IsRunning { get; private set; }
-        public bool HasRun { get; private set; }
+        private bool _isRunning;
+        private bool _hasRun;
 
         public void Run( Action onComplete )
         {
-            if( HasRun && dontRunAgain )
+            if( _hasRun && dontRunAgain )
             {
                 onComplete();
                 return;
             }
 
-            HasRun = true;
-            IsRunning = true;
+            _hasRun = true;
+            _isRunning = true;
             _onComplete = onComplete;
 
             Debug.Log( "#Task# " + GetType().Name + " started" );
@@ -35,10 +35,10 @@ namespace zaltanix.taskmanager
 
         protected void Complete()
         {
-            if( !IsRunning )
+            if( !_isRunning )
                 return;
 
-            IsRunning = false;
+            _isRunning = false;
             Debug.Log( "#Task# " + GetType().Name + " completed" );
 
             var onComplete = _onComplete;

@@ -1,21 +1,10 @@
-using UnityEngine;
+using Zaltanix.Frameworks.MVC;
 using Zaltanix.Zombies.Model.Combat;
 using Zaltanix.Zombies.Views.Combat;
-using Zenject;
 
 namespace Zaltanix.Zombies.Controllers.Battle
 {
-    public class BattleEntityInfoController : MonoBehaviour
+    public class BattleEntityInfoController : PooledController<BattleEntityInfo, BattleEntityInfoView>
     {
-        public BattleEntityInfoView prefab;
-
-        [Inject] private DiContainer _container;
-
-        public BattleEntityInfoView Show(BattleEntityInfo info)
-        {
-            BattleEntityInfoView view = _container.InstantiatePrefabForComponent<BattleEntityInfoView>(prefab, transform);
-            view.UpdateView(info);
-            return view;
-        }
     }
 }

@@ -11,6 +11,5 @@ namespace Zaltanix.Zombies.Gameplay.StatusEffects
 
         void Apply(ITargeteable target, float value = 0f);
         void Remove(ITargeteable target, float value = 0f);
-        bool IsValidTarget(ITargeteable target);
     }
 }

@@ -21,7 +21,6 @@ namespace Zaltanix.Zombies.Model.Characters
 
         private readonly CharacterDynamicModel _data;
         private readonly Leveling _leveling;
-        private readonly Dictionary<string, Inventory> _inventories;
         private readonly ReactiveProperty<float> _healthPoints = new ReactiveProperty<float>();
 
         public Character(CharacterStaticModel template, CharacterDynamicModel data, Leveling leveling, Dictionary<string, Inventory> inventories)
@@ -29,7 +28,6 @@ namespace Zaltanix.Zombies.Model.Characters
             Template = template;
             _data = data;
             _leveling = leveling;
-            _inventories = inventories;
             _healthPoints.Value = HealthPointsCapacity;
         }
 

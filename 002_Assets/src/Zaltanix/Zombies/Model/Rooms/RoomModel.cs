@@ -41,15 +41,6 @@ namespace Zaltanix.Zombies.Model.Rooms
 
         public class CopyFactory : PlaceholderFactory<RoomModel, RoomModel>
         {
-            [Inject] private Factory _factory;
-
-            public override RoomModel Create(RoomModel original)
-            {
-                RoomDynamicModel d = original.Data;
-                RoomModel copy = _factory.Create(original.Template, new RoomDynamicModel { id = d.id, templateId = d.templateId, x = d.x, y = d.y, level = d.level, building_id = d.building_id, main_improvement = d.main_improvement });
-                copy.Faction = original.Faction;
-                return copy;
-            }
         }
 
         [Inject] private IWarehouse<Building> _buildings;
@@ -66,7 +57,7 @@ namespace Zaltanix.Zombies.Model.Rooms
         {
             Template = template;
             Data = data;
-            Improvements = new RoomImprovement[System.Math.Max(1, template.improvements.Length)];
+            Improvements = new RoomImprovement[template.improvements.Length];
             ImprovementsGrid = new RoomImprovement[Width * 2, Height * 2];
         }
 
@@ -74,7 +65,7 @@ namespace Zaltanix.Zombies.Model.Rooms
         public RoomStaticModel Template { get; }
         public RoomDynamicModel Data { get; }
         public Building Building { get; private set; }
-        public int Level => Building != null ? Building.Data.level : Data.level;
+        public int Level => Building.Data.level;
         public int X { get => Data.x; set => Data.x = value; }
         public int Y { get => Data.y; set => Data.y = value; }
         public int Width => Template.width;
@@ -84,14 +75,14 @@ namespace Zaltanix.Zombies.Model.Rooms
         public RoomImprovement[] Improvements { get; }
         public RoomImprovement[,] ImprovementsGrid { get; }
         public IEnumerable<string> InitialImprovements => Template.initial_improvements;
-        public IEnumerable<Character> Characters => _characters == null ? Enumerable.Empty<Character>() : _characters.OfType<Character>().Where(c => c.AssignedRoom == this).ToList();
-        public int FighterSlotsCount => Building == null ? 0 : BuildingStaticModel.At(Building.Template.fighter_slots, Level);
-        public int WorkerSlotsCount => Building == null ? 0 : BuildingStaticModel.At(Building.Template.worker_slots, Level);
+        public IEnumerable<Character> Characters => _characters.OfType<Character>().Where(c => c.AssignedRoom == this);
+        public int FighterSlotsCount => BuildingStaticModel.At(Building.Template.fighter_slots, Level);
+        public int WorkerSlotsCount => BuildingStaticModel.At(Building.Template.worker_slots, Level);
         public int WorkersCount => _workerSlots;
 
         public void SetBuildingTemplate(BuildingStaticModel template)
         {
-            Building = _buildings?.Find(Data.building_id) ?? new Building(template, new BuildingDynamicModel { id = Data.building_id, templateId = template.id, level = Data.level });
+            Building = _buildings.Find(Data.building_id) ?? new Building(template, new BuildingDynamicModel { id = Data.building_id, templateId = template.id, level = Data.level });
         }
 
         public void ResolveReferences()
@@ -100,7 +91,7 @@ namespace Zaltanix.Zombies.Model.Rooms
             Data.level = Level;
             foreach (RoomImprovement improvement in _improvements.Where(i => i.RoomId == Id))
             {
-                if (!HasImprovement(improvement) && !RegisterImprovement(improvement, improvement.Index))
+                if (!RegisterImprovement(improvement, improvement.Index))
                     continue;
                 PlaceImprovement(improvement);
                 if (improvement.Id == Data.main_improvement || MainImprovement == null && improvement.TemplateId == Template.main_improvement)
@@ -183,7 +174,7 @@ namespace Zaltanix.Zombies.Model.Rooms
 
         public Character GetWorker(int index) => index < _workerSlots ? Characters.Where(c => c.Role == CharacterStaticModel.ERole.Worker).ElementAtOrDefault(index) : null;
 
-        public string GetProducedResourceId() => Building?.Template.produced_resource;
+        public string GetProducedResourceId() => Building.Template.produced_resource;
 
         public string GetProducedResourceId(int level) => GetProducedResourceId();
 

@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 using Zaltanix.Core.Game.Base.Model.Sales;
 using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.Core.Game.Server.Calls.InApp.Sales;
@@ -37,11 +36,7 @@ namespace Zaltanix.Zombies.Model.Sales
                     for (int i = 0; i < sale.ResourceRewardCount; i++)
                         _userController.AddResourceAmount(sale.GetResourceName(i), sale.GetResourceAmount(i));
                     onSuccess(call);
-                }, reply =>
-                {
-                    Debug.Log("#Sales# purchase of " + saleId + " refused: " + reply.errorCode);
-                    onError();
-                });
+                }, reply => onError());
             });
         }
     }

@@ -1,16 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using Zaltanix.Core.Game.Base.Model.IncrementalSales;
-using Zaltanix.Core.Game.Base.Model.Sales;
 using Zaltanix.Core.Game.Base.Warehouses;
-using Zaltanix.Core.Game.Utils;
 using Zaltanix.Zombies.UI.Widgets;
 using Zaltanix.Zombies.UI.Widgets.Buttons;
 using Zaltanix.Zombies.Utils.Localization;
-using zaltanix.corebase;
-using zaltanix.inapp;
 using Zenject;
 
 namespace Zaltanix.Zombies.UI.Menus
@@ -29,10 +24,6 @@ namespace Zaltanix.Zombies.UI.Menus
         public SaleButton saleButton;
 
         [Inject] private IWarehouse<IIncrementalSale> _incrementalSales;
-        [Inject] private IWarehouse<ISale> _sales;
-        [Inject(Id = "localplayer")] private IGameDynamicModel _gameDynamicModel;
-        [Inject] private ITimeProvider _timeProvider;
-        [Inject] private INativeInAppSystem _nativeInAppSystem;
         [Inject] private DiContainer _container;
 
         private readonly List<ShopCharacterItem> _items = new List<ShopCharacterItem>();
@@ -78,7 +69,7 @@ namespace Zaltanix.Zombies.UI.Menus
             charactersGroup.SetTitle("UI_SHOP_CHARACTERS", LocalizationSystem.ECategory.Store, Color.white);
             charactersGroup.Initialize();
 
-            var offer = _gameDynamicModel.Sales.Select(id => _sales.Find(id) as Sale).FirstOrDefault(s => s != null && s.EndTime > _timeProvider.Time && _nativeInAppSystem.nativeInApps.ContainsKey(s.InApp.sku));
+            var offer = mainMenu.GetComponentInChildren<WelcomeSaleButton>(true).FindValidSale();
             saleButton.gameObject.SetActive(offer != null);
             if (offer != null)
                 saleButton.UpdateView(offer);

@@ -14,9 +14,9 @@ namespace Zaltanix.Zombies.Utils.Localization
             set => label.color = value;
         }
 
-        public void Localize(params object[] args)
+        public void Localize()
         {
-            label.text = args.Length == 0 ? key.Localize(category) : string.Format(key.Localize(category), args);
+            label.text = key.Localize(category);
         }
     }
 }

@@ -33,8 +33,7 @@ namespace Zaltanix.Zombies.Views.Combat
 
         private void LateUpdate()
         {
-            if (Model != null && Model.Target != null)
-                transform.position = Model.Target.position + offset;
+            transform.position = Model.Target.position + offset;
         }
     }
 }

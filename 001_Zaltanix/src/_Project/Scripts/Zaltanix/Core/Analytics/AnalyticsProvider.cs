@@ -5,8 +5,6 @@ namespace Zaltanix.Core.Analytics
     // No analytics service is reached from here: every event is written to the log.
     public class AnalyticsProvider : IAnalyticsProvider
     {
-        public string CurrencyCode { get; private set; }
-
         public void SendEvent( DesignEvent e )
         {
             Debug.Log( "#Analytics# " + e );
@@ -24,7 +22,6 @@ namespace Zaltanix.Core.Analytics
 
         public void SetCurrencyCode( string currencyCode )
         {
-            CurrencyCode = currencyCode;
             Debug.Log( "#Analytics# currency " + currencyCode );
         }
     }

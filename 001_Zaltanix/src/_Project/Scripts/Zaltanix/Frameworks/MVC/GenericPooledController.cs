@@ -29,8 +29,6 @@ namespace Zaltanix.Frameworks.MVC
 
         public void FreeView( IUpdatableView view )
         {
-            if( !_used.Contains( view.GameObject ) )
-                return;
             view.GetType().GetMethod( "Clean" ).Invoke( view, null );
             view.GetType().GetProperty( "Model" ).SetValue( view, null );
             Free( view.GameObject );

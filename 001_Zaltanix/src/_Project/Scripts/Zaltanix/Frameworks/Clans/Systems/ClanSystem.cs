@@ -11,8 +11,6 @@ namespace Zaltanix.Frameworks.Clans.Systems
 {
     public class ClanSystem
     {
-        private const int MinNameLength = 3;
-
         [ Inject ] private UserController _userController;
         [ Inject ] private CallFactory _callFactory;
         [ Inject ] private ServerTimeController _serverTime;
@@ -24,12 +22,6 @@ namespace Zaltanix.Frameworks.Clans.Systems
 
         public void Create( string name, string description, Dictionary< string, string > visuals, Action< IClan, EClanOperationError > callback )
         {
-            if( string.IsNullOrEmpty( name ) || name.Trim().Length < MinNameLength )
-            {
-                callback( null, EClanOperationError.NAME_TOO_SHORT );
-                return;
-            }
-
             var call = _callFactory.Create< CallCreateClan >();
             call.id = "CLAN_" + _serverTime.GetServerTimestamp() + "-" + _userController.Model.Id;
             call.name = name;

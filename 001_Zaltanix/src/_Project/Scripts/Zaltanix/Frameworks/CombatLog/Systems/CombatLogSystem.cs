@@ -9,9 +9,7 @@ namespace Zaltanix.Frameworks.CombatLog.Systems
 
         public IEnumerable< CombatLogEntry > FindEntries( string context, EVictoryFilter victoryFilter, ETypeFilter typeFilter )
         {
-            return entries.Where( e => e.type == typeFilter
-                                       && ( string.IsNullOrEmpty( context ) || e.context == context )
-                                       && ( victoryFilter == EVictoryFilter.None || e.victory == ( victoryFilter == EVictoryFilter.Victory ) ) )
+            return entries.Where( e => e.type == typeFilter && ( string.IsNullOrEmpty( context ) || e.context == context ) )
                           .OrderByDescending( e => e.time )
                           .ToList();
         }

@@ -2,8 +2,6 @@ namespace Zaltanix.Frameworks.CombatLog.Systems
 {
     public enum EVictoryFilter
     {
-        None,
-        Victory,
-        Defeat
+        None
     }
 }

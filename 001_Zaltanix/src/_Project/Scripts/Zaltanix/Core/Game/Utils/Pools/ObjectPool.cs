@@ -30,9 +30,6 @@ namespace Zaltanix.Core.Game.Utils.Pools
 
         public void Free( GameObject instance )
         {
-            if( _free.Contains( instance ) )
-                return;
-
             instance.SetActive( false );
             instance.transform.SetParent( transform, false );
             _free.Add( instance );
