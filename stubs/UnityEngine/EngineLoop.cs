@@ -1,5 +1,6 @@
 // The host's frame call (stands in for Unity's player loop): Tick plays one frame (Time, Start, FixedUpdate, Update,
-// coroutines, tweens, LateUpdate, end of frame, destroys); Reset empties the world between runs of the game.
+// coroutines, tweens, LateUpdate, end of frame, destroys); Pause puts the application in the background for a time
+// (OnApplicationPause true, then false, as Unity sends it); Reset empties the world between runs of the game.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -48,6 +49,13 @@ namespace UnityEngine
             ProcessDestroys();
         }
 
+        public static void Pause(float seconds)
+        {
+            Call("OnApplicationPause", true);
+            Time.Pass(seconds);
+            Call("OnApplicationPause", false);
+        }
+
         public static void Reset()
         {
             foreach (GameObject go in Objects.ToArray())
@@ -87,12 +95,12 @@ namespace UnityEngine
             }
         }
 
-        private static void Call(string message)
+        private static void Call(string message, object argument = null)
         {
             foreach (MonoBehaviour b in Behaviours())
             {
                 if (b.started && b.isActiveAndEnabled && !b.isDestroyed)
-                    b.Invoke(message);
+                    b.Send(message, argument);
             }
         }
 

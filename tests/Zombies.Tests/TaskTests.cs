@@ -14,6 +14,7 @@ using Zaltanix.Zombies.Controllers.Rooms;
 using Zaltanix.Zombies.Lightmaping;
 using Zaltanix.Zombies.Model.Combat;
 using Zaltanix.Zombies.Model.PvE;
+using Zaltanix.Zombies.Settings;
 using Zaltanix.Zombies.Systems;
 using Zaltanix.Zombies.Systems.Rooms.Events;
 using Zaltanix.Zombies.Systems.Tutorial;
@@ -44,11 +45,10 @@ namespace Zombies.Tests
 
         private static void Press(Component owner, string button) => owner.transform.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 
-        private static void RunInactivitySequence()
-        {
-            GameObject.Find("InactivityTasks").GetComponent<TaskManager>().enabled = true;
-            Game.Frames(2);
-        }
+        private static float InactivityTime => Zaltanix.Zombies.Utils.Injection.InjectionSystem.Zenject.Resolve<ZombiesGameSettings>().INACTIVITY_TIME;
+
+        // Away longer than the inactivity time: the minimized check starts the sequence.
+        private static void RunInactivitySequence() => EngineLoop.Pause(InactivityTime + 1f);
 
         [Fact]
         public void StartSetsThePlayerAndTheRivalAsEnemies()
@@ -133,8 +133,19 @@ namespace Zombies.Tests
         public void InactivityPopupHoldsItsSequenceUntilAccepted()
         {
             DiContainer container = Game.Start();
-            RunInactivitySequence();
+            var restart = ProjectContext.Instance.Container.Resolve<RestartManager>();
             var popup = MenuNamed<ConfirmationPopup>(container, "UI_ConfirmationPopup");
+            Input.PressMouseButton(0);
+            Game.Frames(1);
+            EngineLoop.Pause(InactivityTime - 0.5f);
+            Game.Frames(1, InactivityTime - 0.5f);
+            Assert.False(popup.IsVisible);
+            restart.isInactivityCheckDisabled = true;
+            Game.Frames(1, 1f);
+            Assert.False(popup.IsVisible);
+
+            restart.isInactivityCheckDisabled = false;
+            Game.Frames(1);
 
             Assert.True(popup.IsVisible);
             Assert.DoesNotContain("#Task# TaskShowInactivityPopup completed", Game.Log);
@@ -143,6 +154,7 @@ namespace Zombies.Tests
 
             Assert.False(popup.IsVisible);
             Assert.Contains("#Task# TaskShowInactivityPopup completed", Game.Log);
+            Assert.Contains("#Restart# reloading Main", Game.Log);
         }
 
         [Fact]

@@ -53,11 +53,13 @@ using Zaltanix.Zombies.Views.Weapons;
 using Zaltanix.Core.Game.Audio;
 using Zaltanix.Zombies.Installers;
 using Zaltanix.Zombies.Lightmaping;
+using Zaltanix.Zombies.Settings;
 using Zaltanix.Zombies.Tasks;
 using Zaltanix.Zombies.UI.Menus.Seasons;
 using Zaltanix.Zombies.UI.Menus;
 using zaltanix.inapp;
 using zaltanix.injection;
+using zaltanix.kernel;
 using zaltanix.input;
 using zaltanix.taskmanager;
 using Zenject;
@@ -69,6 +71,9 @@ namespace Zaltanix.Zombies
     {
         private Transform _scene;
         private Transform _prefabs;
+        private TaskManager _inactivityTasks;
+        [Inject] private RestartManager _restartManager;
+        [Inject] private ZombiesGameSettings _gameSettings;
 
         private void Awake()
         {
@@ -101,6 +106,17 @@ namespace Zaltanix.Zombies
             scene.SetActive(true);
         }
 
+        // The scene drives the restart manager's inactivity and minimized checks, as Unity drives its behaviours.
+        private void Update()
+        {
+            _restartManager.Update(_inactivityTasks, _gameSettings.INACTIVITY_TIME);
+        }
+
+        private void OnApplicationPause(bool paused)
+        {
+            _restartManager.OnApplicationPause(paused, _inactivityTasks, _gameSettings.INACTIVITY_TIME);
+        }
+
         private void CreateTasks(SceneContext context)
         {
             var boot = Add<TaskManager>("Tasks");
@@ -124,8 +140,8 @@ namespace Zaltanix.Zombies
                 Add<TaskShowClaimSeasonRewardsPopup>("TaskShowClaimSeasonRewardsPopup"), Add<TaskShowOfferMenu>("TaskShowOfferMenu")
             });
 
-            // Run when the player comes back after being inactive; nothing in the game starts it yet.
-            var inactivity = Add<TaskManager>("InactivityTasks");
+            // Run by the restart manager when the player has been inactive or away too long.
+            var inactivity = _inactivityTasks = Add<TaskManager>("InactivityTasks");
             inactivity.enabled = false;
             inactivity.tasks.AddRange(new Task[] { Add<TaskStopAllTutorials>("TaskStopAllTutorials"), Add<TaskUnsubscribeReactiveProperties>("TaskUnsubscribeReactiveProperties"), Add<TaskShowInactivityPopup>("TaskShowInactivityPopup") });
         }

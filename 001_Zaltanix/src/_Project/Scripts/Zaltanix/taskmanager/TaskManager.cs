@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -12,20 +13,21 @@ namespace zaltanix.taskmanager
             Run();
         }
 
-        public void Run()
+        public void Run( Action onComplete = null )
         {
-            RunFrom( 0 );
+            RunFrom( 0, onComplete );
         }
 
-        private void RunFrom( int index )
+        private void RunFrom( int index, Action onComplete )
         {
             if( index >= tasks.Count )
             {
                 Debug.Log( "#Task# all tasks completed" );
+                onComplete?.Invoke();
                 return;
             }
 
-            tasks[ index ].Run( () => RunFrom( index + 1 ) );
+            tasks[ index ].Run( () => RunFrom( index + 1, onComplete ) );
         }
     }
 }
