@@ -40,16 +40,18 @@ namespace Zombies.Tests
         private UserController _user;
         private MainMenu _main;
 
-        // Starts the game and shows the main menu, the HUD of the base camp.
+        // Starts the game, which shows the main menu, the HUD of the base camp.
         private void Start(bool storeKnowsTheSale = true)
         {
             _container = Game.Start();
             _user = _container.Resolve<UserController>();
+            _main = Menu<MainMenu>("UI_MainMenu");
             if (storeKnowsTheSale)
+            {
                 ProjectContext.Instance.Container.Resolve<INativeInAppSystem>().nativeInApps["starter_pack"] =
                     new NativeInApp("starter_pack", "Starter pack", "", "0,99 €", "€", "EUR", 0.99f);
-            _main = Menu<MainMenu>("UI_MainMenu");
-            _main.Show();
+                _main.UpdateButtonsRelevantInfo();
+            }
             Game.Frames(1);
         }
 
@@ -69,6 +71,7 @@ namespace Zombies.Tests
         public void MainMenuOpensASectionAndGoesBackToTheBase()
         {
             Start();
+            Assert.True(_main.IsVisible && _main.rightArea.isVisible && Menu<BaseCampMenu>("UI_BaseCampMenu").IsVisible);
 
             Press(_main, "BuildButton");
             Assert.True(Menu<BuildMenu>("UI_BuildMenu").IsVisible);
@@ -97,6 +100,7 @@ namespace Zombies.Tests
             var sale = Menu<ShopMenu>("UI_ShopMenu").saleButton;
             Assert.True(sale.gameObject.activeSelf);
             Assert.True(Shows(sale, "$ 0,99") && Shows(sale, "$ 14,99") && Shows(sale, "x3"));
+            Assert.True(Shows(sale, "500") && Shows(sale, "1.000") && !sale.transform.Find("Resource3").gameObject.activeSelf);
 
             sale.GetComponent<Button>().onClick.Invoke();
             Assert.True(Menu<LoadingPopup>("UI_LoadingPopup").IsVisible);
@@ -118,7 +122,8 @@ namespace Zombies.Tests
             var offer = Menu<NewOfferMenu>("UI_NewOfferMenu");
             Assert.True(offer.IsVisible);
             Assert.False(_main.IsVisible);
-            Assert.True(Shows(offer, "$ 5") && Shows(offer, "x3"));
+            Assert.True(Shows(offer, "$ 5") && Shows(offer, "x3") && Shows(offer, "+500") && Shows(offer, "+1.000"));
+            Assert.Equal(Color.yellow, offer.transform.Find("_title").GetComponent<Image>().color);
             Game.Frames(15);
             Assert.Contains(offer.GetComponentsInChildren<TextMeshProUGUI>(true), t => t.text.Contains("d ") && t.text.EndsWith("h"));
 
@@ -134,8 +139,8 @@ namespace Zombies.Tests
             Start();
             _user.Model.nick = "Alice#1234";
             var chat = Menu<ChatMenu>("UI_ChatMenu");
-            chat.Initialize();
-            chat.Show();
+            Press(_main, "ChatButton");
+            Assert.True(chat.IsVisible);
             Assert.False(_main.IsVisible);
 
             chat.ChatInput.text = "hello";
@@ -144,7 +149,7 @@ namespace Zombies.Tests
             var bus = _container.Resolve<IMessageBus>();
             for (int i = 0; i < 25; i++)
             {
-                IChatMessage message = new Zaltanix.Zombies.Model.Chat.ChatMessage { SenderId = "Bob#" + i, MessageText = "hi " + i, ClanId = "", Elo = 1000 };
+                IChatMessage message = new Zaltanix.Zombies.Model.Chat.ChatMessage { SenderId = "Bob#" + i, MessageText = "hi " + i, ClanId = "", Elo = 1000, TimeStamp = GameServer.Time - 90 };
                 bus.Notify(new ChatMessageReceivedEvent(new[] { message.SenderId }, new[] { message }));
             }
 
@@ -152,6 +157,7 @@ namespace Zombies.Tests
             Assert.Equal(20, views.Length);
             Assert.Equal("hi 24", views.Last().messageLabel.text);
             Assert.Equal("Bob", views.Last().userNameLabel.text);
+            Assert.Equal("1m ago", views.Last().timestampLabel.label.text);
             Assert.Equal(string.Empty, chat.ChatInput.text);
 
             Press(chat, "CloseButton");
@@ -181,6 +187,7 @@ namespace Zombies.Tests
             Press(nickname, "AcceptButton");
             Game.Frames(3);
             Assert.Equal("Bobby#12", GameServer.Received.OfType<CallUpdateNick>().Single().nick);
+            Assert.Equal("Bobby#12", _user.GetNick());
             Assert.Single(GameServer.Received.OfType<CallAddToActives>());
             Assert.False(nickname.IsVisible || nickname.errorLabel.gameObject.activeSelf);
             Assert.True(Menu<FactionsMenu>("UI_Factions").IsVisible);

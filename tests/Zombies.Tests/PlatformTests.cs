@@ -80,7 +80,7 @@ namespace Zombies.Tests
         [Fact]
         public void GooglePlayLoadsTheStoreCatalogueOnceBillingIsSupported()
         {
-            Game.Start(RuntimePlatform.Android);
+            Game.Boot(RuntimePlatform.Android);
             Store.catalogue.Add(new IAPProduct { productId = "gems_small", title = "Gems", price = "0,99 €", currencySymbol = "€", currencyCode = "EUR", priceValue = 0.99f });
             Game.Frames(3);
 
@@ -95,7 +95,7 @@ namespace Zombies.Tests
         [Fact]
         public void EmptyCatalogueIsRequestedAgainAfterAGrowingDelay()
         {
-            Game.Start(RuntimePlatform.IPhonePlayer);
+            Game.Boot(RuntimePlatform.IPhonePlayer);
             var requests = new List<float>();
             Application.logMessageReceived += (message, stack, type) =>
             {

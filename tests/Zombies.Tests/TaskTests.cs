@@ -184,6 +184,11 @@ namespace Zombies.Tests
             Object.FindObjectOfType<TaskShowOfferMenu>().Run(() => completed++);
             Assert.True(MenuNamed<NewOfferMenu>(Zaltanix.Zombies.Utils.Injection.InjectionSystem.Zenject, "UI_NewOfferMenu").IsVisible);
             Assert.Equal(3, completed);
+
+            container = Game.Boot(RuntimePlatform.Android);
+            Store.catalogue.Add(new IAPProduct { productId = "starter_pack", price = "0,99 €", currencySymbol = "€", currencyCode = "EUR", priceValue = 0.99f });
+            Game.Frames(30);
+            Assert.True(MenuNamed<NewOfferMenu>(container, "UI_NewOfferMenu").IsVisible);
         }
 
         [Fact]

@@ -118,7 +118,7 @@ namespace Zaltanix.Zombies
             boot.tasks.AddRange(new Task[]
             {
                 _scene.GetComponentInChildren<TaskSetSceneContext>(true), Add<TaskShowLoginErrorAlert>("TaskShowLoginErrorAlert"), Add<TaskSetupGraphics>("TaskSetupGraphics"),
-                _scene.GetComponentInChildren<TaskSetupLightmapping>(true), Add<TaskLoadPrefabLightmaps>("TaskLoadPrefabLightmaps"), Add<TaskInitNativeInApps>("TaskInitNativeInApps"),
+                Add<TaskInitNativeInApps>("TaskInitNativeInApps"), _scene.GetComponentInChildren<TaskSetupLightmapping>(true), Add<TaskLoadPrefabLightmaps>("TaskLoadPrefabLightmaps"),
                 Add<TaskSetupFactions>("TaskSetupFactions"), levels, Add<TaskProduceResources>("TaskProduceResources"), Add<TaskOptimizeBaseCamp>("TaskOptimizeBaseCamp"),
                 Add<TaskInitTutorial>("TaskInitTutorial"), music, _scene.GetComponentInChildren<TaskShowForceUpdateMenu>(true),
                 Add<TaskShowClaimSeasonRewardsPopup>("TaskShowClaimSeasonRewardsPopup"), Add<TaskShowOfferMenu>("TaskShowOfferMenu")
@@ -359,7 +359,11 @@ namespace Zaltanix.Zombies
             confirmation.AcceptButton.onClick.AddListener(confirmation.OnAcceptButtonClick);
             Set(confirmation, "_cancelButton", Button(confirmation, "CancelButton", confirmation.OnCancelButtonClick).gameObject);
 
-            _scene.GetComponentInChildren<SceneContext>(true).ScriptableObjectInstallers.Add(ScriptableObject.CreateInstance<GachaPrizeSettingsInstaller>());
+            var gachaSettings = new GachaPrizeSettings();
+            Set(gachaSettings, "_gachaPrizes", new[] { ("welcome", Color.yellow), ("expired", Color.red), ("cool_box", Color.cyan) }.Select(theme => new GachaPrizeModel { name = theme.Item1, backgroundStar = theme.Item2, backgroundSoftColour = theme.Item2, points = theme.Item2, title = theme.Item2, backgroundTexture = theme.Item2, background = theme.Item2 }).ToArray());
+            var gachaInstaller = ScriptableObject.CreateInstance<GachaPrizeSettingsInstaller>();
+            Set(gachaInstaller, "_settings", gachaSettings);
+            _scene.GetComponentInChildren<SceneContext>(true).ScriptableObjectInstallers.Add(gachaInstaller);
             var installer = _scene.GetComponentInChildren<MenusInstaller>(true);
             installer.mainCamera = Add<CameraBoxedZoom>("MainCamera");
             installer.uiCamera = Add<Camera>("UICamera");
@@ -409,6 +413,7 @@ namespace Zaltanix.Zombies
             sale.gameObject.AddComponent<Button>().onClick.AddListener(sale.OnClicked);
             Set(sale, "_titleLabel", Tracking<LocalizedLabel>("Title", sale.transform));
             Set(sale, "_descriptionLabel", Tracking<LocalizedLabel>("Description", sale.transform));
+            Set(sale, "_resourceRewards", Enumerable.Range(1, 3).Select(i => Tracking<ResourceRelatedLabel>("Amount", Tracking<Image>("Resource" + i, sale.transform).transform)).ToArray());
 
             var createFaction = AddMenu<CreateFactionMenu>("UI_CreateFactionMenu");
             Button(createFaction, "CreateButton", createFaction.OnCreateFactionButtonClicked);
@@ -430,13 +435,18 @@ namespace Zaltanix.Zombies
             var offer = AddMenu<NewOfferMenu>("UI_NewOfferMenu");
             Button(offer, "BuyButton", offer.OnBuyCallback);
             Button(offer, "CloseButton", offer.OnCloseCallback);
+            var rewards = new[] { "gems", "materials", "gacha" }.Select(resource => Tracking<OfferRewardWidget>(resource, offer.transform)).ToArray();
+            foreach (var reward in rewards)
+                Set(reward, "_resource", reward.name);
+            Set(offer, "_offerRewardWidgets", rewards);
+            offer.transform.Find("_title").gameObject.AddComponent<Image>();
 
             var nickname = AddMenu<NicknameMenu>("UI_Nickname_Popup");
             Button(nickname, "AcceptButton", nickname.OnAcceptButtonClicked);
             Button(nickname, "CancelButton", nickname.OnCancelButtonClicked);
 
             _scene.GetComponentInChildren<DIEventSystemInstaller>(true).gameObject.AddComponent<EventSystem>();
-            var chat = AddMenu<ChatMenu>("UI_ChatMenu");
+            var chat = installer.chatMenu = AddMenu<ChatMenu>("UI_ChatMenu");
             chat.chatMessagesLimit = 20;
             chat.ChatInput.onEndEdit.AddListener(chat.OnInputEditionFinished);
             Button(chat, "CloseButton", chat.OnCloseButtonClicked);
@@ -467,6 +477,7 @@ namespace Zaltanix.Zombies
             Button(main, "BattleLogButton", main.OnBattleLogButtonClicked);
             Button(main, "QuestButton", main.OnQuestMenuButtonClicked);
             Button(main, "RankingButton", main.OnRankingMenuClicked);
+            Button(main, "ChatButton", () => chat.Show());
             var welcome = Tracking<WelcomeSaleButton>("WelcomeSaleButton", main.transform);
             welcome.gameObject.AddComponent<Button>().onClick.AddListener(welcome.OnClicked);
             var slide = Tracking<InPositionAnimated>("Container", welcome.transform).gameObject.AddComponent<OutPositionAnimated>();
@@ -481,6 +492,9 @@ namespace Zaltanix.Zombies
         {
             var view = Prefab<ChatMessageView>(name);
             view.timestampLabel = Tracking<FormattedLocalizedLabel>("Timestamp", view.transform);
+            view.keyForSeconds = "UI_CHAT_SECONDS";
+            view.keyForMinutes = "UI_CHAT_MINUTES";
+            view.keyForHours = "UI_CHAT_HOURS";
             return view.gameObject;
         }
 

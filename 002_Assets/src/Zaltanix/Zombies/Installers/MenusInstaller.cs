@@ -49,11 +49,13 @@ namespace Zaltanix.Zombies.Installers
         public ObjectPool arenaViews;
         public ObjectPool combatLogEntries;
         public UI.Menus.MainMenu mainMenu;
+        public UI.Menus.ChatMenu chatMenu;
 
         public override void InstallBindings()
         {
             Container.Bind<Kernel>().AsSingle();
             Container.Bind<IInitializable>().FromInstance(mainMenu);
+            Container.Bind<IInitializable>().FromInstance(chatMenu);
             Container.Bind<CameraBoxedZoom>().WithId("mainCamera").FromInstance(mainCamera);
             Container.Bind<Camera>().WithId("uiCamera").FromInstance(uiCamera);
             Container.Bind<SnapshotCamera>().FromInstance(snapshotCamera);

@@ -57,6 +57,10 @@ namespace Zaltanix.Zombies.Tasks
             {
                 mainMenu.TransitionTo(MainMenu.EState.BattleLog);
             }
+            else
+            {
+                mainMenu.TransitionTo(MainMenu.EState.Management);
+            }
 
             Complete();
             return;

@@ -12,12 +12,18 @@ namespace zaltanix.coreserver.calls
             GameServer.Send( this, () =>
             {
                 errorCode = 0;
+                OnAccepted();
                 onSuccess?.Invoke( this );
             }, code =>
             {
                 errorCode = code;
                 onError?.Invoke( this );
             } );
+        }
+
+        // What an accepted call writes to the client's own data.
+        protected virtual void OnAccepted()
+        {
         }
     }
 }
