@@ -107,6 +107,13 @@ namespace Zombies.Tests
             Assert.False(builder.gameObject.activeSelf);
             Assert.Equal(1, Game.Count("#Server# CallCreate answered 0"));
             Game.NoErrors();
+
+            RoomModel refused = Placeholder("junkyard", 0);
+            BaseCampController.PlaceRoom(BaseCamp, refused, 0, 5, true);
+            Assert.True(_container.Resolve<RoomBuilderController>().Show(new RoomBuilder { room = refused }).SaveChanges(false));
+            Assert.Null(BaseCamp.GetRoom(0, 5));
+            Assert.Null(Rooms.FindView(refused));
+            Assert.Equal(1, Game.Count("ErrorCode: 5"));
         }
 
         [Fact]
@@ -218,6 +225,12 @@ namespace Zombies.Tests
             Assert.Null(hq.GetImprovement(0, 0));
             Assert.False(menu.IsVisible);
             Assert.Equal(1, Game.Count("#Server# CallUpdateInternalLayout answered 0"));
+
+            BaseCampController.View.EnterRoomImprovementsEditMode(hq, null);
+            menu.ClickOnRoom(Vector2.right);
+            Drag(Rooms.FindView(hq).mouseToGrid, Vector2.right, Vector2.one);
+            menu.transform.Find("SaveButton").GetComponent<Button>().onClick.Invoke();
+            Assert.Same(cannon.Model, hq.GetImprovement(1, 0));
             Game.NoErrors();
         }
 
@@ -226,7 +239,7 @@ namespace Zombies.Tests
         {
             RoomModel junkyard = Room("ROOM-junkyard");
             var panel = Object.FindObjectOfType<ImprovementsWidget>();
-            panel.UpdateView(junkyard);
+            BaseCampController.View.SelectRoomOnMainMenu(junkyard);
 
             var widgets = panel.GetComponentsInChildren<RoomImprovementWidgetView>();
             Assert.Equal(new[] { "barbed_wire", "workbench" }, widgets.Select(w => w.StaticModel.id));
@@ -239,6 +252,10 @@ namespace Zombies.Tests
             Assert.Same(junkyard.GetImprovement("workbench"), workbench.Model);
             Assert.Equal("1", workbench.levelLabel.text);
             Assert.Equal(1, Game.Count("#Server# CallCreateImprovement answered 0"));
+            Assert.NotNull(Improvements.FindView(workbench.Model));
+            info.upgradeButton.onClick.Invoke();
+            Assert.Equal("2", workbench.levelLabel.text);
+            Assert.False(info.upgradeButton.gameObject.activeSelf);
 
             panel.transform.Find("EditButton").GetComponent<Button>().onClick.Invoke();
             Assert.True(Menu<EditImprovementsMenu>("UI_EditImprovementsMenu").IsVisible);

@@ -204,6 +204,8 @@ namespace Zombies.Tests
             Assert.True(_rooms.CreateImprovement("ROOM-headquarters", "trap", 2, 1, 0, RoomImprovement.EOrientation.Right));
             Assert.True(_rooms.UpgradeImprovement("ROOM-headquarters", "IMP-cannon"));
             Assert.True(_rooms.UpgradeImprovementInstantly("ROOM-headquarters", "IMP-cannon"));
+            Assert.False(_rooms.UpgradeImprovement("ROOM-headquarters", "IMP-cannon"));
+            Assert.False(_rooms.UpgradeImprovementInstantly("ROOM-headquarters", "IMP-cannon"));
             Assert.True(_rooms.CreateImprovementInstantly("ROOM-machinegun", "barbed_wire", 2, 0, 0, RoomImprovement.EOrientation.Left));
             Game.Frames(2);
 
@@ -265,12 +267,11 @@ namespace Zombies.Tests
 
             Assert.False(_rooms.FinishBuild("ROOM-junkyard"));
             Game.Frames(3, 100f);
-            Assert.True(_rooms.CheckBuildCompletion("ROOM-junkyard"));
-            Assert.True(_rooms.FinishBuild("ROOM-junkyard"));
             Game.Frames(2);
 
             Assert.Equal(1, Room("ROOM-junkyard").Level);
             Assert.Equal(1, Events<RoomBuildFinishedEvent>().Single().Level);
+            Assert.Equal(1, Game.Count("#Server# CallFinish answered 0"));
             Game.NoErrors();
         }
 

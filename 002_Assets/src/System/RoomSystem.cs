@@ -1090,6 +1090,10 @@ namespace Zaltanix.Zombies.Systems.Rooms
 			}
 
 			int newLevel = improvement.Level + 1;
+			if (newLevel >= improvement.Template.build_cost.Length)
+			{
+				return false;
+			}
 			
 			string rscTokenId = improvement.GetBuildResourceId(newLevel);
 			int buildCostToken = improvement.GetBuildCost(newLevel);
@@ -1160,6 +1164,10 @@ namespace Zaltanix.Zombies.Systems.Rooms
 			}
 
 			int newLevel = improvement.Level + 1;
+			if (newLevel >= improvement.Template.build_cost.Length)
+			{
+				return false;
+			}
 			string rscPremiumId = _buildingsController.resources.GetPremiumId();
 			int buildCostPremium = CalculateUpgradeImprovementPremiumCost(improvementId, newLevel);
 			

@@ -325,7 +325,7 @@ namespace Zaltanix.Zombies
 
             var widget = Add<ImprovementsWidget>("ImprovementsWidget");
             var info = Tracking<ImprovementInfoWidget>("ImprovementInfo", widget.transform);
-            Button(info, "UpgradeButton", info.OnUpgradeButtonClick);
+            info.upgradeButton = Button(info, "UpgradeButton", info.OnUpgradeButtonClick);
             Set(widget, "_improvementInfoWidget", info);
             Set(widget, "_noImprovementsLabel", Tracking<LocalizedLabel>("NoImprovements", widget.transform));
             Button(widget, "EditButton", widget.OnRoomEditButtonClick);

@@ -9,6 +9,7 @@ using Zaltanix.Zombies.Controllers.Rooms.Improvements;
 using Zaltanix.Zombies.Controllers.Rooms.Sectors;
 using Zaltanix.Zombies.Controllers.Skills;
 using Zaltanix.Zombies.Controllers.Squads;
+using Zaltanix.Zombies.UI.Widgets;
 using Zaltanix.Zombies.Utils.Behaviours;
 using Zaltanix.Zombies.Utils.Data;
 using Zenject;
@@ -41,6 +42,7 @@ namespace Zaltanix.Zombies.Installers
             Scene<RoomImprovementsEditorController>();
             Scene<SkillController>();
             Scene<ColorLibrary>();
+            Scene<ImprovementsWidget>();
         }
 
         private static T Named<T>(string name)

@@ -53,8 +53,13 @@ namespace Zaltanix.Zombies.Controllers.BaseCamps
 
         public void CreateRoom(BaseCamp baseCamp, RoomStaticModel template, Vector2 gridPosition)
         {
-            PlaceRoom(baseCamp, _roomBuilderController.view.Model.room, gridPosition, true);
-            CreateRoom(baseCamp, template, (int)gridPosition.x, (int)gridPosition.y, null);
+            RoomModel placeholder = _roomBuilderController.view.Model.room;
+            PlaceRoom(baseCamp, placeholder, gridPosition, true);
+            if (_roomSystem.Create((int)gridPosition.x, (int)gridPosition.y, template.id) == null)
+            {
+                RemoveRoom(baseCamp, placeholder, true);
+                ShowUndergroundTile(baseCamp, gridPosition, placeholder.Width, placeholder.Height);
+            }
         }
 
         public bool PlaceRoom(BaseCamp baseCamp, RoomModel room, int x, int y, bool definitive)

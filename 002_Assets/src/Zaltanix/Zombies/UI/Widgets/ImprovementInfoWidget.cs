@@ -1,6 +1,7 @@
 using System;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 using Zaltanix.Zombies.Model.Rooms;
 using Zaltanix.Zombies.Model.Rooms.Improvements;
 using Zaltanix.Zombies.Systems.Rooms;
@@ -12,6 +13,7 @@ namespace Zaltanix.Zombies.UI.Widgets
     {
         public TextMeshProUGUI nameLabel;
         public TextMeshProUGUI costLabel;
+        public Button upgradeButton;
 
         [Inject] private RoomSystem _roomSystem;
 
@@ -55,6 +57,7 @@ namespace Zaltanix.Zombies.UI.Widgets
         {
             nameLabel.text = _template.name;
             costLabel.text = _improvement == null ? _template.build_cost[0].ToString() : _improvement.GetBuildCost(_improvement.Level + 1).ToString();
+            upgradeButton.gameObject.SetActive(_improvement == null || _improvement.Level + 1 < _template.build_cost.Length);
             gameObject.SetActive(true);
         }
 
@@ -69,7 +72,11 @@ namespace Zaltanix.Zombies.UI.Widgets
                 ? _roomSystem.CreateImprovement(_room.Id, _template.id, _index, -1, -1, RoomImprovement.EOrientation.Right)
                 : _roomSystem.UpgradeImprovement(_room.Id, _improvement.Id);
             if (done)
+            {
                 _onUpgraded();
+                _improvement = _room.GetImprovement(_template.id);
+                Show();
+            }
         }
     }
 }

@@ -3,6 +3,8 @@ using UnityEngine;
 using Zaltanix.Core.Game.Utils;
 using Zaltanix.Kernel;
 using Zaltanix.Messaging;
+using Zaltanix.Zombies.Controllers.Rooms;
+using Zaltanix.Zombies.Model.BaseCamps;
 using Zenject;
 
 namespace zaltanix.coreserver.controllers
@@ -20,6 +22,8 @@ namespace zaltanix.coreserver.controllers
         }
 
         [ Inject ] private IMessageBusGlobalSubscriber _messageBus;
+        [ Inject ] private BaseCamp _baseCamp;
+        [ Inject ] private RoomController _roomController;
 
         private int _lastTime;
 
@@ -38,7 +42,12 @@ namespace zaltanix.coreserver.controllers
         private void Update()
         {
             while( _lastTime < Time )
+            {
                 _messageBus.Notify( new SecondElapsedEvent( ++_lastTime ) );
+                foreach( var room in _baseCamp )
+                    if( room.Building.IsBuilding && room.Building.Data.build_end == _lastTime )
+                        _roomController.FindView( room )?.UpdateView( room );
+            }
         }
     }
 }

@@ -424,6 +424,7 @@ namespace Zaltanix.Zombies.Views.Rooms.Improvements
             }
             else
             {
+                roomView.Model.PlaceImprovement(Model);
                 SetPivotPosition(_originalGridPosition);
             }
 
