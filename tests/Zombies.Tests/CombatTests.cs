@@ -115,15 +115,21 @@ namespace Zombies.Tests
             zone.DamageSpeed = AnimationCurve.Linear(0f, 1f, 1f, 1f);
             Listen<AreaOfEffect.TargetLeaves>(_container.Resolve<IMessageBus>());
 
+            var walker = Fighter("Character", "white_rapper", _rival, 2f);
             zone.Play();
             Enter(zone, zombie);
+            Enter(zone, walker);
             Game.Frames(5);
             Assert.Equal(40f, zombie.Health.HealthPoints);
             Assert.NotNull(zombie.GetComponentInChildren<OneShotFx>());
+            var burn = walker.GetComponentInChildren<OneShotFx>();
+            zone.SendMessage("OnTriggerExit", walker.GetComponent<Collider>());
+            Assert.Null(walker.GetComponentInChildren<OneShotFx>());
+            Assert.Same(burn.gameObject, _container.Resolve<OneShotFXSystem>().pool.Provide("FX_Burn"));
 
             Game.Frames(15);
             Assert.Equal(0f, zombie.Health.HealthPoints);
-            Assert.Equal(1, Count<AreaOfEffect.TargetLeaves>());
+            Assert.Equal(2, Count<AreaOfEffect.TargetLeaves>());
             Assert.Null(zombie.GetComponentInChildren<OneShotFx>());
             Game.NoErrors();
         }

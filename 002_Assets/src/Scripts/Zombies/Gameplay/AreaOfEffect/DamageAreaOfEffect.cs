@@ -149,12 +149,12 @@ namespace Zaltanix.Zombies.Gameplay.AreaOfEffect
 
         private void UnregisterTarget(ITargeteable target)
         {
+            this.RemoveEffect(target);
             TargetTimeInfo targetTimeInfo = this.FindTargetTimeInfo(target);
             if (targetTimeInfo != null)
             {
                 this._targetTimeInfos.Remove(targetTimeInfo);
             }
-            this.RemoveEffect(target);
         }
 
         private int CalculateDamage(ITargeteable target)
