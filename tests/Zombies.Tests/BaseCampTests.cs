@@ -186,6 +186,14 @@ namespace Zombies.Tests
 
             Assert.Equal(machinegun.Model.HealthPointsCapacity - 40f, machinegun.Health.HealthPoints);
             Assert.Contains(Object.FindObjectsOfType<NumberDisplayer>(), number => number.label.text == "40");
+            BaseCampController.PlaceRoom(BaseCamp, Placeholder("flame_room", 9), 9, 5, false);
+            RoomModel flameRoom = _container.Resolve<RoomSystem>().Create(9, 5, "flame_room");
+            Game.Frames(2);
+            var thrower = Assert.IsType<FlameThrowerImprovementView>(Improvements.FindView(flameRoom.MainImprovement));
+            machinegun.SetPosition(thrower.Position + Vector3.right * 2f);
+            float health = machinegun.Health.HealthPoints;
+            Game.Frames(25);
+            Assert.True(machinegun.Health.HealthPoints < health);
 
             _container.Resolve<BattleController>().StartBattle(new BattleModel());
             machinegun.Health.ApplyDamage(cannon, 1000f);
