@@ -6,6 +6,8 @@ using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.Core.Game.Utils.Pools;
 using Zaltanix.Game;
 using Zaltanix.Messaging;
+using Zaltanix.Zombies.Controllers.Characters;
+using Zaltanix.Zombies.Controllers.Skills;
 using Zaltanix.Zombies.Gameplay;
 using Zaltanix.Zombies.Gameplay.AreaOfEffect;
 using Zaltanix.Zombies.Gameplay.Explosions;
@@ -253,26 +255,30 @@ namespace Zombies.Tests
         public void C8_SkillsMinigunTheNearestEnemyAndPlayTheBoostRadio()
         {
             Start();
-            var terminator = Fighter("Terminator", "terminator", _player);
+            var leader = (Character)_container.Resolve<IWarehouse<CoreCharacter>>().Find("MAIN_PLAYER-player1");
+            var terminator = _container.Resolve<CharactersController>().Show(leader, null);
+            terminator.transform.position = new Vector3(16f, 17.5f, 0f);
             var zombie = Fighter("Character", "white_rapper", _rival, 3f);
             RoomModel room = _container.Resolve<IWarehouse<RoomModel>>().First();
             zombie.Model.AssignedRoom = room;
             _container.Resolve<IWarehouse<CoreCharacter>>().Register(zombie.Model.Id, zombie.Model);
-            terminator.Model.Skill = new Skill { Id = "minigun", Values = new[] { 0.2f, 1f, 5f, 15f, 4f, 0.2f }, TargettedRoom = room };
 
-            terminator.Model.Skill.AssociateTo(terminator);
-            terminator.AiController.StartSkill(0, 0, true);
-            Game.Frames(4);
+            _container.Resolve<SkillController>().Show(leader);
+            _container.Resolve<SkillController>().MoveAndExecuteSkill(leader.Skill, terminator, room.X, room.Y, true);
+            Game.Frames(20);
+            Assert.True(Vector3.Distance(terminator.Position, new Vector3(18f, 17.5f, 0f)) < 0.2f);
+            Assert.Same(room, leader.Skill.TargettedRoom);
             Assert.False(terminator.AiController.CanAttack);
             Game.Frames(25);
             Assert.Equal(80f - 5 - 8 - 10 - 12, zombie.Health.HealthPoints);
             Assert.True(terminator.AiController.CanAttack);
             Assert.Equal(1, Game.Count("#Audio# Play MiniGun_Attack3"));
 
-            var rapper = Fighter("WhiteRapper", "white_rapper", _player, -3f);
-            rapper.Model.Skill = new Skill { Id = "radio", Values = new[] { 2f, 3f, 0.5f, 1f, 0.25f, 2f } };
+            var rapper = Fighter("WhiteRapper", "white_rapper", _player, 2f);
+            rapper.Model.Skill = _container.Resolve<IWarehouse<Skill>>().Find("radio");
             rapper.Model.Skill.AssociateTo(rapper);
             rapper.AiController.StartSkill(0, 0, false);
+            Game.Frames(3);
             Assert.Equal(5.5f, Speed(rapper));
             Assert.Equal(12f, rapper.Stats.GetStatTotal(EStat.Damage));
             Game.Frames(25);

@@ -511,7 +511,9 @@ namespace Zaltanix.Zombies
         {
             var installer = _scene.GetComponentInChildren<RoomsInstaller>(true);
             installer.charactersController = Add<CharactersController>("CharactersController");
-            installer.charactersController.prefab = _prefabs.Find("Character").GetComponent<CharacterView>();
+            var characters = installer.charactersController.pool = installer.charactersController.gameObject.AddComponent<PoolByType>();
+            foreach (var character in new[] { ("Character", "Character"), ("terminator", "Terminator"), ("white_rapper", "WhiteRapper"), ("flamer", "Flamer") })
+                characters.Add(character.Item1, _prefabs.Find(character.Item2));
             var finishRoom = AddMenu<FinishRoomPopup>("UI_FinishRoomPopup");
             finishRoom.descriptionLabel = Tracking<FormattedLocalizedLabel>("Description", finishRoom.transform);
             finishRoom.descriptionLabel.key = "UI_FINISH_ROOM_DESCRIPTION";

@@ -1,12 +1,15 @@
 using System;
 using System.Collections;
 using UnityEngine;
+using Zaltanix.Zombies.Controllers.BaseCamps;
 using Zaltanix.Zombies.Gameplay;
 using Zaltanix.Zombies.Gameplay.Items.Weapons;
 using Zaltanix.Zombies.Model.Combat;
 using Zaltanix.Zombies.Model.Skills;
 using Zaltanix.Zombies.Model.Skills.Actions;
+using Zaltanix.Zombies.Utils.Behaviours;
 using Zaltanix.Zombies.Utils.Data;
+using Zaltanix.Zombies.Views.Characters;
 using Zenject;
 
 namespace Zaltanix.Zombies.Behaviours
@@ -14,6 +17,7 @@ namespace Zaltanix.Zombies.Behaviours
     public class AIEntityController : MonoBehaviour
     {
         [Inject(Id = "bullets")] private PoolByType _bullets;
+        [Inject] private BaseCampController _baseCampController;
 
         public bool IsAttacking { get; private set; }
         public bool CanAttack { get; set; } = true;
@@ -97,10 +101,24 @@ namespace Zaltanix.Zombies.Behaviours
             ToggleAttack(false);
         }
 
+        // The caster walks to the base camp cell (x, y), targets the room there if asked, then performs its skill.
         public void StartSkill(int x, int y, bool roomTargeting)
         {
-            if (CanAttack)
-                GetComponent<ISkillPerformer>().Perform();
+            if (!CanAttack)
+                return;
+
+            if (roomTargeting)
+                GetComponent<CharacterView>().Model.Skill.TargettedRoom = _baseCampController.GetRoom(_baseCampController.View.Model, x, y);
+            StartCoroutine(MoveAndPerformSkill(_baseCampController.CellPosition(x, y, transform.position.z)));
+        }
+
+        private IEnumerator MoveAndPerformSkill(Vector3 position)
+        {
+            Locomotion locomotion = GetComponent<Locomotion>();
+            locomotion.MoveTo(position);
+            while (locomotion.State == Locomotion.EState.Moving)
+                yield return null;
+            GetComponent<ISkillPerformer>().Perform();
         }
     }
 }

@@ -104,10 +104,15 @@ namespace Zaltanix.Zombies.Installers
             foreach (var sale in data["templates"]["incremental_sales"].ToObject<Dictionary<string, IncrementalSale>>().Values)
                 incrementalSales.Register(sale.Id, sale);
 
+            var skills = new Warehouse<Skill>();
+            foreach (Skill skill in data["templates"]["skills"].ToObject<Dictionary<string, Skill>>().Values)
+                skills.Register(skill.Id, skill);
+            Container.Bind<IWarehouse<Skill>>().FromInstance(skills);
+
             var characters = Container.Resolve<IWarehouse<CoreCharacter>>();
             var faction = Container.ResolveId<Faction>("player");
             foreach (CharacterDynamicModel character in player.characters.Values)
-                characters.Register(character.id, new Character(templates.GetCharacter(character.templateId), character, templates.GetLeveling(), null) { Faction = faction });
+                characters.RegisterAndResolve(character.id, new Character(templates.GetCharacter(character.templateId), character, templates.GetLeveling(), null) { Faction = faction });
 
             Container.Bind<IWarehouse<ISale>>().FromInstance(sales);
             Container.Bind<IWarehouse<Arena>>().FromInstance(arenas);
@@ -116,7 +121,6 @@ namespace Zaltanix.Zombies.Installers
             Container.Bind<IWarehouse<Item>>().FromInstance(new Warehouse<Item>());
             Container.Bind<IWarehouse<Inventory>>().FromInstance(new Warehouse<Inventory>());
             Container.Bind<IWarehouse<Squad>>().FromInstance(new Warehouse<Squad>());
-            Container.Bind<IWarehouse<Skill>>().FromInstance(new Warehouse<Skill>());
         }
     }
 }

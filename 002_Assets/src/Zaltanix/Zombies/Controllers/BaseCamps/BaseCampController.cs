@@ -215,7 +215,7 @@ namespace Zaltanix.Zombies.Controllers.BaseCamps
             }
         }
 
-        private Vector3 CellPosition(int x, int y, float z)
+        public Vector3 CellPosition(int x, int y, float z)
         {
             Vector3 position = View.mouseToGrid.ConvertToWorldPosition(x, y) + Vector3.right * View.mouseToGrid.cellWidth / 2;
             position.z = z;

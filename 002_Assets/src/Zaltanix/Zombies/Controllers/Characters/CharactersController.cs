@@ -2,20 +2,17 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Zaltanix.Zombies.Model.Characters;
+using Zaltanix.Zombies.Utils.Data;
 using Zaltanix.Zombies.Views.Characters;
-using Zenject;
 
 namespace Zaltanix.Zombies.Controllers.Characters
 {
-    // Shows characters with views taken from a pool of the character prefab.
+    // Shows characters with views taken from a pool by type: the prefab of the character's template, else the plain "Character".
     public class CharactersController : MonoBehaviour
     {
-        public CharacterView prefab;
-
-        [Inject] private DiContainer _container;
+        public PoolByType pool;
 
         private readonly List<CharacterView> _shown = new List<CharacterView>();
-        private readonly Stack<CharacterView> _free = new Stack<CharacterView>();
 
         public CharacterView FindView(Character model)
         {
@@ -24,9 +21,9 @@ namespace Zaltanix.Zombies.Controllers.Characters
 
         public CharacterView Show(Character model, Transform parent)
         {
-            CharacterView view = _free.Count > 0 ? _free.Pop() : _container.InstantiatePrefab(prefab, transform).GetComponent<CharacterView>();
+            string type = pool.prefabs.Exists(entry => entry.type == model.Template.id) ? model.Template.id : "Character";
+            CharacterView view = pool.Provide(type).GetComponent<CharacterView>();
             view.transform.SetParent(parent, false);
-            view.gameObject.SetActive(true);
             view.UpdateView(model);
             _shown.Add(view);
             return view;
@@ -38,10 +35,8 @@ namespace Zaltanix.Zombies.Controllers.Characters
             if (view == null)
                 return;
             view.Clean();
-            view.gameObject.SetActive(false);
-            view.transform.SetParent(transform, false);
+            pool.Free(view.gameObject);
             _shown.Remove(view);
-            _free.Push(view);
         }
     }
 }
