@@ -542,7 +542,7 @@ namespace Zaltanix.Zombies
             var installer = _scene.GetComponentInChildren<RoomsInstaller>(true);
             installer.charactersController = Add<CharactersController>("CharactersController");
             var characters = installer.charactersController.pool = installer.charactersController.gameObject.AddComponent<PoolByType>();
-            foreach (var character in new[] { ("Character", "Character"), ("terminator", "Terminator"), ("white_rapper", "WhiteRapper"), ("flamer", "Flamer") })
+            foreach (var character in new[] { ("Character", "Character"), ("terminator", "Terminator"), ("white_rapper", "WhiteRapper") })
                 characters.Add(character.Item1, _prefabs.Find(character.Item2));
             var finishRoom = AddMenu<FinishRoomPopup>("UI_FinishRoomPopup");
             finishRoom.descriptionLabel = Tracking<FormattedLocalizedLabel>("Description", finishRoom.transform);
