@@ -255,8 +255,8 @@ namespace Zombies.Tests
         public void C8_SkillsMinigunTheNearestEnemyAndPlayTheBoostRadio()
         {
             Start();
-            var leader = (Character)_container.Resolve<IWarehouse<CoreCharacter>>().Find("MAIN_PLAYER-player1");
-            var terminator = _container.Resolve<CharactersController>().Show(leader, null);
+            var leader = (Character)_container.Resolve<IWarehouse<CoreCharacter>>().Find("MAIN_PLAYER-player-482913");
+            var terminator = _container.Resolve<CharactersController>().FindView(leader);
             terminator.transform.position = new Vector3(16f, 17.5f, 0f);
             var zombie = Fighter("Character", "white_rapper", _rival, 3f);
             RoomModel room = _container.Resolve<IWarehouse<RoomModel>>().First();

@@ -123,8 +123,10 @@ namespace Zombies.Tests
             Assert.True(offer.IsVisible);
             Assert.False(_main.IsVisible);
             Assert.True(Shows(offer, "$ 5") && Shows(offer, "x3") && Shows(offer, "+500") && Shows(offer, "+1.000"));
+            Assert.True(offer.transform.Find("fillMaterial").gameObject.activeSelf);
             Assert.Equal(Color.yellow, offer.transform.Find("_title").GetComponent<Image>().color);
             Game.Frames(15);
+            Assert.Equal("10", offer.transform.Find("_availableStockLabel").GetComponent<TextMeshProUGUI>().text);
             Assert.Contains(offer.GetComponentsInChildren<TextMeshProUGUI>(true), t => t.text.Contains("d ") && t.text.EndsWith("h"));
 
             Press(offer, "CloseButton");

@@ -451,7 +451,7 @@ namespace Zaltanix.Zombies
             var offer = AddMenu<NewOfferMenu>("UI_NewOfferMenu");
             Button(offer, "BuyButton", offer.OnBuyCallback);
             Button(offer, "CloseButton", offer.OnCloseCallback);
-            var rewards = new[] { "gems", "materials", "gacha" }.Select(resource => Tracking<OfferRewardWidget>(resource, offer.transform)).ToArray();
+            var rewards = new[] { "gems", "materials", "gacha", "fillMaterial" }.Select(resource => Tracking<OfferRewardWidget>(resource, offer.transform)).ToArray();
             foreach (var reward in rewards)
                 Set(reward, "_resource", reward.name);
             Set(offer, "_offerRewardWidgets", rewards);

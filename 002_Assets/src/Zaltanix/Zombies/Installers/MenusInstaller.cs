@@ -19,6 +19,7 @@ using Zaltanix.Zombies.Controllers.Chat;
 using Zaltanix.Zombies.Controllers.CombatLog;
 using Zaltanix.Zombies.Controllers.Resources;
 using Zaltanix.Zombies.Controllers.Tutorial;
+using Zaltanix.Zombies.Model.BaseCamps;
 using Zaltanix.Zombies.Model.Characters;
 using Zaltanix.Zombies.Model.Chat;
 using Zaltanix.Zombies.Model.Combat;
@@ -114,7 +115,10 @@ namespace Zaltanix.Zombies.Installers
             var characters = Container.Resolve<IWarehouse<CoreCharacter>>();
             var faction = Container.ResolveId<Faction>("player");
             foreach (CharacterDynamicModel character in player.characters.Values)
+            {
                 characters.RegisterAndResolve(character.id, new Character(templates.GetCharacter(character.templateId), character, templates.GetLeveling(), null) { Faction = faction });
+                Container.Resolve<BaseCamp>().Characters.Add((Character)characters.Find(character.id));
+            }
 
             Container.Bind<IWarehouse<ISale>>().FromInstance(sales);
             Container.Bind<IWarehouse<Arena>>().FromInstance(arenas);

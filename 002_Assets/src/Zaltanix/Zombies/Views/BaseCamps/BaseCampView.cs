@@ -32,6 +32,8 @@ namespace Zaltanix.Zombies.Views.BaseCamps
             foreach (RoomModel room in model)
                 _baseCampController.PlaceRoom(model, room, room.X, room.Y, true);
             _baseCampController.RefreshBaseProps(model);
+            FreeAllCharacters();
+            ShowAllCharacters();
         }
 
         public void OptimizeRendering()
