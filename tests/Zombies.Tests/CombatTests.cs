@@ -24,6 +24,7 @@ using Zaltanix.Zombies.Utils.Behaviours.Particles;
 using Zaltanix.Zombies.Utils.Data;
 using Zaltanix.Zombies.Views.Characters;
 using Zaltanix.Zombies.Views.Combat;
+using Zaltanix.Zombies.Views.Rooms.Improvements;
 using Zenject;
 using ColorableImage = Zaltanix.Assets.Zaltanix.Zombies.Utils.Behaviours.Images.ColorableImage;
 using CoreCharacter = zaltanix.core.model.character.Character;
@@ -199,6 +200,12 @@ namespace Zombies.Tests
             Assert.Equal(65f, zombie.Health.HealthPoints);
             Game.Frames(12);
             Assert.Same(bullet.gameObject, _container.ResolveId<PoolByType>("bullets").Provide("Bullet"));
+
+            var launcher = Object.FindObjectsOfType<GrenadeLauncherImprovementView>().Single();
+            Listen<Health.DamagedEvent>(zombie.Health.MessageBus);
+            zombie.transform.position = launcher.Position + Vector3.right * 2f;
+            Game.Frames(25);
+            Assert.Contains(_events.OfType<Health.DamagedEvent>(), hit => hit.Source == launcher && hit.Damage == 30f);
             Game.NoErrors();
         }
 
