@@ -18,6 +18,8 @@ namespace Server
         public static bool paid;
 
         private static int _refuseNext;
+        // The tag the server gives the last nick it registered, so that players may share a name ("Name#1001").
+        private static int _lastTag = 1000;
         // The server's clock (seconds): a fixed login time plus the time played, so game data can hold server times.
         public const int LoginTime = 1700000000;
 
@@ -42,6 +44,11 @@ namespace Server
                     return;
                 }
 
+                if (name == "CallUpdateNick")
+                {
+                    var nick = call.GetType().GetField("nick");
+                    nick.SetValue(call, nick.GetValue(call) + "#" + ++_lastTag);
+                }
                 if (Replies.TryGetValue(name, out Action<object> fill))
                     fill(call);
                 onAccepted();

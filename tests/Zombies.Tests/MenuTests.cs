@@ -139,15 +139,20 @@ namespace Zombies.Tests
         public void ChatSendsReceivesAndKeepsOnlyItsLimitOfMessages()
         {
             Start();
-            _user.Model.nick = "Alice#1234";
             var chat = Menu<ChatMenu>("UI_ChatMenu");
             Press(_main, "ChatButton");
+            Assert.False(chat.IsVisible);
+            Menu<NicknameMenu>("UI_Nickname_Popup").inputField.text = "Alice";
+            Press(Menu<NicknameMenu>("UI_Nickname_Popup"), "AcceptButton");
+            Game.Frames(3);
             Assert.True(chat.IsVisible);
             Assert.False(_main.IsVisible);
 
             chat.ChatInput.text = "hello";
             chat.ChatInput.ActivateInputField();
             chat.ChatInput.DeactivateInputField();
+            var own = chat.messagesParent.GetComponentsInChildren<ChatMessageView>().Single();
+            Assert.Equal(("Alice", "hello"), (own.userNameLabel.text, own.messageLabel.text));
             var bus = _container.Resolve<IMessageBus>();
             for (int i = 0; i < 25; i++)
             {
@@ -185,11 +190,11 @@ namespace Zombies.Tests
             Game.Frames(2);
             Assert.Empty(GameServer.Received.OfType<CallUpdateNick>());
 
-            nickname.inputField.text = "Bobby#12";
+            nickname.inputField.text = "Bobby";
             Press(nickname, "AcceptButton");
             Game.Frames(3);
-            Assert.Equal("Bobby#12", GameServer.Received.OfType<CallUpdateNick>().Single().nick);
-            Assert.Equal("Bobby#12", _user.GetNick());
+            Assert.Equal(GameServer.Received.OfType<CallUpdateNick>().Single().nick, _user.GetNick());
+            Assert.StartsWith("Bobby#", _user.GetNick());
             Assert.Single(GameServer.Received.OfType<CallAddToActives>());
             Assert.False(nickname.IsVisible || nickname.errorLabel.gameObject.activeSelf);
             Assert.True(Menu<FactionsMenu>("UI_Factions").IsVisible);

@@ -493,7 +493,7 @@ namespace Zaltanix.Zombies
             Button(main, "BattleLogButton", main.OnBattleLogButtonClicked);
             Button(main, "QuestButton", main.OnQuestMenuButtonClicked);
             Button(main, "RankingButton", main.OnRankingMenuClicked);
-            Button(main, "ChatButton", () => chat.Show());
+            Button(main, "ChatButton", main.OnChatButtonClicked);
             var welcome = Tracking<WelcomeSaleButton>("WelcomeSaleButton", main.transform);
             welcome.gameObject.AddComponent<Button>().onClick.AddListener(welcome.OnClicked);
             var slide = Tracking<InPositionAnimated>("Container", welcome.transform).gameObject.AddComponent<OutPositionAnimated>();

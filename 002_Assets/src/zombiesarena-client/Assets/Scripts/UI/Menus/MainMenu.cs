@@ -457,6 +457,25 @@ namespace Zaltanix.Zombies.UI.Menus
             }
         }
 
+        public void OnChatButtonClicked()
+        {
+            if (_userController.GetNick() != "guest")
+            {
+                _menuProvider.GetMenuNow<ChatMenu>("UI_ChatMenu").Show();
+                return;
+            }
+            _menuProvider.GetMenu<NicknameMenu>("UI_Nickname_Popup", delegate (NicknameMenu menu)
+            {
+                menu.Initialize();
+                menu.OnSuccess = delegate ()
+                {
+                    menu.Hide();
+                    OnChatButtonClicked();
+                };
+                menu.Show();
+            });
+        }
+
         public void OnSearchFactionsMenuButtonClicked()
         {
             if (_state != EState.SearchFactions)
