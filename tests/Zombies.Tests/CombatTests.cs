@@ -203,6 +203,9 @@ namespace Zombies.Tests
 
             var launcher = Object.FindObjectsOfType<GrenadeLauncherImprovementView>().Single();
             Listen<Health.DamagedEvent>(zombie.Health.MessageBus);
+            zombie.transform.position = launcher.Position + Vector3.right * 5.6f;
+            Game.Frames(25);
+            Assert.Empty(_events);
             zombie.transform.position = launcher.Position + Vector3.right * 2f;
             Game.Frames(25);
             Assert.Contains(_events.OfType<Health.DamagedEvent>(), hit => hit.Source == launcher && hit.Damage == 30f);

@@ -26,6 +26,7 @@ namespace Zaltanix.Zombies.Behaviours
         private ITargeteable _target;
         private bool _isAttackEnabled;
         private float _attackDuration;
+        private float _rangeOfAttack;
         private string _bulletDirectionTag;
         private float _damage;
         private Action<ITargeteable> _performAttack;
@@ -44,6 +45,7 @@ namespace Zaltanix.Zombies.Behaviours
         public void InitializeAttack(float attackDuration, float rangeOfAttack, bool attackAsCycle, int layerMask, string bulletDirectionTag, Faction faction, float damage, Action<ITargeteable> performAttack, Action resumeAfterAttack)
         {
             _attackDuration = attackDuration;
+            _rangeOfAttack = rangeOfAttack;
             _bulletDirectionTag = bulletDirectionTag;
             _damage = damage;
             _performAttack = performAttack;
@@ -52,7 +54,7 @@ namespace Zaltanix.Zombies.Behaviours
 
         public void StartAttack(AIEntityController target)
         {
-            if (!_isAttackEnabled || !CanAttack || IsAttacking)
+            if (!_isAttackEnabled || !CanAttack || IsAttacking || Vector3.Distance(transform.position, target._owner.Position) > _rangeOfAttack)
                 return;
 
             _target = target._owner;
