@@ -239,6 +239,19 @@ namespace Zombies.Tests
             Drag(Rooms.FindView(hq).mouseToGrid, Vector2.right, Vector2.one);
             menu.transform.Find("SaveButton").GetComponent<Button>().onClick.Invoke();
             Assert.Same(cannon.Model, hq.GetImprovement(1, 0));
+            Assert.Equal(Rooms.FindView(hq).GridToGroundPosition(Vector2.right), cannon.transform.position);
+
+            // The crate takes the cannon's first cell, then the cannon moves on: the crate stays.
+            RoomImprovementView crate = Improvement("ROOM-headquarters", "materialCrate");
+            BaseCampController.View.EnterRoomImprovementsEditMode(hq, null);
+            foreach (var (from, to) in new[] { (new Vector2(crate.Model.X, 0), Vector2.zero), (Vector2.right, new Vector2(2, 0)) })
+            {
+                menu.ClickOnRoom(from);
+                Drag(Rooms.FindView(hq).mouseToGrid, from, to);
+            }
+            menu.transform.Find("SaveButton").GetComponent<Button>().onClick.Invoke();
+            Assert.Same(crate.Model, hq.GetImprovement(0, 0));
+            Assert.Same(cannon.Model, hq.GetImprovement(2, 0));
             Game.NoErrors();
         }
 
@@ -289,6 +302,11 @@ namespace Zombies.Tests
             Assert.Same(junkyard, BaseCamp.GetRoom(3, 5));
             Assert.Same(Room("ROOM-headquarters"), BaseCamp.GetRoom(4, 5));
             Assert.Null(editors.Find(e => e.room == junkyard));
+
+            RoomModel unshown = Placeholder("junkyard", 0);
+            editors.Show(new RoomEditor(unshown, true));
+            _container.Resolve<RoomBuilderController>().Show(new RoomBuilder { room = unshown });
+            Assert.Equal(2, Game.Count("Could not find view for room"));
             Game.NoErrors();
         }
     }

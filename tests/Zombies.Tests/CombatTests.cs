@@ -196,6 +196,7 @@ namespace Zombies.Tests
 
             bullet.SendMessage("OnTriggerEnter", shooter.GetComponent<Collider>());
             bullet.SendMessage("OnTriggerEnter", zombie.GetComponent<Collider>());
+            bullet.SendMessage("OnTriggerEnter", zombie.GetComponent<Collider>());
             Assert.Equal(100f, shooter.Health.HealthPoints);
             Assert.Equal(65f, zombie.Health.HealthPoints);
             Game.Frames(12);
@@ -254,9 +255,12 @@ namespace Zombies.Tests
 
             zombie.StatusEffect.ApplyStatus(EStatusEffect.ReducedMovement, 1f, -0.25f);
             Assert.Equal(2.25f, Speed(zombie));
+            Game.Frames(5);
+            zombie.StatusEffect.ApplyStatus(EStatusEffect.ReducedMovement, 1f, -0.25f);
+            Assert.Equal(2.25f, Speed(zombie));
             Game.Frames(12);
             Assert.Equal(3f, Speed(zombie));
-            Assert.Equal(2, Count<AppliedStatusEffectEvent>());
+            Assert.Equal(3, Count<AppliedStatusEffectEvent>());
             Assert.Equal(2, Count<RemovedStatusEffectEvent>());
             Game.NoErrors();
         }
@@ -273,7 +277,7 @@ namespace Zombies.Tests
             zombie.Model.AssignedRoom = room;
             _container.Resolve<IWarehouse<CoreCharacter>>().Register(zombie.Model.Id, zombie.Model);
 
-            _container.Resolve<SkillController>().Show(leader);
+            Assert.Equal("Minigun", _container.Resolve<SkillController>().Show(leader).nameLabel.text);
             _container.Resolve<SkillController>().MoveAndExecuteSkill(leader.Skill, terminator, room.X, room.Y, true);
             Game.Frames(20);
             Assert.True(Vector3.Distance(terminator.Position, new Vector3(18f, 17.5f, 0f)) < 0.2f);
@@ -322,6 +326,7 @@ namespace Zombies.Tests
             Start();
             var hero = Fighter("Character", "terminator", _player);
             Locomotion legs = hero.MovementController.Locomotion;
+            legs.warmupSpeedCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
 
             legs.MoveThrough(new[] { new Vector3(2f, 0f, 0f), new Vector3(2f, 0f, 2f) });
             Game.Frames(3);

@@ -392,6 +392,26 @@ namespace Zombies.Tests
             Assert.Equal(900, _user.GetResourceAmount("tokens"));
             Assert.True(Shows(info, "2"));
             Assert.True(info.transform.Find("GetMoreButton").gameObject.activeSelf);
+
+            // Enough fragments for two more levels: the last level-up leaves neither button.
+            var player = _container.ResolveId<GameDynamicModel>("localplayer");
+            player.items.Values.Single(item => item.templateId == "fragment_grunt").quantity += 20;
+            Press(Menu<SquadMenu>("UI_SquadMenu"), "CloseButton");
+            Press(_main, "SquadButton");
+            info.GetComponentInChildren<PriceButton>().button.onClick.Invoke();
+            Game.Frames(30);
+            Assert.Equal(2, info.Character.Level);
+            Assert.False(info.transform.Find("UpgradeButton").gameObject.activeSelf);
+            Assert.False(info.transform.Find("GetMoreButton").gameObject.activeSelf);
+
+            // Closed while the level-up still plays.
+            player.GetCharacter(info.Character.Id).level = 1;
+            Press(Menu<SquadMenu>("UI_SquadMenu"), "CloseButton");
+            Press(_main, "SquadButton");
+            info.GetComponentInChildren<PriceButton>().button.onClick.Invoke();
+            Game.Frames(8);
+            Press(Menu<SquadMenu>("UI_SquadMenu"), "CloseButton");
+            Game.Frames(30);
             Game.NoErrors();
         }
 
@@ -425,6 +445,8 @@ namespace Zombies.Tests
             Assert.False(welcome.HasOfferToShow());
             Press(_main, "ShopButton");
             Assert.False(Menu<ShopMenu>("UI_ShopMenu").saleButton.gameObject.activeSelf);
+            Menu<NewOfferMenu>("UI_NewOfferMenu").Show(true);
+            Assert.True(Menu<NewOfferMenu>("UI_NewOfferMenu").IsVisible);
         }
 
         [Fact]

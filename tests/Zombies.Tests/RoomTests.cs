@@ -3,6 +3,7 @@ using System.Linq;
 using Server;
 using UnityEngine.UI;
 using Xunit;
+using zaltanix.buildings;
 using zaltanix.corebase.user;
 using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.Game;
@@ -202,11 +203,13 @@ namespace Zombies.Tests
 
             Assert.False(_rooms.CreateImprovement("ROOM-headquarters", "trap", 1, 1, 0, RoomImprovement.EOrientation.Right));
             Assert.True(_rooms.CreateImprovement("ROOM-headquarters", "trap", 2, 1, 0, RoomImprovement.EOrientation.Right));
+            Assert.False(_rooms.CreateImprovement("ROOM-headquarters", "trap", 2, 2, 0, RoomImprovement.EOrientation.Right));
             Assert.True(_rooms.UpgradeImprovement("ROOM-headquarters", "IMP-cannon"));
             Assert.True(_rooms.UpgradeImprovementInstantly("ROOM-headquarters", "IMP-cannon"));
             Assert.False(_rooms.UpgradeImprovement("ROOM-headquarters", "IMP-cannon"));
             Assert.False(_rooms.UpgradeImprovementInstantly("ROOM-headquarters", "IMP-cannon"));
             Assert.True(_rooms.CreateImprovementInstantly("ROOM-machinegun", "barbed_wire", 2, 0, 0, RoomImprovement.EOrientation.Left));
+            Assert.False(_rooms.CreateImprovementInstantly("ROOM-machinegun", "barbed_wire", 2, 1, 0, RoomImprovement.EOrientation.Left));
             Game.Frames(2);
 
             RoomImprovement trap = hq.Improvements[2];
@@ -257,6 +260,13 @@ namespace Zombies.Tests
             Assert.Equal(1, _user.GetResourceAmount("builder"));
             Assert.Empty(GameServer.Received);
             Assert.Empty(Events<RoomBuildStartedEvent>());
+
+            // Enough for the flame room, but then too little for its flame thrower.
+            _user.AddResourceAmount("tokens", 350);
+            int buildings = _container.Resolve<BuildingsController>().Buildings.Count();
+            Assert.Null(_rooms.Create(9, 5, "flame_room"));
+            Assert.Equal((450, 300, 1), (_user.GetResourceAmount("tokens"), _user.GetResourceAmount("materials"), _user.GetResourceAmount("builder")));
+            Assert.Equal(buildings, _container.Resolve<BuildingsController>().Buildings.Count());
         }
 
         [Fact]

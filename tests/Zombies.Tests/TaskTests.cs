@@ -72,6 +72,9 @@ namespace Zombies.Tests
             Scene lightmapping = SceneManager.GetSceneByName("BaseCamp_Lightmapping");
             Assert.True(lightmapping.IsValid());
             Assert.Empty(lightmapping.GetRootGameObjects());
+            bool noScenesLoaded = false;
+            new GameObject("NoLightmapping").AddComponent<TaskSetupLightmapping>().Run(() => noScenesLoaded = true);
+            Assert.True(noScenesLoaded);
             Assert.All(Object.FindObjectsOfType<PrefabLightmapData>(), data => Assert.Equal(0, data.renderers[0].lightmapIndex));
             Assert.All(container.Resolve<BaseCampController>().View.Model, room => Assert.Equal(MovableStatic.EState.Static, rooms.FindView(room).GetComponent<MovableStatic>().State));
             Game.NoErrors();

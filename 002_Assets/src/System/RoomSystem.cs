@@ -264,6 +264,7 @@ namespace Zaltanix.Zombies.Systems.Rooms
 				if (mainImprovementPlaceholder == null)
 				{
 					Debug.LogError("Failed to create main improvement");
+					UndoCreate(room, spendResources);
 					return null;
 				}
 
@@ -290,6 +291,7 @@ namespace Zaltanix.Zombies.Systems.Rooms
 						if (initial == null)
 						{
 							Debug.LogError("Failed to create initial improvement " + improvementTemplateId);
+							UndoCreate(room, spendResources);
 							return null;
 						}
             
@@ -336,6 +338,27 @@ namespace Zaltanix.Zombies.Systems.Rooms
 			_roomsWarehouse.RegisterAndResolve(room.Id, room);
 			
 			return room;
+		}
+
+		// Gives back what Create took before one of the room's improvements could not be made.
+		private void UndoCreate(RoomModel room, bool spendResources)
+		{
+			_gameDynamicModel.buildings.Remove(room.Data.building_id);
+			if (_buildingsController.RequiresWorker(room.Building.TemplateId))
+			{
+				_userController.AddResourceAmount(room.Building.WorkerRequired, 1);
+			}
+
+			if (spendResources)
+			{
+				_userController.AddResourceAmount(room.Building.GetBuildResource(0, 0), room.Building.GetBuildCost(0, 0));
+				_userController.AddResourceAmount(room.Building.GetBuildResource(0, 1), room.Building.GetBuildCost(0, 1));
+			}
+
+			foreach (RoomImprovement improvement in _roomImprovementsWarehouse.Where(i => i.RoomId == room.Id).ToList())
+			{
+				_roomImprovementsWarehouse.Unregister(improvement.Id);
+			}
 		}
 
 		public bool Build(string id, int level, bool spendResources = true)
@@ -967,13 +990,13 @@ namespace Zaltanix.Zombies.Systems.Rooms
 				return false;
 			}
 			
-			_userController.SpendResource(rscTokenId, buildCostToken);
-
 			if (!room.RegisterImprovement(improvement, index))
 			{
 				return false;
 			}
 			
+			_userController.SpendResource(rscTokenId, buildCostToken);
+
 			_roomImprovementsWarehouse.RegisterAndResolve(improvement.Id, improvement);
 
 			// call
@@ -1036,13 +1059,14 @@ namespace Zaltanix.Zombies.Systems.Rooms
 			}
 			
 			int buildPremiumCostToToken = _buildingsController.resources.CalculateConversionToPremium(rscPremiumId, buildCostPremium);
-			_userController.SpendResource(rscPremiumId, buildCostPremium);
 
 			if (!room.RegisterImprovement(improvement, index))
 			{
 				return false;
 			}
 			
+			_userController.SpendResource(rscPremiumId, buildCostPremium);
+
 			_roomImprovementsWarehouse.RegisterAndResolve(improvement.Id, improvement);
 
 			// call

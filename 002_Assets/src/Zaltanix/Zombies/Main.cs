@@ -569,14 +569,16 @@ namespace Zaltanix.Zombies
         {
             var go = new GameObject(name);
             go.transform.SetParent(_prefabs, false);
-            return go.GetComponent<T>() ?? go.AddComponent<T>();
+            T component = go.GetComponent<T>();
+            return component != null ? component : go.AddComponent<T>();
         }
 
         private T Add<T>(string name) where T : Component
         {
             var go = new GameObject(name);
             go.transform.SetParent(_scene, false);
-            return go.GetComponent<T>() ?? go.AddComponent<T>();
+            T component = go.GetComponent<T>();
+            return component != null ? component : go.AddComponent<T>();
         }
     }
 }

@@ -117,6 +117,8 @@ namespace Zaltanix.Zombies.Gameplay
 
         private void OnTriggerEnter(Collider other)
         {
+            if (!_isFired) return;
+
             ITargeteable target = other.GetComponentInParent<ITargeteable>();
 
             if (target == null) return;

@@ -5,6 +5,7 @@ using UnityEngine;
 using Zaltanix.Zombies.Model.Combat;
 using Zaltanix.Zombies.Model.Skills.Actions;
 using Zaltanix.Zombies.Systems;
+using Zaltanix.Zombies.Views.Rooms.Improvements;
 using Zenject;
 
 namespace Zaltanix.Zombies.Behaviours
@@ -36,7 +37,8 @@ namespace Zaltanix.Zombies.Behaviours
 
         public List<ITargeteable> GetNearestEnemies(int count, Faction faction, ETargeteableType type)
         {
-            return FindEnemies(_factionsSystem, transform.position, _rangeOfSight, faction).Take(count).ToList();
+            return FindEnemies(_factionsSystem, transform.position, _rangeOfSight, faction)
+                .Where(t => type == ETargeteableType.Max || (t as RoomImprovementView)?.TargeteableType == type).Take(count).ToList();
         }
 
         public static IEnumerable<ITargeteable> FindEnemies(FactionsSystem factions, Vector3 center, float range, Faction faction)

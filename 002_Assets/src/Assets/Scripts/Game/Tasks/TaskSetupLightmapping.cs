@@ -16,6 +16,11 @@ namespace Zaltanix.Zombies.Tasks
 		{
 			_requiredScenesCount = lightmappingScenes.Length;
 			_loadedScenesCount = 0;
+			if (_requiredScenesCount == 0)
+			{
+				Complete();
+			}
+
 			foreach (var lightmappingScene in lightmappingScenes)
 			{
 				StartCoroutine(LoadLevelAsyncRoutine(lightmappingScene));

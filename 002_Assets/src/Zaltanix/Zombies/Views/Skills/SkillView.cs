@@ -1,6 +1,7 @@
 using TMPro;
 using Zaltanix.Frameworks.MVC;
 using Zaltanix.Zombies.Model.Characters;
+using Zaltanix.Zombies.Utils.Localization;
 
 namespace Zaltanix.Zombies.Views.Skills
 {
@@ -10,7 +11,7 @@ namespace Zaltanix.Zombies.Views.Skills
 
         protected override void Show(Character model)
         {
-            nameLabel.text = model.Skill.NameKey;
+            nameLabel.text = LocalizationSystem.Localize(model.Skill.NameKey, LocalizationSystem.ECategory.Skills);
         }
     }
 }

@@ -320,6 +320,12 @@ namespace Zaltanix.Zombies.UI.Menus.Offer
         protected override void ShowMenu()
         {
             _sale = (Sale)FindValidSale();
+
+            if (_sale == null)
+            {
+                return;
+            }
+
             _gachaModel = GetGachaPrizeModel();
 
             SendShowAnalytic(_sale);

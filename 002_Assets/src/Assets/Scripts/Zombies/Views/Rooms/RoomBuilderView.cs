@@ -63,13 +63,14 @@ namespace Zaltanix.Zombies.Views.Rooms
 			_isEditing = true;
 			_previousEditedRoomView = EditedRoomView;
 			EditedRoomView = roomController.FindView(model.room);
-			dragger = EditedRoomView.GetComponent<SnappedDragOverGrid>();
 
 			if (EditedRoomView == null)
 			{
 				Debug.LogWarning("Could not find view for room " + model.room + " while trying to show the room editor.");
 				return;
 			}
+
+			dragger = EditedRoomView.GetComponent<SnappedDragOverGrid>();
 
 			transform.position = EditedRoomView.transform.position - transform.right * cellWidth / 2;
 

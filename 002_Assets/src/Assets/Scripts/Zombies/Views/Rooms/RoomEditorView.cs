@@ -77,13 +77,14 @@ namespace Zaltanix.Zombies.Views.Rooms
 			_isEditing = true;
 			_previousEditedRoomView = editedRoomView;
 			editedRoomView = roomController.FindView(model.room);
-			dragger = editedRoomView.GetComponent<SnappedDragOverGrid>();
 			
 			if (editedRoomView == null)
 			{
 				Debug.LogWarning("Could not find view for room " + model.room + " while trying to show the room editor.");
 				return;
 			}
+
+			dragger = editedRoomView.GetComponent<SnappedDragOverGrid>();
 
 			editedRoomView.Select();
 			transform.position = editedRoomView.transform.position - transform.right * cellWidth / 2;

@@ -207,7 +207,8 @@ public class RoomImprovementsEditorController : MonoBehaviour
                         improvement.UpdateView(improvement.Model);
                         improvement.SetPivotPosition(new Vector2(row, column));
 
-                        roomView.Model.ImprovementsGrid[x, y] = null;
+                        if (roomView.Model.ImprovementsGrid[x, y] == improvement.Model)
+                            roomView.Model.ImprovementsGrid[x, y] = null;
                         roomView.Model.ImprovementsGrid[row, column] = _roomBackup[row, column];
                     }
                 }

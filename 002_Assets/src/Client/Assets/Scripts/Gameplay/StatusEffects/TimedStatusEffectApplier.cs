@@ -21,6 +21,7 @@ namespace Zaltanix.Zombies.Gameplay.StatusEffects
         public void Apply(ITargeteable target, float value = 0f)
         {
             if (!IsValidTarget(target)) return;
+            if (IsApplied) RemoveEffect(Target, Value);
 
             Target = target;
             Value = value;

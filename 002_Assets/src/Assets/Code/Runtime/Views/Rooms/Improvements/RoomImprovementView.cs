@@ -399,6 +399,7 @@ namespace Zaltanix.Zombies.Views.Rooms.Improvements
         {
             MakeMovable();
             IsSelected = true;
+            _originalGridPosition = new Vector2(Model.X, Model.Y);
             roomView.Model.RemoveImprovement(Model);
             foreach (ISelectable aSelectable in _selectables)
             {

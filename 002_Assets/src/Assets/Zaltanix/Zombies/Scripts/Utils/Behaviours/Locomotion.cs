@@ -117,7 +117,7 @@ namespace Zaltanix.Zombies.Utils.Behaviours {
 		protected void MoveWithWarmupTowards(Vector3 position)
 		{
 			float warmupDistanceLeft = Vector3.Distance(_warmupPoint, body.position);
-			float alpha = 1 - warmupDistanceLeft / warmupDistance;
+			float alpha = (Time.time - _movementStartTime) * movementSpeed / warmupDistance;
 
 			MoveTowards(body.position, position, alpha, warmupSpeedCurve);
 

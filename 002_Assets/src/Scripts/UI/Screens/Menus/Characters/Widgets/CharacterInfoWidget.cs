@@ -97,6 +97,7 @@ namespace Zaltanix.Zombies.UI.Widgets
         #region PRIVATE_VARIABLES
         private OnGetMoreCharacters _getMoreCallback;
         private OnCharacterUpgrade _upgradeCharacterCallback;
+        private Sequence _levelUpSequence;
         #endregion
 
         
@@ -319,6 +320,7 @@ namespace Zaltanix.Zombies.UI.Widgets
         }
 
         private void FreeResources() {
+            _levelUpSequence?.Kill();
             Character = null;
             CharacterStaticModel = null;
             _getMoreCallback = null;
@@ -369,7 +371,12 @@ namespace Zaltanix.Zombies.UI.Widgets
 
         private void OnLevelUpAnimationFinished()
         {
-            Sequence levelUpSequence = DOTween.Sequence();
+            if (Character == null)
+            {
+                return;
+            }
+
+            Sequence levelUpSequence = _levelUpSequence = DOTween.Sequence();
             
             levelUpSequence.AppendCallback(() =>
             {
@@ -389,14 +396,15 @@ namespace Zaltanix.Zombies.UI.Widgets
             
             levelUpSequence.AppendCallback(() =>
             {
-                bool requiredResources = _gameDynamicModel.GetItemQuantity(Character.LevelUpItem) < Character.FragmentsRequired;
+                bool isMaxLevel = Character.MaxLevel <= Character.Level;
+                bool requiredResources = isMaxLevel || _gameDynamicModel.GetItemQuantity(Character.LevelUpItem) < Character.FragmentsRequired;
                 
                 RefreshStats(requiredResources);
                 
                 if (requiredResources)
                 {
                     _upgradeButton.gameObject.SetActive(false);
-                    _getMoreButton.gameObject.SetActive(true);
+                    _getMoreButton.gameObject.SetActive(!isMaxLevel);
                 }
                 else
                 {
