@@ -103,7 +103,7 @@ namespace Zombies.Tests
                     requests.Add(Time.time);
             };
 
-            Game.Frames(80);
+            Game.Frames(130);
 
             Assert.False(InApps().areNativeInAppsLoaded);
             Assert.True(requests.Count >= 3);
@@ -130,7 +130,7 @@ namespace Zombies.Tests
             Store.failure = "Unable to buy item (response: -1002:Bad response received)";
 
             Assert.Equal(new[] { PURCHASE_RESULT.ERROR }, Buy("gems_small"));
-            Assert.Equal(4, Game.Count("InApps:Client:Try:gems_small"));
+            Assert.Equal(3, Game.Count("InApps:Client:Try:gems_small"));
             Assert.Equal(1, Game.Count("InApps:Client:Failed:gems_small"));
         }
 
@@ -165,7 +165,7 @@ namespace Zombies.Tests
             Game.Start(RuntimePlatform.IPhonePlayer);
 
             Assert.Equal(new[] { PURCHASE_RESULT.ERROR }, Buy("gems_small"));
-            Assert.Equal(4, Game.Count("InApps:Native:Failed:gems_small"));
+            Assert.Equal(3, Game.Count("InApps:Native:Failed:gems_small"));
             Assert.Contains(Game.Log, l => l.Contains("FAILED_INAPP_gems_small"));
 
             Store.failure = "PaymentCancelled";

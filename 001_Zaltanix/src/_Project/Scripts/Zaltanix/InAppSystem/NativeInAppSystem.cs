@@ -106,7 +106,7 @@ namespace zaltanix.inapp
                 yield return null;
             }
 
-            if( lastPurchaseResult == PURCHASE_RESULT.ERROR && _tries <= settings.maxPurchaseTries )
+            if( lastPurchaseResult == PURCHASE_RESULT.ERROR && _tries < settings.maxPurchaseTries )
             {
                 ForcePurchase( _lastPurchaseSku );
             }

@@ -19,6 +19,7 @@ namespace zaltanix.inapp
             IAP.init( settings.googlePlayPublicKey );
 
             _retryCount = 0;
+            _retryDelay = settings.initialRetryDelay;
         }
 
         public override void RequestInAppsData()

@@ -40,6 +40,7 @@ namespace zaltanix.core.game.chat
             _messageBus.Notify( new ChatMessageReceivedEvent( new[] { message.SenderId }, new[] { message } ) );
         }
 
+        // Ends the chat session and opens it again at once, under the user's current nick.
         public void Disconnect()
         {
             _messageBus.Notify( new ChatDisconnectEvent() );
