@@ -1,4 +1,3 @@
-using BehaviorDesigner.Runtime.Tasks;
 using Zaltanix.Zombies.Model.Skills.Actions;
 using Zaltanix.Zombies.Systems;
 using Zaltanix.Zombies.Utils.Data;
@@ -9,7 +8,7 @@ using Zenject;
 namespace Zaltanix.Zombies.Gameplay
 {
     [RequireComponent(typeof(BoxCollider))]
-    [RequiredComponent(typeof(Rigidbody))]
+    [RequireComponent(typeof(Rigidbody))]
     public class Bullet : MonoBehaviour, IInitializable
     {
         [Header("References")]

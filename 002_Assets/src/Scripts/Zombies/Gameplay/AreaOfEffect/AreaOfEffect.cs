@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BehaviorDesigner.Runtime.Tasks;
 using Zaltanix.Messaging;
 using Zaltanix.Zombies.Model.Combat;
 using Zaltanix.Zombies.Model.Skills.Actions;
@@ -8,7 +7,7 @@ using Zenject;
 
 namespace Zaltanix.Zombies.Gameplay.AreaOfEffect
 {
-    [RequiredComponent(typeof(TargetTracker))]
+    [RequireComponent(typeof(TargetTracker))]
     public abstract class AreaOfEffect : MonoBehaviour, IInitializable
     {
         public class Event : IMessageBusEvent

@@ -36,6 +36,8 @@ public class RoomFramesLogic : MonoBehaviour
 				if (newFrame == null)
 				{
 					Debug.LogError("Missing mesh filter from RoomFramesController for " + templateId + " at level " + level);
+					if (i < maxFrame)
+						framesIterator++;
 					continue;
 				}
 				

@@ -401,7 +401,7 @@ namespace Zaltanix.Zombies.UI.Menus
 
             Debug.Log("Finished showing prize " + _currentPrizeIndex);
 
-            pvpCardAnimator.Rebind();
+            _card.Rebind();
             characterPrizeWidget.Hide(false);
             resourcePrizeWidget.gameObject.SetActive(false);
 

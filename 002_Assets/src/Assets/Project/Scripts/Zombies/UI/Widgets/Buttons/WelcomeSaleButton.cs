@@ -127,6 +127,7 @@ namespace Zaltanix.Zombies.UI.Widgets.Buttons
         protected override void Show(Sale model)
         {
             Initialize();
+            _button.interactable = true;
             RefreshCharacter(model);
             RefreshTimer(model, _timeProvider.Time);
    
@@ -135,8 +136,6 @@ namespace Zaltanix.Zombies.UI.Widgets.Buttons
                 _messageBus.Subscribe<ServerTimeController.SecondElapsedEvent>(OnSecondElapsed);
                 _isSubscribed = true;
             }
-
-            _button.interactable = true;
         }
 
         public override void Clean()

@@ -34,6 +34,8 @@ namespace Zaltanix.Zombies.Utils.Behaviours.Particles
             gradient.SetKeys(colorKey, alphaKey);
 
             particleColorOverLifetime.color = gradient;
+
+            CurrentColor = color;
         }
 
         #region Implementation of IInitializable
