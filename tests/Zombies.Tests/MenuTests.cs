@@ -393,7 +393,7 @@ namespace Zombies.Tests
             Assert.True(Shows(info, "2"));
             Assert.True(info.transform.Find("GetMoreButton").gameObject.activeSelf);
 
-            // Enough fragments for two more levels: the last level-up leaves neither button.
+            // More fragments than the last level takes: at the last level neither button is left.
             var player = _container.ResolveId<GameDynamicModel>("localplayer");
             player.items.Values.Single(item => item.templateId == "fragment_grunt").quantity += 20;
             Press(Menu<SquadMenu>("UI_SquadMenu"), "CloseButton");
