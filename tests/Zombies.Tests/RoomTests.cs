@@ -154,7 +154,7 @@ namespace Zombies.Tests
             Assert.Equal(45, _rooms.ProduceResourcesCombined("ROOM-orchard"));
             Game.Frames(2);
 
-            Assert.Equal(new[] { 0, 0, 0, 45 }, Events<RoomResourcesProducedEvent>().Select(e => e.Quantity));
+            Assert.Equal(new[] { 0, 0, 45 }, Events<RoomResourcesProducedEvent>().Select(e => e.Quantity));
             Assert.Equal("materials", Events<RoomResourcesCollectedEvent>().Single().ResourceId);
             Assert.Equal(30, Events<RoomResourcesCollectedEvent>().Single().Quantity);
             Game.NoErrors();

@@ -665,7 +665,6 @@ namespace Zaltanix.Zombies.Systems.Rooms
 				callCollect.Time = _buildingsController.time;
 				callCollect.Call((callObject) =>
 				{
-					_messageBus.Notify(new RoomResourcesProducedEvent(room, room.GetProducedResourceId(room.Level), produced));
 					_messageBus.Notify(new RoomResourcesCollectedEvent(room, room.GetProducedResourceId(room.Level), resourcesCollected));
 				}, (callObject) =>
 				{
@@ -1246,7 +1245,7 @@ namespace Zaltanix.Zombies.Systems.Rooms
 		
 		public string GenerateRoomImprovementId(string userId, string improvementTemplateId)
 		{
-			string id =  improvementTemplateId + _serverTime.GetServerTimestamp() + "-" + userId;
+			string id =  improvementTemplateId + _serverTime.GetServerTimestamp() + "-" + userId + "-" + UnityEngine.Random.Range(100000, int.MaxValue);
 			return id;
 		}
 

@@ -32,6 +32,7 @@ namespace Zaltanix.Zombies.Tasks
         private void OnDestroy()
         {
             ((IMessageBus)_messageBus).UnSubscribe<LoginErrorEvent>(OnLoginError);
+            EtceteraAndroidManager.alertButtonClickedEvent -= OnLoginErrorAlertClick;
         }
 
         protected override void DoStart()
@@ -52,6 +53,7 @@ namespace Zaltanix.Zombies.Tasks
                 {
                     _analyticsProvider.SendEvent(new ErrorEvent("LOGIN_FAIL", ErrorEvent.ESeverity.Error, "Failed to login with error " + e.errorCode));
                 }
+                EtceteraAndroidManager.alertButtonClickedEvent -= OnLoginErrorAlertClick;
                 EtceteraAndroidManager.alertButtonClickedEvent += OnLoginErrorAlertClick;
                 EtceteraAndroid.showAlert(
                     Language.Get("UI_LOGIN_ERROR_TITLE", "UI"),

@@ -98,6 +98,7 @@ namespace Zaltanix.Zombies.UI.Menus
             if (!_hasLoadedMessages)
             {
                 Debug.Log("Forcing LoadChatMessages!");
+                ClearChatMessages();
                 LoadChatMessages(true);
             }
 
@@ -183,8 +184,8 @@ namespace Zaltanix.Zombies.UI.Menus
         {
             if (_clanSystem.IsMember())
             {
-                _tabGeneral.Deselect();
-                _tabFaction.Select();
+                if (_tabGeneral != null) _tabGeneral.Deselect();
+                if (_tabFaction != null) _tabFaction.Select();
                 ChangeChatMenuMode(EChatMenuMode.FACTION);
             }
         }

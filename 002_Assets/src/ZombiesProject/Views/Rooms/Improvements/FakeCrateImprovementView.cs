@@ -30,6 +30,7 @@ namespace Zaltanix.Zombies.Views.Rooms.Improvements {
 
         public override void Kill() {
             DecoyCrateObj.SetActive(false);
+            FakeCrateObj.SetActive(false);
             FakeCrateRubbishObj.SetActive(true);
             CrazyClownObj.SetActive(true);
 

@@ -27,6 +27,8 @@ public class RoomFramesLogic : MonoBehaviour
 			if(Frames[i] == null)
 			{
 				Debug.LogError("Missing frame mesh for " + templateId);
+				if (i < maxFrame)
+					framesIterator++;
 			}
 			else
 			{
@@ -44,6 +46,8 @@ public class RoomFramesLogic : MonoBehaviour
 				if (newFrame.sharedMesh == null)
 				{
 					Debug.LogError("Missing mesh from mesh by level from RoomFramesController for " + templateId + " at level " + level);
+					if (i < maxFrame)
+						framesIterator++;
 				}
 				else
 				{

@@ -451,7 +451,7 @@ namespace Zaltanix.Zombies.Views.Rooms
         public Vector2 GetAvailableImprovementPositionInGrid(RoomImprovement.EPosition position)
         {
             var reservedRow = 0;
-            var availablePosition = Vector2.zero;
+            var availablePosition = new Vector2(-1, -1);
 
             switch(position)
             {
@@ -776,11 +776,11 @@ namespace Zaltanix.Zombies.Views.Rooms
             
             foreach (var r in _rendererList)
             {
-              var materials = r.materials;
+              var materials = r.sharedMaterials;
               if (materialInstance == null)
               {
                 materials[0] = fogOfWarTransitionMaterial;
-                r.materials = materials;
+                r.sharedMaterials = materials;
 
                 r.material.SetFloat("_GreyscaleFactor", fromGrayscale);
 
@@ -789,7 +789,7 @@ namespace Zaltanix.Zombies.Views.Rooms
               else
               {
                 materials[0] = materialInstance;
-                r.materials = materials;
+                r.sharedMaterials = materials;
               }
             }
 
@@ -816,6 +816,7 @@ namespace Zaltanix.Zombies.Views.Rooms
               mats[0] = toMaterial;
               r.sharedMaterials = mats;
             }
+            Destroy(materialInstance);
             
             yield return null;
         }

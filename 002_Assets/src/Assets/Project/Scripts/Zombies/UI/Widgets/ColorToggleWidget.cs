@@ -21,9 +21,9 @@ namespace Zaltanix.Zombies.UI.Widgets
 
             if (_toggle != null)
             {
+                _toggle.onValueChanged.RemoveAllListeners();
                 _toggle.isOn = isActive;
                 _toggle.group = group;
-                _toggle.onValueChanged.RemoveAllListeners();
 
                 if (callback != null)
                 {

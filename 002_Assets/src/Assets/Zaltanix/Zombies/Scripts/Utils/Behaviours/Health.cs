@@ -416,6 +416,9 @@ namespace Zaltanix.Zombies.Utils.Behaviours
                     _dieByRangeSounds.Play();
                     _dieByRangeParticles.Play();
                     break;
+                case EAttackType.TRAP:
+                    _dieByMeleeParticles.Play();
+                    break;
                 default:
                     Debug.LogError("Death from attack with no type.");
                     break;

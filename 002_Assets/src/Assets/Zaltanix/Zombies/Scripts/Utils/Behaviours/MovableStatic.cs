@@ -52,6 +52,7 @@ namespace Zaltanix.Zombies.Utils.Behaviours
                 return;
             }
 
+            _staticCopy.transform.SetParent(null);
             Destroy(_staticCopy);
             _staticCopy = null;
             

@@ -239,7 +239,7 @@ namespace Zaltanix.Zombies.UI.Widgets
                     RefreshWorkerStats(baseValues, animated);
                     break;
                 default:
-                    Debug.Assert(false, "CharacterInfoWidget isn't defined for the character role " + Character.Role);
+                    Debug.Assert(false, "CharacterInfoWidget isn't defined for the character role " + CharacterStaticModel.role);
                     break;
             }
         }
@@ -292,9 +292,9 @@ namespace Zaltanix.Zombies.UI.Widgets
             if (Character != null)
             {
                 int newLevel = Character.Level + 1;
-                float currentProductionBoostFactor = baseValues ? 0.0f : Character.GetProductionBoostFactor(newLevel) * 100.0f;
+                float currentProductionBoostFactor = baseValues ? Character.ProductionBoostFactor * 100.0f : Character.GetProductionBoostFactor(newLevel) * 100.0f;
                 EnableSpecField(0, "AT_PRODUCTION_BOOST", productionBoostIcon, "AT_PRODUCTION_BOOST_VALUE", Character.ProductionBoostFactor * 100.0f,
-                    Character.GetProductionBoostFactor(newLevel) * 100.0f, animated);
+                    currentProductionBoostFactor, animated);
             }
             else
             {

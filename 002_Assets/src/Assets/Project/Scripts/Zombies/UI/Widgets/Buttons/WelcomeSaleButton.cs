@@ -185,6 +185,7 @@ namespace Zaltanix.Zombies.UI.Widgets.Buttons
             if (timeLeft <= 0)
             {
                 _timeLeftLabel.text = "-";
+                if (!_button.interactable) return;
                 _button.interactable = false;
                 var outAnimation = OutAnimation();
                 outAnimation.Play();

@@ -268,11 +268,13 @@ namespace Zaltanix.Zombies.UI.Widgets
 
             if (!(_startTappingTime >= TimeBeforeSendingBatchedCall)) return;
             _purchasesCount = _numberOfTaps;
+            var charactersCurrencySpent = _charactersCurrencyWasted;
+            _charactersCurrencyWasted = 0;
             
             var call = _factory.Create();
             call.incrementalSaleId = IncrementalSale.Id;
             call.itemsBought = _numberOfTaps;
-            call.Call(OnPurchaseSuccess, OnPurchaseError);
+            call.Call(callBase => OnPurchaseSuccess(callBase, charactersCurrencySpent), OnPurchaseError);
 
             _isTapping = false;
             _numberOfTaps = 0;
@@ -322,7 +324,7 @@ namespace Zaltanix.Zombies.UI.Widgets
             _levelProgressWidget.AddFragments(IncrementalSale.Amount);
         }
 
-        private void OnPurchaseSuccess(CallBase callBase)
+        private void OnPurchaseSuccess(CallBase callBase, int charactersCurrencySpent)
         {
             InitializeWidget();
 
@@ -365,10 +367,10 @@ namespace Zaltanix.Zombies.UI.Widgets
             gachaPrizeMenu.SetGachaPrizes(gachaPrizesModels.ToArray());
             gachaPrizeMenu.ProcessGachas();
 
-            SendPurchasedSuccessAnalytic(IncrementalSale.Resource, _charactersCurrencyWasted);
+            _purchasesCount = ((CallPurchaseIncrementalSale) callBase).itemsBought;
+            SendPurchasedSuccessAnalytic(IncrementalSale.Resource, charactersCurrencySpent);
 
             _purchasesCount = 0;
-            _charactersCurrencyWasted = 0;
 
             _purchaseSuccessCallback?.Invoke();
         }
