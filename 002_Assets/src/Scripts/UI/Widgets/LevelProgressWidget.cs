@@ -23,15 +23,15 @@ namespace Zaltanix.Zombies.UI.Widgets {
 		private                       int _fragmentsRequired = 2;
 		private                       bool _isMaxed;
 
-		public void EnableLevelProgressWidget(Character Model) {
-			if ((object) Model != null) {
-				EnableLevelProgressWidget(_gameDynamicModel.GetItemQuantity(Model.LevelUpItem), Model.FragmentsRequired, Model.Level == Model.MaxLevel);
+		public void EnableLevelProgressWidget(Character model) {
+			if (model != null) {
+				EnableLevelProgressWidget(_gameDynamicModel.GetItemQuantity(model.LevelUpItem), model.FragmentsRequired, model.Level == model.MaxLevel);
 			}
 		}
 
-		public void EnableLevelProgressWidget(CharacterStaticModel Model) {
-			if ((object) Model != null) {
-				EnableLevelProgressWidget(_gameDynamicModel.GetItemQuantity(Model.level_up_item), Model.level_up_quantity[0],false);
+		public void EnableLevelProgressWidget(CharacterStaticModel model) {
+			if (model != null) {
+				EnableLevelProgressWidget(_gameDynamicModel.GetItemQuantity(model.level_up_item), model.level_up_quantity[0],false);
 			}
 		}
 

@@ -8,7 +8,6 @@ using zaltanix.taskmanager;
 using zaltanix.ui;
 using UnityEngine;
 using Zenject;
-using IMessageBus = Zaltanix.Messaging.IMessageBus;
 
 namespace Zaltanix.Zombies.Tasks
 {
@@ -21,12 +20,12 @@ namespace Zaltanix.Zombies.Tasks
         [Inject]
         private void OnInject()
         {
-            ((IMessageBus)_messageBus).Subscribe<LoginErrorEvent>(OnForceUpdate);
+            _messageBus.Subscribe<LoginErrorEvent>(OnForceUpdate);
         }
 
         private void OnDestroy()
         {
-            ((IMessageBus)_messageBus).UnSubscribe<LoginErrorEvent>(OnForceUpdate);
+            _messageBus.UnSubscribe<LoginErrorEvent>(OnForceUpdate);
         }
 
         protected override void DoStart()

@@ -3,7 +3,6 @@ using Zenject;
 using zaltanix;
 using zaltanix.taskmanager;
 using Zaltanix.Kernel;
-using IMessageBus = Zaltanix.Messaging.IMessageBus;
 using Zaltanix.Messaging;
 using Prime31;
 using zaltanix.kernel;
@@ -26,12 +25,12 @@ namespace Zaltanix.Zombies.Tasks
             Application.targetFrameRate = 60;
             Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
-            ((IMessageBus)_messageBus).Subscribe<LoginErrorEvent>(OnLoginError);
+            _messageBus.Subscribe<LoginErrorEvent>(OnLoginError);
         }
 
         private void OnDestroy()
         {
-            ((IMessageBus)_messageBus).UnSubscribe<LoginErrorEvent>(OnLoginError);
+            _messageBus.UnSubscribe<LoginErrorEvent>(OnLoginError);
             EtceteraAndroidManager.alertButtonClickedEvent -= OnLoginErrorAlertClick;
         }
 

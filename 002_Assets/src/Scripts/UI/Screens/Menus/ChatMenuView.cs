@@ -238,7 +238,7 @@ namespace Zaltanix.Zombies.UI.Menus
             
             RefreshTimeStamps();
             
-            string nickName = (string)_userController.GetNick();
+            string nickName = _userController.GetNick();
             ChatMessageView chatMessageView;
             if (nickName == message.SenderId)
             {

@@ -75,7 +75,7 @@ namespace Zaltanix.Zombies.UI.Menus
             {
                 var combatLogEntry = _combatLogEntryController.Show(entry);
                 combatLogEntry.GameObject.transform.SetParent(_itemsContainer);
-                _combatLogEntryViews.Add(combatLogEntry as CombatLogEntryView);
+                _combatLogEntryViews.Add(combatLogEntry);
                 if (typeFilter == ETypeFilter.Defense)
                 {
                     StoreViewedDefenseLog(entry.Id);

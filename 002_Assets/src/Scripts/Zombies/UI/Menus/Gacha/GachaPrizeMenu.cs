@@ -157,12 +157,12 @@ namespace Zaltanix.Zombies.UI.Menus
 
                 foreach(string characterId in prize.characters_created)
                 {
-                    CharacterDynamicModel dynamicModel = _gameDynamicModel.GetCharacter(characterId) as CharacterDynamicModel;
+                    CharacterDynamicModel dynamicModel = _gameDynamicModel.GetCharacter(characterId);
 
                     if(dynamicModel == null)
                         continue;
 
-                    CharacterStaticModel staticModel = _gameStaticModel.GetCharacter(dynamicModel.templateId) as CharacterStaticModel;
+                    CharacterStaticModel staticModel = _gameStaticModel.GetCharacter(dynamicModel.templateId);
 
                     if(staticModel == null)
                         continue;
@@ -181,7 +181,7 @@ namespace Zaltanix.Zombies.UI.Menus
                         if(inventoryStaticModel == null)
                             continue;
 
-                        zaltanix.corebase.Inventory inventory = _zenject.Resolve<zaltanix.corebase.Inventory>() as zaltanix.corebase.Inventory;
+                        zaltanix.corebase.Inventory inventory = _zenject.Resolve<zaltanix.corebase.Inventory>();
                         inventory.Init(inventoryStaticModel, inventoryDynamicModel, _itemWarehouse, _gameDynamicModel);
                         _inventoriesWarehouse.RegisterAndResolve(inventoryId, inventory);
                         inventories.Add(inventoryId,inventory);

@@ -182,9 +182,9 @@ namespace Zaltanix.Zombies.UI.Widgets
 
             currentFragmentsLabel.text = fragmentsInitial.ToDotSeparated("N0");
             maxFragmentsLabel.text = fragmentsRequired.ToDotSeparated("N0");
-            progressBar.value = (float)fragmentsInitial / (float)fragmentsRequired;
+            progressBar.value = (float)fragmentsInitial / fragmentsRequired;
 
-            var progressBarEndValue = (float)fragmentsCurrent / (float)fragmentsRequired;
+            var progressBarEndValue = (float)fragmentsCurrent / fragmentsRequired;
             var current = fragmentsInitial;
 
             _progressBarSequence = DOTween.Sequence();
