@@ -789,8 +789,8 @@ namespace Zaltanix.Zombies.Systems.Rooms
 
 		private void OnSyncerror()
 		{
-			var ctrl = _gameStaticModel.GetConfiguration() as ConfigurationStaticModel;
-			if (ctrl != null && ctrl.restart_on_sync_error)
+			var config = _gameStaticModel.GetConfiguration() as ConfigurationStaticModel;
+			if (config != null && config.restart_on_sync_error)
 			{
 				_messageBus.Notify<SyncErrorEvent>();
 			}
@@ -827,10 +827,10 @@ namespace Zaltanix.Zombies.Systems.Rooms
 				characters.Add(worker);
 			}
 
-			CallUpdateWorkers callVerify = _zenject.Resolve<CallUpdateWorkers>();
-			callVerify.Workers = characters;
-			callVerify.Time = _roomController.time;
-			callVerify.Call((callObj) =>
+			CallUpdateWorkers callUpdateWorkers = _zenject.Resolve<CallUpdateWorkers>();
+			callUpdateWorkers.Workers = characters;
+			callUpdateWorkers.Time = _roomController.time;
+			callUpdateWorkers.Call((callObj) =>
 			{
 				List<RoomModel> rooms = new List<RoomModel>();
 				foreach (Character model in characters)
@@ -898,10 +898,10 @@ namespace Zaltanix.Zombies.Systems.Rooms
 				characters.Add(defender);
 			}
 
-			CallUpdateFighters callVerify = _zenject.Resolve<CallUpdateFighters>();
-			callVerify.Fighters = characters;
-			callVerify.Time = _roomController.time;
-			callVerify.Call((callObj) =>
+			CallUpdateFighters callUpdateFighters = _zenject.Resolve<CallUpdateFighters>();
+			callUpdateFighters.Fighters = characters;
+			callUpdateFighters.Time = _roomController.time;
+			callUpdateFighters.Call((callObj) =>
 			{
 				List<RoomModel> rooms = new List<RoomModel>();
 				foreach (Character model in characters)
@@ -1227,12 +1227,12 @@ namespace Zaltanix.Zombies.Systems.Rooms
 				return false;
 			}
 
-			CallUpdateInternalLayout callUpdateImprovement = _zenject.Resolve<CallUpdateInternalLayout>();
-			callUpdateImprovement.RoomModel = room;
-			callUpdateImprovement.Improvements = room.Improvements;
-			callUpdateImprovement.Time = _roomController.time;
+			CallUpdateInternalLayout callUpdateInternalLayout = _zenject.Resolve<CallUpdateInternalLayout>();
+			callUpdateInternalLayout.RoomModel = room;
+			callUpdateInternalLayout.Improvements = room.Improvements;
+			callUpdateInternalLayout.Time = _roomController.time;
 			
-			callUpdateImprovement.Call((reply) =>
+			callUpdateInternalLayout.Call((reply) =>
 			{
 				_messageBus.Notify(new RoomLayoutUpdatedEvent(room));
 			}, (reply) =>

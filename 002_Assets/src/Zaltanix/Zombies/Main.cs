@@ -181,35 +181,35 @@ namespace Zaltanix.Zombies
             flamer.AddComponent<ReducedMovementOneShotApplier>();
             var rapper = CharacterPrefab("WhiteRapper");
             rapper.gameObject.AddComponent<WhiteRapperSkillPerformer>();
-            var radio = Tracking<RadioView>("Radio", rapper.transform);
-            Tracking<BoostAreaOfEffect>("Movement", radio.transform).stat = CharacterStats.EStat.MovementSpeed;
-            Tracking<BoostAreaOfEffect>("Damage", radio.transform).stat = CharacterStats.EStat.Damage;
+            var radio = Child<RadioView>("Radio", rapper.transform);
+            Child<BoostAreaOfEffect>("Movement", radio.transform).stat = CharacterStats.EStat.MovementSpeed;
+            Child<BoostAreaOfEffect>("Damage", radio.transform).stat = CharacterStats.EStat.Damage;
 
-            var damage = Tracking<DamageAreaOfEffect>("DamageArea", _prefabs);
+            var damage = Child<DamageAreaOfEffect>("DamageArea", _prefabs);
             damage.fxOnTarget = "FX_Burn";
             damage.stackableEffect = true;
-            var boost = Tracking<BoostAreaOfEffect>("BoostArea", _prefabs);
+            var boost = Child<BoostAreaOfEffect>("BoostArea", _prefabs);
             boost.stat = CharacterStats.EStat.MovementSpeed;
             boost.boostFactor = 0.5f;
-            Tracking<StatusAreaOfEffect>("StatusArea", _prefabs);
-            var explosion = Tracking<Explosion>("Explosion", _prefabs);
+            Child<StatusAreaOfEffect>("StatusArea", _prefabs);
+            var explosion = Child<Explosion>("Explosion", _prefabs);
             explosion.duration = 0.5f;
             explosion.gameObject.AddComponent<DealDamageEffectApplier>().amount = 30f;
-            var healing = Tracking<Explosion>("HealingExplosion", _prefabs);
+            var healing = Child<Explosion>("HealingExplosion", _prefabs);
             healing.duration = 0.5f;
             var heal = healing.gameObject.AddComponent<HealDamageEffectApplier>();
             heal.amount = 20f;
             heal.fxOnTargetName = "FX_Heal";
 
             var tint = Prefab<MeshRenderer>("Tint").gameObject.AddComponent<MaterialColor>();
-            Tracking<Image>("Frame", tint.transform).gameObject.AddComponent<ColorableImage>();
-            var particles = Tracking<ParticleSystem>("Particles", tint.transform).gameObject;
+            Child<Image>("Frame", tint.transform).gameObject.AddComponent<ColorableImage>();
+            var particles = Child<ParticleSystem>("Particles", tint.transform).gameObject;
             particles.AddComponent<ParticleMainColor>();
             particles.AddComponent<ParticleOverLifetimeColor>();
 
             var props = Prefab<MovableStatic>("Props");
-            Tracking<MeshRenderer>("Crate", props.transform);
-            Tracking<MeshRenderer>("Barrel", props.transform);
+            Child<MeshRenderer>("Crate", props.transform);
+            Child<MeshRenderer>("Barrel", props.transform);
         }
 
         private CharacterView CharacterPrefab(string name)
@@ -229,7 +229,7 @@ namespace Zaltanix.Zombies
         }
 
         // A child of a prefab; the area and explosion behaviours get the trigger they track targets with.
-        private static T Tracking<T>(string name, Transform parent) where T : Component
+        private static T Child<T>(string name, Transform parent) where T : Component
         {
             var go = new GameObject(name);
             go.transform.SetParent(parent, false);
@@ -253,7 +253,7 @@ namespace Zaltanix.Zombies
             var sector = new Vector2(4f, 3.5f);
             var baseCamp = Add<BaseCampController>("BaseCamp");
             baseCamp.view = baseCamp.gameObject.AddComponent<BaseCampView>();
-            baseCamp.view.mouseToGrid = Tracking<MouseToGrid>("Grid", baseCamp.transform);
+            baseCamp.view.mouseToGrid = Child<MouseToGrid>("Grid", baseCamp.transform);
             baseCamp.view.mouseToGrid.cellWidth = sector.x;
             baseCamp.view.mouseToGrid.cellHeight = sector.y;
             baseCamp.undergroundTile = Prefab<MeshRenderer>("UndergroundTile").gameObject;
@@ -266,20 +266,20 @@ namespace Zaltanix.Zombies
             {
                 var view = (RoomView)Prefab<MovableStatic>(room.Item1).gameObject.AddComponent(room.Item2);
                 view.gameObject.AddComponent<SnappedDragOverGrid>();
-                view.mouseToGrid = Tracking<MouseToGrid>("Grid", view.transform);
+                view.mouseToGrid = Child<MouseToGrid>("Grid", view.transform);
                 view.mouseToGrid.transform.localPosition = new Vector3(-sector.x / 2, 0f, -1f);
                 view.mouseToGrid.cellWidth = sector.x / 2;
                 view.mouseToGrid.cellHeight = sector.y / 2;
                 view.inputPlane = view.mouseToGrid.gameObject.AddComponent<InputPlane>();
                 view.RoomObstacleLogic = view.gameObject.AddComponent<RoomObstaclesLogic>();
                 var lightmap = view.gameObject.AddComponent<PrefabLightmapData>();
-                lightmap.renderers.Add(Tracking<MeshRenderer>("Mesh", view.transform));
+                lightmap.renderers.Add(Child<MeshRenderer>("Mesh", view.transform));
                 lightmap.lightmapIndices.Add(0);
                 if (room.Item2 == typeof(JunkyardView))
                     view.gameObject.AddComponent<ResourcesProduction>();
                 if (room.Item2 == typeof(OrchardView))
                     view.gameObject.AddComponent<ResourcesCombinedProduction>();
-                view.gameObject.AddComponent<RoomFramesLogic>().Frames.Add(Tracking<MeshFilter>("Frame", view.transform));
+                view.gameObject.AddComponent<RoomFramesLogic>().Frames.Add(Child<MeshFilter>("Frame", view.transform));
                 frames.RoomFramesByTypeList.Add(new RoomFramesController.RoomFramesByType { RoomType = room.Item1, RoomFilters = Enumerable.Range(0, 3).Select(level => new RoomFramesController.MeshFilterListWrapper { MeshFilters = new List<MeshFilter> { Frame(room.Item1 + "_" + level, frames.transform) } }).ToList() });
                 rooms.pools.Add(PoolNode(room.Item1, view));
             }
@@ -294,8 +294,8 @@ namespace Zaltanix.Zombies
                     view.AddComponent<SplashAreaAttackPerformer>();
                 if (improvement.Item2 == typeof(TrapImprovementView) || improvement.Item2 == typeof(BarbedWireImprovementView))
                 {
-                    Tracking<DamageAreaOfEffect>("DamageArea", view.transform);
-                    Tracking<StatusAreaOfEffect>("StatusArea", view.transform);
+                    Child<DamageAreaOfEffect>("DamageArea", view.transform);
+                    Child<StatusAreaOfEffect>("StatusArea", view.transform);
                 }
 
                 improvements.pools.Add(PoolNode(improvement.Item1, view.transform));
@@ -308,12 +308,12 @@ namespace Zaltanix.Zombies
             editor.cellHeight = sector.y;
             Add<RoomEditorController>("RoomEditorController").prefab = editor.gameObject;
             var builder = Add<RoomBuilderController>("RoomBuilderController");
-            builder.view = Tracking<RoomBuilderView>("RoomBuilder", builder.transform);
+            builder.view = Child<RoomBuilderView>("RoomBuilder", builder.transform);
             builder.view.cellWidth = sector.x;
             builder.view.cellHeight = sector.y;
             builder.view.gameObject.SetActive(false);
             var overlay = Add<RoomInfoOverlayController>("RoomInfoOverlayController");
-            overlay.view = Tracking<RoomInfoOverlayView>("RoomInfoOverlay", overlay.transform);
+            overlay.view = Child<RoomInfoOverlayView>("RoomInfoOverlay", overlay.transform);
             overlay.view.gameObject.SetActive(false);
             Add<RoomGadgetsSectorController>("RoomGadgetsSectorController").prefab = Prefab<MeshRenderer>("GadgetSector").gameObject;
             Add<RoomImprovementsEditorController>("RoomImprovementsEditorController");
@@ -340,10 +340,10 @@ namespace Zaltanix.Zombies
             }
 
             var widget = Add<ImprovementsWidget>("ImprovementsWidget");
-            var info = Tracking<ImprovementInfoWidget>("ImprovementInfo", widget.transform);
+            var info = Child<ImprovementInfoWidget>("ImprovementInfo", widget.transform);
             info.upgradeButton = Button(info, "UpgradeButton", info.OnUpgradeButtonClick);
             Set(widget, "_improvementInfoWidget", info);
-            Set(widget, "_noImprovementsLabel", Tracking<LocalizedLabel>("NoImprovements", widget.transform));
+            Set(widget, "_noImprovementsLabel", Child<LocalizedLabel>("NoImprovements", widget.transform));
             Button(widget, "EditButton", widget.OnRoomEditButtonClick);
             var edit = AddMenu<EditImprovementsMenu>("UI_EditImprovementsMenu");
             Button(edit, "SaveButton", edit.OnSaveChangesButtonClicked);
@@ -361,7 +361,7 @@ namespace Zaltanix.Zombies
 
         private static MeshFilter Frame(string name, Transform parent)
         {
-            var frame = Tracking<MeshFilter>(name, parent);
+            var frame = Child<MeshFilter>(name, parent);
             frame.sharedMesh = new Mesh { name = name };
             return frame;
         }
@@ -408,36 +408,36 @@ namespace Zaltanix.Zombies
 
             var squad = AddMenu<SquadMenu>("UI_SquadMenu");
             Button(squad, "CloseButton", squad.OnCloseButtonClicked);
-            var info = squad.characterInfo = Tracking<CharacterInfoWidget>("CharacterInfo", squad.transform);
-            Set(info, "_characterSpecFields", new[] { "Hp", "Damage", "Dps", "AttackDuration" }.Select(n => Tracking<SpecField>(n, info.transform)).ToArray());
-            var upgrade = Tracking<PriceButton>("UpgradeButton", info.transform);
+            var info = squad.characterInfo = Child<CharacterInfoWidget>("CharacterInfo", squad.transform);
+            Set(info, "_characterSpecFields", new[] { "Hp", "Damage", "Dps", "AttackDuration" }.Select(n => Child<SpecField>(n, info.transform)).ToArray());
+            var upgrade = Child<PriceButton>("UpgradeButton", info.transform);
             upgrade.button.onClick.AddListener(info.OnUpgradeButtonClick);
             Set(info, "_upgradeButton", upgrade);
             Set(info, "_getMoreButton", Button(info, "GetMoreButton", info.OnGetMoreButtonClick));
-            info.characterProgressView = Tracking<CharacterProgressView>("Progress", info.transform);
+            info.characterProgressView = Child<CharacterProgressView>("Progress", info.transform);
 
             var shop = AddMenu<ShopMenu>("UI_ShopMenu");
             Button(shop, "CloseButton", shop.OnCloseButtonClicked);
-            shop.charactersGroup = Tracking<ShopGroup>("Characters", shop.transform);
-            Set(shop.charactersGroup, "_nameLabel", Tracking<LocalizedLabel>("Title", shop.charactersGroup.transform));
+            shop.charactersGroup = Child<ShopGroup>("Characters", shop.transform);
+            Set(shop.charactersGroup, "_nameLabel", Child<LocalizedLabel>("Title", shop.charactersGroup.transform));
             var item = shop.characterItemPrefab = Prefab<ShopCharacterItem>("ShopCharacterItem");
-            var price = Tracking<PriceButton>("PriceButton", item.transform);
+            var price = Child<PriceButton>("PriceButton", item.transform);
             price.button.onClick.AddListener(item.OnPriceButtonClick);
             Set(item, "_priceButton", price);
-            Set(item, "_levelProgressWidget", Tracking<LevelProgressWidget>("Progress", item.transform));
-            var sale = shop.saleButton = Tracking<SaleButton>("Sale", shop.transform);
+            Set(item, "_levelProgressWidget", Child<LevelProgressWidget>("Progress", item.transform));
+            var sale = shop.saleButton = Child<SaleButton>("Sale", shop.transform);
             sale.gameObject.AddComponent<Button>().onClick.AddListener(sale.OnClicked);
-            Set(sale, "_titleLabel", Tracking<LocalizedLabel>("Title", sale.transform));
-            Set(sale, "_descriptionLabel", Tracking<LocalizedLabel>("Description", sale.transform));
-            Set(sale, "_resourceRewards", Enumerable.Range(1, 3).Select(i => Tracking<ResourceRelatedLabel>("Amount", Tracking<Image>("Resource" + i, sale.transform).transform)).ToArray());
+            Set(sale, "_titleLabel", Child<LocalizedLabel>("Title", sale.transform));
+            Set(sale, "_descriptionLabel", Child<LocalizedLabel>("Description", sale.transform));
+            Set(sale, "_resourceRewards", Enumerable.Range(1, 3).Select(i => Child<ResourceRelatedLabel>("Amount", Child<Image>("Resource" + i, sale.transform).transform)).ToArray());
 
             var createFaction = AddMenu<CreateFactionMenu>("UI_CreateFactionMenu");
             Button(createFaction, "CreateButton", createFaction.OnCreateFactionButtonClicked);
             Button(createFaction, "CloseButton", createFaction.OnCloseButtonClicked);
             Set(createFaction, "_colors", new[] { Color.red, Color.green, Color.blue });
-            Set(createFaction, "_baseScroller", Tracking<FactionShieldEnhancedScroller>("Bases", createFaction.transform));
-            Set(createFaction, "_insigniaScroller", Tracking<FactionShieldEnhancedScroller>("Insignias", createFaction.transform));
-            Set(createFaction, "_shieldWidget", Tracking<FactionCellView>("Shield", createFaction.transform));
+            Set(createFaction, "_baseScroller", Child<FactionShieldEnhancedScroller>("Bases", createFaction.transform));
+            Set(createFaction, "_insigniaScroller", Child<FactionShieldEnhancedScroller>("Insignias", createFaction.transform));
+            Set(createFaction, "_shieldWidget", Child<FactionCellView>("Shield", createFaction.transform));
 
             var combatLog = AddMenu<CombatLogMenu>("UI_CombatLogMenu");
             Button(combatLog, "CloseButton", combatLog.OnCloseButtonClick);
@@ -451,7 +451,7 @@ namespace Zaltanix.Zombies
             var offer = AddMenu<NewOfferMenu>("UI_NewOfferMenu");
             Button(offer, "BuyButton", offer.OnBuyCallback);
             Button(offer, "CloseButton", offer.OnCloseCallback);
-            var rewards = new[] { "gems", "materials", "gacha", "fillMaterial" }.Select(resource => Tracking<OfferRewardWidget>(resource, offer.transform)).ToArray();
+            var rewards = new[] { "gems", "materials", "gacha", "fillMaterial" }.Select(resource => Child<OfferRewardWidget>(resource, offer.transform)).ToArray();
             foreach (var reward in rewards)
                 Set(reward, "_resource", reward.name);
             Set(offer, "_offerRewardWidgets", rewards);
@@ -488,26 +488,26 @@ namespace Zaltanix.Zombies
             Set(main, "_shopButton", Button(main, "ShopButton", main.OnShopMenuButtonClicked).gameObject);
             Set(main, "_buildButton", Button(main, "BuildButton", main.OnBuildButtonClicked).gameObject.AddComponent<BuildMenuButton>());
             var squadButton = Button(main, "SquadButton", main.OnSquadButtonClicked).gameObject.AddComponent<SquadMenuButton>();
-            Set(squadButton, "_notificationCounterWidget", Tracking<NotificationCounterWidget>("Notification", squadButton.transform));
+            Set(squadButton, "_notificationCounterWidget", Child<NotificationCounterWidget>("Notification", squadButton.transform));
             Set(main, "_squadButton", squadButton);
             Button(main, "BattleLogButton", main.OnBattleLogButtonClicked);
             Button(main, "QuestButton", main.OnQuestMenuButtonClicked);
             Button(main, "RankingButton", main.OnRankingMenuClicked);
             Button(main, "ChatButton", main.OnChatButtonClicked);
-            var welcome = Tracking<WelcomeSaleButton>("WelcomeSaleButton", main.transform);
+            var welcome = Child<WelcomeSaleButton>("WelcomeSaleButton", main.transform);
             welcome.gameObject.AddComponent<Button>().onClick.AddListener(welcome.OnClicked);
-            var slide = Tracking<InPositionAnimated>("Container", welcome.transform).gameObject.AddComponent<OutPositionAnimated>();
+            var slide = Child<InPositionAnimated>("Container", welcome.transform).gameObject.AddComponent<OutPositionAnimated>();
             Set(slide, "_duration", 0.5f);
             Set(slide, "_position", new Vector3(0f, -300f, 0f));
             Set(welcome, "_container", slide.transform);
             Set(main, "_welcomeSaleButton", welcome);
-            main.ContextualRoomWidget = Tracking<ContextualRoomWidget>("ContextualRoomWidget", main.transform);
+            main.ContextualRoomWidget = Child<ContextualRoomWidget>("ContextualRoomWidget", main.transform);
         }
 
         private GameObject ChatMessagePrefab(string name)
         {
             var view = Prefab<ChatMessageView>(name);
-            view.timestampLabel = Tracking<FormattedLocalizedLabel>("Timestamp", view.transform);
+            view.timestampLabel = Child<FormattedLocalizedLabel>("Timestamp", view.transform);
             view.keyForSeconds = "UI_CHAT_SECONDS";
             view.keyForMinutes = "UI_CHAT_MINUTES";
             view.keyForHours = "UI_CHAT_HOURS";
@@ -523,7 +523,7 @@ namespace Zaltanix.Zombies
 
         private static Button Button(Component parent, string name, UnityAction onClick)
         {
-            var button = Tracking<Button>(name, parent.transform);
+            var button = Child<Button>(name, parent.transform);
             button.onClick.AddListener(onClick);
             return button;
         }
@@ -545,7 +545,7 @@ namespace Zaltanix.Zombies
             foreach (var character in new[] { ("Character", "Character"), ("terminator", "Terminator"), ("white_rapper", "WhiteRapper") })
                 characters.Add(character.Item1, _prefabs.Find(character.Item2));
             var finishRoom = AddMenu<FinishRoomPopup>("UI_FinishRoomPopup");
-            finishRoom.descriptionLabel = Tracking<FormattedLocalizedLabel>("Description", finishRoom.transform);
+            finishRoom.descriptionLabel = Child<FormattedLocalizedLabel>("Description", finishRoom.transform);
             finishRoom.descriptionLabel.key = "UI_FINISH_ROOM_DESCRIPTION";
             Button(finishRoom, "AcceptButton", finishRoom.OnAcceptButtonClicked);
             Button(finishRoom, "RefuseButton", finishRoom.OnRefuseButtonClicked);

@@ -50,20 +50,20 @@ namespace Zaltanix.Zombies.Gameplay.AreaOfEffect
             }
         }
 
-        protected override void ApplyEffectImplementation(ITargeteable t)
+        protected override void ApplyEffectImplementation(ITargeteable target)
         {
-            Views.Characters.CharacterView target = t as Views.Characters.CharacterView;
-            if (target == null) return;
-            target.Stats.StackFlatModifier(this.stat, this.boostFlat);
-            target.Stats.StackPercentageModifier(this.stat, this.boostFactor);
+            Views.Characters.CharacterView character = target as Views.Characters.CharacterView;
+            if (character == null) return;
+            character.Stats.StackFlatModifier(this.stat, this.boostFlat);
+            character.Stats.StackPercentageModifier(this.stat, this.boostFactor);
         }
 
-        protected override void RemoveEffectImplementation(ITargeteable t)
+        protected override void RemoveEffectImplementation(ITargeteable target)
         {
-            Views.Characters.CharacterView target = t as Views.Characters.CharacterView;
-            if (target == null) return;
-            target.Stats.UnstackFlatModifier(this.stat, this.boostFlat);
-            target.Stats.UnstackPercentageModifier(this.stat, this.boostFactor);
+            Views.Characters.CharacterView character = target as Views.Characters.CharacterView;
+            if (character == null) return;
+            character.Stats.UnstackFlatModifier(this.stat, this.boostFlat);
+            character.Stats.UnstackPercentageModifier(this.stat, this.boostFactor);
         }
 
     }

@@ -46,7 +46,7 @@ namespace Zaltanix.Zombies.Views.Rooms {
             UpdateTopLeftWall();
             UpdateTopRightWall();
             UpdateTopMiddleWall();
-            UpdateTopSingletWall();
+            UpdateTopSingleWall();
         }
 
         public void CleanWalls() {
@@ -188,7 +188,7 @@ namespace Zaltanix.Zombies.Views.Rooms {
             }
         }
 
-        public void UpdateTopSingletWall() {
+        public void UpdateTopSingleWall() {
             if (HasToShowTopSingleWall()) {
                 ShowTopSingleWall();
             } else {

@@ -130,8 +130,8 @@ namespace Zaltanix.Zombies.Views.Rooms
 		{
 			if (this.Model == null) { return true; }
 
-			Vector3 worldPosition = this.GridPosition;
-			bool isValid = IsChangeValid(worldPosition);
+			Vector2 gridPosition = this.GridPosition;
+			bool isValid = IsChangeValid(gridPosition);
 			
 			if (isValid)
 			{

@@ -108,14 +108,14 @@ namespace Zaltanix.Zombies.UI.Menus
 
         public void SelectBox(string id)
         {
-            string[] _strs = id.Split("/".ToCharArray());
+            string[] pathParts = id.Split("/".ToCharArray());
 				
-			string _objName = string.Empty;
-			if (_strs.Length > 0)
+			string boxName = string.Empty;
+			if (pathParts.Length > 0)
 			{
-				_objName = _strs[_strs.Length - 1];
+				boxName = pathParts[pathParts.Length - 1];
 			}
-            switch(_objName)
+            switch(boxName)
             {
                 case "cool_box": 
                     Pack = EPack.Pack5;

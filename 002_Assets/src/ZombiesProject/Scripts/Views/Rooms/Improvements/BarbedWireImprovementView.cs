@@ -7,7 +7,6 @@ using Zaltanix.Zombies.States.Events;
 using Zaltanix.Zombies.Utils.Behaviours;
 using UnityEngine;
 using Zenject;
-using BaseStatusEffect = Zaltanix.Zombies.Gameplay.AreaOfEffect.StatusAreaOfEffect;
 
 namespace Zaltanix.Zombies.Views.Rooms.Improvements {
     public class BarbedWireImprovementView : RoomImprovementView {
@@ -18,7 +17,7 @@ namespace Zaltanix.Zombies.Views.Rooms.Improvements {
         [SerializeField] private string _effectSoundName;
 
         private DamageAreaOfEffect _damageAreaOfEffect;
-        private BaseStatusEffect _statusAreaOfEffect;
+        private StatusAreaOfEffect _statusAreaOfEffect;
 
         [Inject] private BaseCampController _baseCampController;
         [Inject] private IMessageBus _messageBus;
@@ -33,7 +32,7 @@ namespace Zaltanix.Zombies.Views.Rooms.Improvements {
             _enemiesAffectedCount = 0;
 
             _damageAreaOfEffect = GetComponentInChildren<DamageAreaOfEffect>();
-            _statusAreaOfEffect = GetComponentInChildren<BaseStatusEffect>();
+            _statusAreaOfEffect = GetComponentInChildren<StatusAreaOfEffect>();
 
             SetupDamageAreaOfEffect(model, _damageAreaOfEffect);
             SetupStatusAreaOfEffect(model, _statusAreaOfEffect);
@@ -95,9 +94,9 @@ namespace Zaltanix.Zombies.Views.Rooms.Improvements {
         }
 
         private void OnEnemyLeavesEvent(IMessageBusEvent eventData) {
-            var targetEntersEvent = eventData as AreaOfEffect.TargetLeaves;
-            if(targetEntersEvent == null) return;
-            if(targetEntersEvent.Source != _damageAreaOfEffect) return;
+            var targetLeavesEvent = eventData as AreaOfEffect.TargetLeaves;
+            if(targetLeavesEvent == null) return;
+            if(targetLeavesEvent.Source != _damageAreaOfEffect) return;
             _enemiesAffectedCount--;
 
             if (_enemiesAffectedCount < 1) {
@@ -129,7 +128,7 @@ namespace Zaltanix.Zombies.Views.Rooms.Improvements {
             areaOfEffect.Initialize();
         }
 
-        private void SetupStatusAreaOfEffect(RoomImprovement improvement, BaseStatusEffect areaOfEffect) {
+        private void SetupStatusAreaOfEffect(RoomImprovement improvement, StatusAreaOfEffect areaOfEffect) {
             // Set status effect duration to collider duration + additional 40 secs
             areaOfEffect.statusEffectDuration = 360f;
             areaOfEffect.stackableEffect = true;

@@ -9,7 +9,7 @@ namespace Zaltanix.Zombies.UI.Menus
     [RequireComponent(typeof (DoozyUI.UIElement))]
     public abstract class Menu : UIElement, IReactiveSubscriber
     {
-        [Inject] protected AudioSystem sb;
+        [Inject] protected AudioSystem audioSystem;
 
         public bool playSoundOnClose = true;
         public bool playSoundOnOpen;
@@ -40,7 +40,7 @@ namespace Zaltanix.Zombies.UI.Menus
 
             if (playSoundOnOpen)
             {
-                sb.Play("UI-MenuOpen");
+                audioSystem.Play("UI-MenuOpen");
             }
 
             DoozyUI.UIManager.ShowUiElement(ElementName, instant);
@@ -55,7 +55,7 @@ namespace Zaltanix.Zombies.UI.Menus
                 return;
             if (playSoundOnClose)
             {
-                sb.Play("UI-MenuClose");
+                audioSystem.Play("UI-MenuClose");
             }
 
             DoozyUI.UIManager.HideUiElement(ElementName, instant);

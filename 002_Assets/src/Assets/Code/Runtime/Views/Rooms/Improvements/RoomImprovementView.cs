@@ -376,21 +376,21 @@ namespace Zaltanix.Zombies.Views.Rooms.Improvements
 
         public void LookLeft()
         {
-            Vector3 direction = _improvementContainer.localPosition;
-            direction.x = _horizontalOffset;
+            Vector3 localPosition = _improvementContainer.localPosition;
+            localPosition.x = _horizontalOffset;
 
             _improvementContainer.DORotate(new Vector3(0, 180, 0), 0.25f).SetEase(Ease.InSine);
-            _improvementContainer.DOLocalMove(direction, 0.25f).SetEase(Ease.InSine);
+            _improvementContainer.DOLocalMove(localPosition, 0.25f).SetEase(Ease.InSine);
             _lookingRight = false;
         }
 
         public void LookRight()
         {
-            Vector3 direction = _improvementContainer.localPosition;
-            direction.x = -_horizontalOffset;
+            Vector3 localPosition = _improvementContainer.localPosition;
+            localPosition.x = -_horizontalOffset;
 
             _improvementContainer.DORotate(new Vector3(0, 0, 0), 0.25f).SetEase(Ease.InSine);
-            _improvementContainer.DOLocalMove(direction, 0.25f).SetEase(Ease.InSine);
+            _improvementContainer.DOLocalMove(localPosition, 0.25f).SetEase(Ease.InSine);
 
             _lookingRight = true;
         }

@@ -204,7 +204,7 @@ namespace Zaltanix.Zombies.UI.Widgets
                     if (wasDifferent)
                     {
                         var pitch = 1.0f;
-                        sb.Play("UI-CountPoints", AudioSystem.ECategory.UI2D, pitch, AudioSystem.EPlayMode.Synchronized, AudioSystem.EPriority.High);
+                        audioSystem.Play("UI-CountPoints", AudioSystem.ECategory.UI2D, pitch, AudioSystem.EPlayMode.Synchronized, AudioSystem.EPriority.High);
                     }
                 }, fragmentsCurrent, 1f));
             _currentFragmentsSequence.Play();

@@ -397,11 +397,11 @@ namespace Zaltanix.Zombies.UI.Widgets
             levelUpSequence.AppendCallback(() =>
             {
                 bool isMaxLevel = Character.MaxLevel <= Character.Level;
-                bool requiredResources = isMaxLevel || _gameDynamicModel.GetItemQuantity(Character.LevelUpItem) < Character.FragmentsRequired;
+                bool cannotLevelUp = isMaxLevel || _gameDynamicModel.GetItemQuantity(Character.LevelUpItem) < Character.FragmentsRequired;
                 
-                RefreshStats(requiredResources);
+                RefreshStats(cannotLevelUp);
                 
-                if (requiredResources)
+                if (cannotLevelUp)
                 {
                     _upgradeButton.gameObject.SetActive(false);
                     _getMoreButton.gameObject.SetActive(!isMaxLevel);
