@@ -654,7 +654,7 @@ namespace Zaltanix.Zombies.Systems.Rooms
 			if (_userController.GetResourceAmount(room.GetProducedResourceId())
 			    < _buildingsController.CalculateMaxCapacity(room.GetProducedResourceId()))
 			{
-				int produced = ProduceResources(id);
+				ProduceResources(id);
 
 				int resourcesCollected = _buildingsController.CollectResources(room.Building.Id);
 				_userController.AddResourceAmount(room.GetProducedResourceId(), resourcesCollected);
@@ -1057,8 +1057,6 @@ namespace Zaltanix.Zombies.Systems.Rooms
 				return false;
 			}
 			
-			int buildPremiumCostToToken = _buildingsController.resources.CalculateConversionToPremium(rscPremiumId, buildCostPremium);
-
 			if (!room.RegisterImprovement(improvement, index))
 			{
 				return false;

@@ -98,12 +98,6 @@ namespace Zaltanix.Zombies.Views.Rooms
 				LoseFocus();
 			}
 
-			string name;
-			if (model.room is Orchard)
-				name = "orchard";
-			else
-				name = model.room.Width + "x" + model.room.Height;
-
 			_originalPosition = dragger.GridPosition;
 			_lastGridPosition = _originalPosition;
 			dragger.OnDragEnd += OnDragEnd;

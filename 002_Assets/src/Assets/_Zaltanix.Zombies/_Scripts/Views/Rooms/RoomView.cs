@@ -477,7 +477,7 @@ namespace Zaltanix.Zombies.Views.Rooms
             feedbackPosition.x += 1.75f;
             feedbackPosition.y += 0.5f;
 
-            var oneShot = _oneShotFxSystem.Play("FX_BuildRoom", feedbackPosition);
+            _oneShotFxSystem.Play("FX_BuildRoom", feedbackPosition);
 
             _audioSystem.Play("UI-BuildRoom", AudioSystem.ECategory.Sfx);
         }

@@ -221,10 +221,7 @@ namespace Zaltanix.Zombies.UI.Menus
             {
                 if (prize.Type == zaltanix.coreserver.gachas.GachaType.RESOURCE)
                 {
-                    string json = prize.json;
-                    int amount = prize.value;
-                    ResourceEvent arg = new ResourceEvent(ResourceEvent.EType.Prize, Type, Id, amount, json);
-                    _analyticsProvider.SendEvent(arg);
+                    _analyticsProvider.SendEvent(new ResourceEvent(ResourceEvent.EType.Prize, Type, Id, prize.value, prize.json));
                 }
             }
 

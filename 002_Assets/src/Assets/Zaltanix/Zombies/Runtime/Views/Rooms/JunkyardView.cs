@@ -10,8 +10,7 @@ namespace Zaltanix.Zombies.Views.Rooms
     {
         protected override void Show(RoomModel model)
         {
-            var junkyardModel = model as Junkyard;
-            if (junkyardModel == null)
+            if (!(model is Junkyard))
             {
                 return;
             }

@@ -10,8 +10,7 @@ namespace Zaltanix.Zombies.Views.Rooms
     {
         protected override void Show(RoomModel model)
         {
-            var orchardModel = model as Orchard;
-            if (orchardModel == null)
+            if (!(model is Orchard))
             {
                 return;
             }

@@ -315,7 +315,6 @@ namespace Zaltanix.Zombies.Utils.Behaviours
             _battleEntityInfoView.UpdateView(_battleEntityInfo);
             
             bool isAlly = _factionsSystem.IsFriend(_playerFaction, _entity.Faction);
-            bool isEnemy = !isAlly;
             bool isLeader = _entity is Character character && character.IsLeader;
 
             if (isAlly) {
