@@ -23,7 +23,7 @@ namespace Zaltanix.Zombies.Controllers.Skills
 	/// </summary>
 	public class SkillController : PooledController<Character, SkillView>
     {
-        [Inject] protected CharactersController CharacterController;
+        [Inject] protected CharactersController CharactersController;
         [Inject] protected PathfinderController PathfinderController;
         [Inject] protected SquadController SquadController;
         [Inject] protected BaseCampController BaseCampController;
@@ -42,7 +42,7 @@ namespace Zaltanix.Zombies.Controllers.Skills
         public override SkillView Show(Character model)
         {
             SkillView view = base.Show(model);
-            var charView = CharacterController.FindView(model);
+            var charView = CharactersController.FindView(model);
 
             view.Model.Skill.AssociateTo(charView);
 
