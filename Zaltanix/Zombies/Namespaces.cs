@@ -1,4 +1,4 @@
-// Namespaces that first-commit files import but that hold none of the types they use.
+// Namespaces that other files import but that hold none of the types they use.
 namespace Zaltanix.Zombies.Lists { }
 namespace Zaltanix.Zombies.Controllers.Premium { }
 namespace Zaltanix.Zombies.Model.User { }
